@@ -1,0 +1,12 @@
+namespace Zenlano.Assistant.Utils
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public class MetodosBD
+    {
+        public MetodosBD()
+        {
+        }
+    }
+}

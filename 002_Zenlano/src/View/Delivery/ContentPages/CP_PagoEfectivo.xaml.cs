@@ -1,0 +1,90 @@
+using Zenlano.Configuration;
+using Zenlano.Model.Delivery;
+using System;
+using System.Globalization;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+
+namespace Zenlano.View.Delivery.ContentPages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class CP_PagoEfectivo : ContentPage
+    {
+        ESE_PedidoNoti Pedido;
+        public CP_PagoEfectivo(ESE_PedidoNoti parameter)
+        {
+            InitializeComponent();
+            Pedido = parameter;
+            lblvuelto.Text = Convert.ToDouble("0").ToString("#,0.00", CultureInfo.InvariantCulture);
+            lblPagoCliente.Text = Convert.ToDouble("0").ToString("#,0.00", CultureInfo.InvariantCulture);
+            lblCostoEnvio.Text = parameter.CostoMoneda ?? "";
+            BolCantidadExacta.Toggled += BolCantidadExacta_Toggled;
+        }
+
+        void BolCantidadExacta_Toggled(object sender, ToggledEventArgs e)
+        {
+            if (BolCantidadExacta.IsToggled)
+            {
+                // The text is written with the current culture, so line 139 parses it back with
+                // the same decimal separator.
+                txtMonto.Text = Math.Round(Pedido.CostoTarifa, 2).ToString();
+                txtMonto.IsEnabled = false;
+            }
+            else
+            {
+                txtMonto.Text = "";
+                txtMonto.IsEnabled = true;
+            }
+        }
+
+        private void MaterialButton_Clicked(object sender, EventArgs e)
+        {
+            if (string.IsNullOrWhiteSpace(txtMonto.Text))
+            {
+                DisplayAlert("ADVERTENCIA", "Tiene que ingresar el monto con lo que pagara", "Aceptar");
+                return;
+            }
+
+            if (Math.Round(Convert.ToDouble(txtMonto.Text),2) < Math.Round(Pedido.CostoTarifa,2))
+            {
+                DisplayAlert("ADVERTENCIA", "El monto tiene que ser mayor a " + Pedido.CostoMoneda, "Aceptar");
+                return;
+            }
+            AppConfig.ESE_PedidoNoti.MontoPago = Convert.ToDouble(txtMonto.Text);
+            // The change is taken from unrounded values, unlike the display at line 148. For
+            // example, 20 − 12.345 stores 7.655.
+            AppConfig.ESE_PedidoNoti.Vuelto = Convert.ToDouble(txtMonto.Text) - Pedido.CostoTarifa;
+            AppConfig.MetodoaPagoRealizado = true;
+            Navigation.PopAsync();
+        }
+
+        private void ChangedMonto(object sender, TextChangedEventArgs e)
+        {
+            try
+            {
+                // Blank or whitespace text counts as 0. Parsing uses the current culture, while
+                // the labels are always formatted with the invariant culture.
+                double monto = Convert.ToDouble(string.IsNullOrEmpty(txtMonto.Text.Trim()) ? "0" : txtMonto.Text.Trim());
+
+                // When the amount is at or below the price, both labels show 0.00. An exact
+                // payment therefore also displays 0.00 as the amount paid.
+                if (monto <= Pedido.CostoTarifa)
+                {
+                    lblvuelto.Text = Convert.ToDouble("0").ToString("#,0.00", CultureInfo.InvariantCulture);
+                    lblPagoCliente.Text = Convert.ToDouble("0").ToString("#,0.00", CultureInfo.InvariantCulture);
+                }
+                 else
+                {
+                    lblvuelto.Text = (Math.Round(monto, 2) - Math.Round(Pedido.CostoTarifa, 2)).ToString("#,0.00", CultureInfo.InvariantCulture);
+                    lblPagoCliente.Text = Convert.ToDouble(txtMonto.Text).ToString("#,0.00", CultureInfo.InvariantCulture);
+                }
+            }
+            catch (Exception ex)
+            {
+                // A parse failure leaves the labels showing their previous values.
+                var mensaje = ex.Message;
+            }
+        }
+    }
+}
