@@ -92,17 +92,17 @@ namespace Zenlano
         {
         }
 
-        public static async Task LoadingPage(bool isVisible, string Message = "Cargando..")
+        public static async Task LoadingPage(bool load, string message = "Cargando..")
         {
             try
             {
                 // A request for the state already shown does nothing, so the single LoadingPage
                 // instance is never pushed twice.
-                if (isVisible == IsLoadingPage)
+                if (load == IsLoadingPage)
                     return;
 
-                MyLoading.Mensaje = Message;
-                if (isVisible)
+                MyLoading.Mensaje = message;
+                if (load)
                     await PopupNavigation.Instance.PushAsync(MyLoading);
                 else
                 {
@@ -113,7 +113,7 @@ namespace Zenlano
                 }
                 // Updated only after the push or removal completes. If either throws, the recorded
                 // state stays as it was.
-                IsLoadingPage = isVisible;
+                IsLoadingPage = load;
             }
             catch (Exception ex)
             {

@@ -33,9 +33,9 @@ namespace CynoZa.XamarinForms.Navigation
             IrNavigation(page, null, animate,Title);
 
         }
-        public void Go(Page page, Object parameterObject, bool animate = false, string Title = "")
+        public void Go(Page pageNavigation, Object Datos, bool animate = false, string Title = "")
         {
-            IrNavigation(page, parameterObject, animate,Title);
+            IrNavigation(pageNavigation, Datos, animate,Title);
         }
 
 

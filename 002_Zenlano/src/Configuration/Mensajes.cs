@@ -59,7 +59,7 @@ namespace Zenlano.Configuration
         public static string cvv = "Ingrese CVV";
         public static string precio = "Precio estimado del envío";
 
-        public static string ErrorException(int CodigoError)
+        public static string ErrorException(int CodigoError = 0)
         {
             string msj = "Sucedio un error";
             if (CodigoError == 0)

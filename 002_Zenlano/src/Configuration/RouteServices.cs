@@ -20,6 +20,10 @@ namespace Zenlano.Configuration
         //URL ZENLANO PUBLIC
         public static string HostNamePublic = "http://www.services-host.example:6680/";
         public static string BaseUrlZenlanoApi = "https://www.api-host.example/";
+        //URLs EXTERNAS (Google Maps, Facebook Graph, Firebase)
+        public static string UrlGoogleMaps = "https://maps.googleapis.com/maps/api/";
+        public static string UrlFacebookGraph = "https://graph.facebook.com/";
+        public static string UrlFirebase = "https://zenlano.firebaseio.com/";
 
         //URLs PROYECTO ZENLANO
         public static string UrlSeguridad = "zenlano/wsrSeguridad.svc/";

@@ -1,5 +1,4 @@
 using Zenlano.Configuration;
-using Zenlano.Data.DataBase;
 
 using Xamarin.Forms;
 using Zenlano.Model;

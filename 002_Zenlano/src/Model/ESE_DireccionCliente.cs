@@ -1,4 +1,3 @@
-using Zenlano.Configuration.Resources;
 using CynoZa.XamarinForms;
 
 namespace Zenlano.Model

@@ -1,4 +1,3 @@
-using Zenlano.Configuration.ApiMaps;
 
 namespace Zenlano.Model
 {

@@ -8,5 +8,8 @@ namespace Zenlano.Assistant.Enum
     {
         DireccionOrigen,
         DireccionDestino,
+        Origen = DireccionOrigen,
+        Origin = DireccionOrigen,
+        PlaceStart = DireccionOrigen,
     }
 }

@@ -7,6 +7,7 @@ namespace Zenlano.Assistant.Enum
     public enum TipoPasarella
     {
         Producto,
-        ZenlanoExpress
+        ZenlanoExpress,
+        CulqiP = Producto
     }
 }

@@ -11,7 +11,6 @@ using XF.Material.Forms.UI.Dialogs.Configurations;
 using Zenlano.Services;
 using Zenlano.Configuration;
 using Zenlano.Model.Culqi;
-using Zenlano.Model.Dto;
 using System.Threading.Tasks;
 
 namespace Zenlano.Assistant.Utils

@@ -55,6 +55,11 @@ namespace Zenlano.Model.Delivery
     {
         public Location end_location { get; set; }
         public Location start_location { get; set; }
+        public PolylineRuta polyline { get; set; }
+    }
+    public class PolylineRuta
+    {
+        public string points { get; set; }
     }
     public class Distance
     {

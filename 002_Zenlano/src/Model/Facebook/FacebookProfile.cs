@@ -39,7 +39,7 @@ namespace Zenlano.Model.Facebook
         /// <summary>
         /// The devices.
         /// </summary>
-        public Device[] Devices { get; set; }
+        public FacebookDevice[] Devices { get; set; }
 
         /// <summary>
         /// The first name.
@@ -77,7 +77,7 @@ namespace Zenlano.Model.Facebook
         /// <summary>
         /// Check this alongside the lowercase email above; either one may be the one that is set.
         /// </summary>
-        public string Email { get; set; }
+        public string Email { get => email; set => email = value; }
     }
 
     /// <summary>
@@ -142,7 +142,7 @@ namespace Zenlano.Model.Facebook
     /// <summary>
     /// Device.
     /// </summary>
-    public class Device
+    public class FacebookDevice
     {
         /// <summary>
         /// The os.

@@ -1,8 +1,6 @@
 using Zenlano.Configuration;
-using Zenlano.Configuration.Controls;
 using Zenlano.Model.Delivery;
 using Zenlano.Services.Delivery;
-using Zenlano.Services.RoutingServices;
 using CynoZa.XamarinForms.Enum;
 using CynoZa.XamarinForms.Controls;
 using Matcha.BackgroundService;

@@ -8,14 +8,11 @@ using Zenlano.Model;
 using Zenlano.ViewModel.Delivery.ContentPages;
 using Zenlano.Assistant.Utils;
 using Zenlano.Assistant.Controls.Maps;
-using Zenlano.Controls.Markers;
 using Zenlano.Configuration;
 using Zenlano.ViewModel;
 using Xamarin.Essentials;
 using FFLoadingImage = FFImageLoading.Forms.CachedImage;
 
-using Zenlano.Assistant.Resources.Components.Texts;
-using Zenlano.Assistant.Resources.Components.Buttons;
 
 using XF.Material.Forms.UI.Dialogs;
 using XF.Material.Forms.UI.Dialogs.Configurations;
@@ -65,7 +62,7 @@ namespace Zenlano.View.Delivery.PopupPages
             {
 
                 var f = new ESE_Pedido();
-                f.IdCliente = Zenlano.Configuration.App.User.NumRel;
+                f.IdCliente = Zenlano.App.User.NumRel;
 
                 var Result = await GmsPlace.Instance.GetDistancePosition(PositionOrigen, PositionDestino);
                 // A null result draws nothing and raises no alert; only an exception leads to the

@@ -1,11 +1,7 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Zenlano.ViewModel.Herramientas;
-using Zenlano.ViewModel.Appi;
-using Zenlano.ViewModel.Convertidores;
 using Zenlano.ViewModel;
-using Zenlano.Helpers;
 using Zenlano.Assistant;
 
 namespace Zenlano.View.Home.ContentViews

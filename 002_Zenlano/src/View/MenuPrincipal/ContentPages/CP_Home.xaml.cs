@@ -1,5 +1,4 @@
 using Zenlano.Configuration;
-using Zenlano.Helper;
 using Zenlano.Model;
 using Zenlano.Services;
 using Zenlano.ViewModel;

@@ -7,9 +7,7 @@ using CynoZa.XamarinForms.Enum;
 using CynoZa.XamarinForms.Controls;
 
 using Zenlano.Configuration;
-using Zenlano.Utils;
 using Zenlano.ViewModel;
-using Zenlano.Extensions;
 using Zenlano.ViewModel.MenuPrincipal.MasterDetailPages;
 
 namespace Zenlano.View.MenuPrincipal.MasterDetailPages

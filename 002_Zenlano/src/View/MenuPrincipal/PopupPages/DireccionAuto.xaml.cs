@@ -2,7 +2,6 @@ using Plugin.Connectivity;
 using Rg.Plugins.Popup.Services;
 using Zenlano.Assistant.Comunicator;
 using Zenlano.Assistant.Enum;
-using Zenlano.Assistant.Notification;
 using Zenlano.Configuration;
 using Zenlano.ViewModel.Delivery.ContentPages;
 using System;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Zenlano.Model;
-using Zenlano.View.CheckOut.ContentPages;
 using Zenlano.ViewModel.Delivery.ContentPages;
 using Xamarin.Essentials;
 using Xamarin.Forms;

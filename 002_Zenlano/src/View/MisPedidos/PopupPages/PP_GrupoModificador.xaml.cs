@@ -6,11 +6,9 @@ using Rg.Plugins.Popup.Services;
 using Zenlano.Model;
 using Xamarin.Forms;
 using System.Collections.ObjectModel;
-using Zenlano.Controller;
 using System.Runtime.CompilerServices;
 using Zenlano.ViewModel;
 using Zenlano.View.MisPedidos.PopupPages;
-using Zenlano.View.Components.PopupPages;
 using Zenlano.Assistant.Controls;
 
 namespace Zenlano.View.MisPedidos.PopupPages

@@ -3,7 +3,6 @@ using Xamarin.Forms;
 using XF.Material.Forms.UI.Dialogs;
 using XF.Material.Forms.UI.Dialogs.Configurations;
 using CynoZa.XamarinForms;
-using CynoZa.XamarinForms.Base;
 using Zenlano.Services;
 using Zenlano.View.Delivery.ContentPages;
 using Zenlano.Assistant.Enum;

@@ -1,5 +1,4 @@
 using CynoZa.XamarinForms;
-using CynoZa.XamarinForms.Base;
 using CynoZa.XamarinForms.Controls;
 using CynoZa.XamarinForms.Enum;
 using Zenlano.Model.Delivery;

@@ -726,7 +726,7 @@ namespace Zenlano.ViewModel.Home.PopupPages
                 return new Command(async (t) =>
                 {
                     App.ArticulosAgregadosCarrito.Remove((ESE_Articulo)t);
-                    ESE_NuevoPedido pedido = await Pedido.ProcesarItemsPedido();
+                    ESE_NuevoPedido pedido = await Assistant.Utils.Pedido.ProcesarItemsPedido();
                     NuevoPedido = new ESE_NuevoPedido();
                     NuevoPedido = pedido;
                 });

@@ -8,7 +8,6 @@ using Zenlano.Services;
 using Zenlano.View.Delivery.ContentPages;
 using Zenlano.View.Home.ContentPages;
 using Zenlano.View.MenuPrincipal.PopupPages;
-using Zenlano.ViewModel.MisDirecciones.ContentPages;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -12,7 +12,6 @@ using Zenlano.Model;
 using Zenlano.Services;
 using Zenlano.View.Login.ContentPages;
 using Zenlano.View.MenuPrincipal.PopupPages;
-using Zenlano.View.MisTarjetas.ContentPages;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -109,7 +109,7 @@ namespace Zenlano.ViewModel.MenuPrincipal.PopupPages
                 datos.IdDireccion = datos.IdDireccion;
                 // A null reply closes only the loading dialog. The popup stays open with no
                 // message.
-                var item = await new Home().SetCambioUbicacionClienteApp(datos);
+                var item = await new Services.Home().SetCambioUbicacionClienteApp(datos);
                 if (item != null)
                 {
                     if (!item.Status)
@@ -196,7 +196,7 @@ namespace Zenlano.ViewModel.MenuPrincipal.PopupPages
                 {
                     IdClienteApp = App.User.NumRel
                 };
-                var item = await new Home().ListDireccionClienteApp(_infoEnviar);
+                var item = await new Services.Home().ListDireccionClienteApp(_infoEnviar);
                 if (item != null)
                 {
                     // A null reply keeps the previous list unchanged.

@@ -14,7 +14,6 @@ using System.Net.Http;
 using Zenlano.Configuration;
 using Zenlano.Model;
 using Zenlano.Services;
-using Zenlano.View.Momentos.ContentPages;
 using Xamarin.Forms.Maps;
 using Zenlano.View.MisPedidos.ContentPages;
 using Rg.Plugins.Popup.Services;
@@ -263,7 +262,7 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
                 // applies; a null id becomes an empty string.
                 _ESE_ClienteFactura.id_cliente = NuevoPedido.IdClienteFactura + "" ?? "";
 
-                List<ESE_ClienteFactura> ResultFactura = await new Perfil().GetDatosFacturaMovil(_ESE_ClienteFactura);
+                List<ESE_ClienteFactura> ResultFactura = await new Services.Perfil().GetDatosFacturaMovil(_ESE_ClienteFactura);
 
                 if (ResultFactura != null)
                 {

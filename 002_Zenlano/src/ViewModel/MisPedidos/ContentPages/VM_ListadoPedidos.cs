@@ -14,7 +14,6 @@ using System.Net.Http;
 using Zenlano.Configuration;
 using Zenlano.Model;
 using Zenlano.Services;
-using Zenlano.View.Momentos.ContentPages;
 using Xamarin.Forms.Maps;
 using Zenlano.View.MisPedidos.ContentPages;
 using Zenlano.View.Delivery.PopupPages;
@@ -295,7 +294,7 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
 
                                     try
                                     {
-                                        var ResultService = await new Home().SetCancelarPedido(ESE_CancelarPedido);
+                                        var ResultService = await new Services.Home().SetCancelarPedido(ESE_CancelarPedido);
 
                                         if (ResultService.Status == true)
                                         {

@@ -93,7 +93,7 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
                     IdPedido = NuevoPedido.IdPedido,
                     Tipo = NuevoPedido.Tipo
                 };
-                var item = await new Home().GetSeguimientoPedido(_Infoensviar);
+                var item = await new Services.Home().GetSeguimientoPedido(_Infoensviar);
                 int icon_rate = 2;
                 if (item != null)
                 {

@@ -1,0 +1,7 @@
+namespace Zenlano.Assistant.Enum
+{
+    public enum Event
+    {
+        UbicacionEntrega = 1
+    }
+}

@@ -1,0 +1,7 @@
+namespace Zenlano.Configuration
+{
+    public enum TipoNotificacion
+    {
+        BDAndFirestore = 3
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Builder;
+using Xamarin.Forms;
+using Xamarin.Essentials;
+using Xunit;
+using Zenlano.Host;
+using Zenlano.Server;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Zenlano.Tests
+{
+    /// <summary>Un servidor por ejecución, en un puerto libre de 127.0.0.1; cada prueba inicia la app de nuevo.</summary>
+    public static class Entorno
+    {
+        private static WebApplication servidor;
+        public static string Url { get; private set; }
+
+        public static App Iniciar(bool recordarSesion = false)
+        {
+            if (servidor == null)
+            {
+                var escucha = new TcpListener(IPAddress.Loopback, 0);
+                escucha.Start();
+                Url = $"http://127.0.0.1:{((IPEndPoint)escucha.LocalEndpoint).Port}/";
+                escucha.Stop();
+                servidor = ServidorZenlano.Crear(Url);
+                servidor.StartAsync().GetAwaiter().GetResult();
+            }
+            Preferences.Clear();
+            if (recordarSesion) Preferences.Set("precuerda", "1");
+            return Anfitrion.Iniciar(Url);
+        }
+
+        public static Task<T> Pagina<T>(int segundos = 20) where T : Page => Pagina<T>(p => true, segundos);
+
+        public static async Task<T> Pagina<T>(Func<T, bool> condicion, int segundos = 20) where T : Page
+        {
+            await Anfitrion.Esperar(() => Anfitrion.PaginaActual is T p && condicion(p), typeof(T).Name, segundos);
+            return (T)Anfitrion.PaginaActual;
+        }
+
+        public static Task Alerta(string texto, int segundos = 20) =>
+            Anfitrion.Esperar(() => Anfitrion.Alertas.Any(a => a.Contains(texto)), "alerta " + texto, segundos);
+    }
+}
