@@ -1,8 +1,8 @@
 using CynoZa.XamarinForms.Services;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Threading.Tasks;
 using TK.CustomMap.Api.Google;
 using Zenlano.Configuration;
@@ -18,19 +18,13 @@ namespace Zenlano.Assistant.Controls.Maps
         public static GmsPlace Instance { get; } = new GmsPlace();
 
         public async Task<List<GmsPlacePrediction>> GetPredictions(string input) =>
-            (await Get("place/autocomplete/json?input=" + Uri.EscapeDataString(input)))["predictions"]
-            .Select(p => new GmsPlacePrediction { Description = (string)p["description"], PlaceId = (string)p["place_id"] }).ToList();
+            JObject.Parse(await Get("place/autocomplete/json?input=" + Uri.EscapeDataString(input)))["predictions"].ToObject<List<GmsPlacePrediction>>();
 
-        public async Task<GmsDetailsResult> GetDetails(string placeId)
-        {
-            var json = await Get("place/details/json?placeid=" + Uri.EscapeDataString(placeId));
-            var r = json["result"];
-            return new GmsDetailsResult { Status = (string)json["status"], Item = new GmsDetailsResultItem { Name = (string)r["name"],
-                Geometry = new GmsGeometry { Location = new GmsLocation { Latitude = (double)r["geometry"]["location"]["lat"], Longitude = (double)r["geometry"]["location"]["lng"] } } } };
-        }
+        public async Task<GmsDetailsResult> GetDetails(string placeId) =>
+            JsonConvert.DeserializeObject<GmsDetailsResult>(await Get("place/details/json?placeid=" + Uri.EscapeDataString(placeId)));
 
         public async Task<Geocoding> GetDistancePosition(CoffeeShop origen, CoffeeShop destino) => await new Deliverys().GetDistance(origen, destino);
 
-        private async Task<JObject> Get(string ruta) => JObject.Parse(await new RestClient<string>().GetAsyncString(RouteServices.UrlGoogleMaps + ruta + "&key=" + AppConfig.ApiGeocoding));
+        private async Task<string> Get(string ruta) => await new RestClient<string>().GetAsyncString(RouteServices.UrlGoogleMaps + ruta + "&key=" + TK.CustomMap.Api.Google.GmsPlace.ApiKey);
     }
 }

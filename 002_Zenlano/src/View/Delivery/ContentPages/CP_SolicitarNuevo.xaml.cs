@@ -1,9 +1,14 @@
 using System;
+using Plugin.Connectivity;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Zenlano.Assistant.Controls;
+using Zenlano.Assistant.Enum;
 using Zenlano.Configuration;
+using Zenlano.Model;
 using Zenlano.ViewModel.Delivery.ContentPages;
+using Zenlano.ViewModel.Tarjeta.ContentPages;
+using Xamarin.Essentials;
 
 namespace Zenlano.View.Delivery.ContentPages
 {
@@ -11,6 +16,10 @@ namespace Zenlano.View.Delivery.ContentPages
     public partial class CP_SolicitarNuevo : ContentPage
     {
         VM_SolicitarNuevo vm;
+        /// <summary>
+        /// Page for a new request; all of its layout and bindings come from the compiled XAML
+        /// loaded by InitializeComponent.
+        /// </summary>
         public CP_SolicitarNuevo()
         {
             InitializeComponent();

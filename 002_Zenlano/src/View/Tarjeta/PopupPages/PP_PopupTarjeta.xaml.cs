@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using XamarinFastEntrySample.FastEntry;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
@@ -51,6 +52,7 @@ namespace Zenlano.View.Tarjeta.PopupPages
             conector = null;
             conector = conectorInterfaz;
             TipoView = parameterType;
+            BindingContext = new CreditCardPageViewModel(this, parameterType);
             if (parameterType != TypeListTarjeta.RegistroTarjeta)
             {
                 ListadoTarjetas.SelectionMode = ListViewSelectionMode.Single;

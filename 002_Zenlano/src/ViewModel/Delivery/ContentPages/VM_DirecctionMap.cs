@@ -38,7 +38,7 @@ namespace Zenlano.ViewModel.Delivery.ContentPages
                         // The command expects the prediction type from the Google place search;
                         // any other IPlaceResult fails the cast and only closes the dialog.
                         var PlaceResultado = (GmsPlacePrediction)p;
-                        GmsDetailsResult result = await GmsPlace.Instance.GetDetails(PlaceResultado.PlaceId);
+                        GmsDetailsResult result = await Assistant.Controls.Maps.GmsPlace.Instance.GetDetails(PlaceResultado.PlaceId);
                         _GmsDetailsResult = result;
                         // The coordinates and name come from the details request, and the
                         // description from the prediction. Rate is set to 5 here.

@@ -115,6 +115,20 @@ namespace Zenlano.ViewModel.Home.ContentPages
                 return new Command(async(t) =>
                 {
                     ESE_Etiqueta itemselect = (ESE_Etiqueta)t;
+                    try
+                    {
+                        var List_Articulos = await new ServicesHome().GetListArticulos(new ESE_Articulo { IdEtiquetaText = itemselect.IdEtiqueta.ToString(), IdEmpresaSucursalText = _EmpresaSelected.IdSucursales, IdEmpresa = _EmpresaSelected.IdEmpresa, IdCategoria = _EmpresaSelected.IdCategoria });
+                        if (List_Articulos != null)
+                        {
+                            CollectionESE_Articulo = new ObservableCollection<ESE_Articulo>(List_Articulos);
+                            PropertyRowCount = $"{CollectionESE_Articulo.Count} Registros.";
+                            IsPropertyVisibleListViewText = CollectionESE_Articulo.Count == 0;
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        await Dialog.DisplayAlert(title: Mensajes.AppTitle, message: Mensajes.ErrorException((ex as EMessageWebServices)?.Codigo ?? 0), typeButton: TypeButton.Warning, methodPositive: null);
+                    }
                 });
             }
         }
@@ -236,7 +250,7 @@ namespace Zenlano.ViewModel.Home.ContentPages
                         // This stores the first leg's raw distance value without scaling.
                         // VM_ListaEmpresa divides the same value by 1000 to get kilometres, so
                         // here the unit differs from the list page.
-                        _EmpresaSelected.Distancia = ObjDistancia.routes[0].legs[0].distance.value;
+                        _EmpresaSelected.Distancia = ObjDistancia.routes[0].legs[0].distance.value / 1000.0;
                     }
                     else
                     {

@@ -4,6 +4,9 @@ using CynoZa.XamarinForms;
 using System.Linq;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;
+using CynoZa.XamarinForms.Controls;
+using CynoZa.XamarinForms.Enum;
+using Zenlano.Configuration;
 
 namespace Zenlano.ViewModel.Home.PopupPages
 {
@@ -45,11 +48,20 @@ namespace Zenlano.ViewModel.Home.PopupPages
             get
             {
                // Each read of this property builds a new Command instance.
-               return new Command((t) =>
+               return new Command(async (t) =>
                {
                    ESE_GrupoModificadorDetalle campo = (ESE_GrupoModificadorDetalle)t;
-                   var xx = ESE_Articulo.ListGrupoModificador.Where(x => x.IdGrupoModificador == campo.IdGrupoModificador);
-
+                   var xx = ESE_Articulo.ListGrupoModificador.Where(x => x.IdGrupoModificador == campo.IdGrupoModificador).First();
+                   int seleccionados = xx.ListDetalle.Count(x => x.IsSelected);
+                   if (campo.IsSelected && seleccionados > xx.CantidadMaximaSeleccionada)
+                   {
+                       campo.IsSelected = false;
+                       var grupo = ESE_Articulo.ListGrupoModificadorAgregado.First(x => x.IdGrupoModificador == campo.IdGrupoModificador);
+                       grupo[grupo.IndexOf(campo)] = campo;
+                       await Dialog.DisplayAlert(Mensajes.AppTitle, Mensajes.SeleccioneMaximoItem + xx.CantidadMaximaSeleccionada, TypeButton.Ok);
+                   }
+                   else if (!campo.IsSelected && seleccionados < xx.CantidadMinimaSeleccionada)
+                       await Dialog.DisplayAlert(Mensajes.AppTitle, Mensajes.SeleccioneMinimoItem + xx.CantidadMinimaSeleccionada, TypeButton.Ok);
 
                });
             }

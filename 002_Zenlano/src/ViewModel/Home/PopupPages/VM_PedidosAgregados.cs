@@ -933,7 +933,7 @@ namespace Zenlano.ViewModel.Home.PopupPages
             {
                 return new Command(async () =>
                 {
-                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new PP_PagoCulqi(this, NuevoPedido.PrecioTotalConEnvio, TipoPasarella.Producto), true);
+                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new PP_PopupTarjeta(TypeListTarjeta.SelectedCompraProducto, this), true);
                 });
             }
         }
