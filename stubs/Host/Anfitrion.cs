@@ -149,7 +149,7 @@ namespace Zenlano.Host
         private static IEnumerable<Page> Cadena(Page pagina)
         {
             if (pagina == null) yield break;
-            if (!(pagina is NavigationPage)) yield return pagina;
+            yield return pagina;
             IEnumerable<Page> hijas =
                 pagina is NavigationPage n ? new[] { n.CurrentPage } :
                 pagina is MasterDetailPage m ? new[] { m.Master, m.Detail } :
@@ -176,13 +176,17 @@ namespace Zenlano.Host
                 foreach (var p in ocultas) p.SendDisappearing();
                 foreach (var p in mostradas)
                 {
-                    Salida($"[página] {p.GetType().Name}");
+                    p.IsPlatformEnabled = true;
+                    if (!(p is NavigationPage)) Salida($"[página] {p.GetType().Name}");
                     p.SendAppearing();
                 }
             }
             var popups = PopupNavigation.Instance.PopupStack.Cast<Page>().ToList();
             foreach (var p in popups.Except(popupsVistos))
+            {
+                p.IsPlatformEnabled = true;
                 Salida($"[popup] {p.GetType().Name}");
+            }
             popupsVistos = popups;
             foreach (var p in visibles.Concat(popups))
                 BuscarWebViews(p);

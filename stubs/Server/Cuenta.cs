@@ -8,8 +8,8 @@ namespace Zenlano.Server
 {
     public static partial class ServidorZenlano
     {
-        static string Correo(JsonObject q) => First(S(q, "CodUsuario"), S(q, "Email"), S(q, "Correo")).Trim();
-        static JsonObject PorCorreo(string e) => Items("Clientes").FirstOrDefault(c => e != "" && (string.Equals(S(c, "CodUsuario").Trim(), e, StringComparison.OrdinalIgnoreCase) || string.Equals(S(c, "Email").Trim(), e, StringComparison.OrdinalIgnoreCase)));
+        static string Correo(JsonObject q) => First(S(q, "CodUsuario"), S(q, "Email")).Trim();
+        static JsonObject PorCorreo(string e) => Items("Clientes").FirstOrDefault(c => e != "" && string.Equals(S(c, "CodUsuario"), e, StringComparison.OrdinalIgnoreCase));
         static JsonObject PorFacebook(string t) => Items("Clientes").FirstOrDefault(c => t != "" && S(c, "TokenFacebook") == t);
         static JsonObject Usuario(JsonObject c) { var r = Put(C(c), new { Mensaje = "", Status = 1 }); r.Remove("Clave"); return r; }
         static JsonNode Rechazo(string m) => N(new { Mensaje = m, Status = 0, NumRel = 0 });
@@ -18,12 +18,12 @@ namespace Zenlano.Server
         {
             var c = PorCorreo(Correo(q));
             if (c == null) return Rechazo("El usuario no se encuentra registrado.");
-            return S(c, "Clave") == First(S(q, "Clave"), S(q, "Password")) ? Usuario(c) : Rechazo("Usuario o contraseña incorrectos.");
+            return S(c, "Clave") == S(q, "Clave") ? Usuario(c) : Rechazo("Usuario o contraseña incorrectos.");
         }
 
         static JsonNode SetCliente(JsonObject q)
         {
-            string mail = Correo(q), clave = First(S(q, "Clave"), S(q, "Password")), fb = S(q, "TokenFacebook");
+            string mail = Correo(q), clave = S(q, "Clave"), fb = S(q, "TokenFacebook");
             if (mail == "" || clave == "") return Tx(false, "Ingrese su correo y contraseña.");
             if (PorCorreo(mail) != null) return Tx(false, "El correo " + mail + " ya se encuentra registrado.");
             if (PorFacebook(fb) != null) return Tx(false, "La cuenta de Facebook ya se encuentra registrada.");
@@ -82,7 +82,7 @@ namespace Zenlano.Server
         {
             string id = First(S(q, "id_cliente"), S(q, "IdCliente"));
             var f = Items("Facturas").FirstOrDefault(x => S(x, "Id_cliente") == id) ?? Items("Facturas").FirstOrDefault(x => S(x, "IdCliente") == id);
-            return new JsonArray(f != null ? C(f) : new JsonObject { ["IdClienteactura"] = 0, ["Id_cliente"] = "", ["id_cliente"] = "", ["Nombre"] = "", ["nom_clte"] = "", ["Nro_doc"] = "", ["nro_doc"] = "", ["tipo_doc"] = "", ["TipoDoc"] = "", ["correo"] = "" });
+            return new JsonArray(f != null ? C(f) : new JsonObject { ["Id_cliente"] = "", ["tipo_doc"] = "" });
         }
 
         static JsonNode SetDatosFactura(JsonObject q)

@@ -30,7 +30,7 @@ namespace Zenlano.Server
             var r = Put(new JsonObject(), new { Moneda = "S/.", Precio = D(a, "Precio") });
             foreach (var p in a) r[p.Key] = p.Value?.DeepClone();
             int e = I(a, "IdEmpresa"), t = I(a, "IdEtiqueta");
-            return Put(r, new { PrecioMoneda = M(D(a, "Precio")), Etiqueta = S(Find("Etiquetas", "IdEtiqueta", t), "Etiqueta"), IdEtiquetaText = t + "", IdEmpresaSucursal = e, IdEmpresaSucursalText = e + "", IdCategoria = I(Find("Empresas", "IdEmpresa", e), "IdCategoria") });
+            return Put(r, new { PrecioMoneda = M(D(a, "Precio")), Etiqueta = S(Find("Etiquetas", "IdEtiqueta", t), "Etiqueta"), IdEmpresaSucursal = e });
         }
 
         static IEnumerable<DateTime> Fechas() => Enumerable.Range(1, I(Estado["Horario"] as JsonObject, "Dias")).Select(i => DateTime.Today.AddDays(i));
@@ -59,7 +59,7 @@ namespace Zenlano.Server
             Put(p, new { IdEstado = id, Estado = e });
             var l = p["ESE_EstadoPedido"] as JsonArray ?? (JsonArray)(p["ESE_EstadoPedido"] = new JsonArray());
             foreach (var x in l.OfType<JsonObject>()) x["IsTracking"] = false;
-            l.Add(N(new { Id = id, IdPedido = I(p, "IdPedido"), Estado = e, Descripcion = e, Fecha = Ahora(), IsTracking = true, Motivo = motivo }));
+            l.Add(N(new { Id = id, IdPedido = I(p, "IdPedido"), Estado = e, Fecha = Ahora(), IsTracking = true, Motivo = motivo }));
         }
 
         static JsonObject Registra(JsonObject p, double total)
@@ -84,7 +84,7 @@ namespace Zenlano.Server
             {
                 int id = Next("Pedidos", "IdPedido");
                 var emp = Find("Empresas", "IdEmpresa", I(n, "IdEmpresa"));
-                var dir = Find("Direcciones", "IdDireccion", I(n, "IdDireccionCliente"));
+                var dir = Find("Direcciones", "IdDireccion", I(n, "IdDireccionCliente")) ?? Items("Direcciones").FirstOrDefault(d => I(d, "IdClienteApp") == I(n, "IdCliente") && B(d, "IsSelected"));
                 bool rapido = B(n, "LoMasRapidoPosible") || S(n, "FechaEntrega") == "";
                 var p = Put(C(n), new { IdPedido = id, NumeroPedido = "P-" + id.ToString("D6"), Tipo = "1", TipoPedido = "Producto", FechaProgramada = rapido ? "Lo más rápido posible" : S(n, "FechaEntrega") + " " + S(n, "HoraEntrega"), RangoHoraProgramada = rapido ? "" : S(n, "HoraEntrega"),
                     DireccionPartida = S(emp, "Nombre"), DescripcionOrigen = S(emp, "Nombre"), LatitudOrigen = D(emp, "Latitud"), LongitudOrigen = D(emp, "Longitud"), DireccionLlegada = S(n, "DireccionCliente"), DescripcionLlegada = S(dir, "EtiquetaDireccion"),
@@ -185,7 +185,7 @@ namespace Zenlano.Server
             if (km <= 0) return Put(C(q), new { Status = false, Mensaje = "Distancia no válida.", CostoTarifa = 0 });
             var t = Items("Tarifas").FirstOrDefault(x => km <= D(x, "HastaKm")) ?? Items("Tarifas").Last();
             double c = Math.Round(D(t, "Base") + D(t, "PorKm") * km, 2);
-            return Put(C(q), new { IdTarifa = I(t, "IdTarifa"), CostoTarifa = c, IdTipoMoneda = 1, SimboloMoneda = "S/.", MonedaCosto = M(c), Status = true, Mensaje = "" });
+            return Put(C(q), new { IdTarifa = I(t, "IdTarifa"), CostoTarifa = c, SimboloMoneda = "S/.", MonedaCosto = M(c), Status = true, Mensaje = "" });
         }
 
         static JsonNode SetCobrarPedido(JsonObject q)
@@ -193,8 +193,7 @@ namespace Zenlano.Server
             var p = Find("Pedidos", "IdPedido", I(q, "IdPedido"));
             string err = p == null ? "El pedido no existe." : I(p, "IdEstado") == 9 ? "El pedido está anulado." : B(p, "Pagado") ? "El pedido ya fue cobrado." : "";
             if (err != "") return Tx(false, err);
-            Put(p, new { Pagado = true });
-            p["Cobro"] = Put(C(q), new { Fecha = Ahora() });
+            p["Pagado"] = true;
             return Tx(true, "Cobro realizado.", I(p, "IdPedido"));
         }
     }

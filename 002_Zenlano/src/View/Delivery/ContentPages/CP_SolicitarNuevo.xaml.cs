@@ -1,5 +1,4 @@
 using System;
-using Plugin.Connectivity;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Zenlano.Assistant.Controls;

@@ -1,4 +1,3 @@
-using Plugin.Connectivity;
 using Rg.Plugins.Popup.Services;
 using Zenlano.Assistant.Comunicator;
 using Zenlano.Assistant.Enum;

@@ -101,6 +101,7 @@ namespace Zenlano.View.MenuPrincipal.PopupPages
                         }
                         // This must run before the popups close, because OnDisappearing sets
                         // IComunicador to null.
+                        parameter.IdDireccion = ResultService.ParameterId;
                         IComunicador.RefreshData(parameter, (int)Assistant.Enum.Event.UbicacionEntrega);
                         // PopAllAsync closes every open popup, not only this one.
                         await PopupNavigation.Instance.PopAllAsync();

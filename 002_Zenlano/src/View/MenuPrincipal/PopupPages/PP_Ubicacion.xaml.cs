@@ -1,4 +1,3 @@
-using Plugin.Connectivity;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Enums;
 using Rg.Plugins.Popup.Pages;

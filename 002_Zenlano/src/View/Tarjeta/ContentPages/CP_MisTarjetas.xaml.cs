@@ -101,7 +101,7 @@ namespace Zenlano.View.Tarjeta.ContentPages
             base.OnAppearing();
             // Once a card has been chosen for payment, returning to this page (for example after
             // the add-card page) pops it instead of reloading.
-            if (!AppConfig.MetodoaPagoRealizado)
+            if (!AppConfig.MetodoaPagoRealizado || TipoView == TypeListTarjeta.Listado)
             {
                 this.LoadTarjetas();
             }

@@ -51,12 +51,12 @@ namespace Zenlano.ViewModel.Home.PopupPages
                return new Command(async (t) =>
                {
                    ESE_GrupoModificadorDetalle campo = (ESE_GrupoModificadorDetalle)t;
-                   var xx = ESE_Articulo.ListGrupoModificador.Where(x => x.IdGrupoModificador == campo.IdGrupoModificador).First();
+                   var xx = ESE_Articulo.ListGrupoModificador.Where(x => x.ListDetalle.Contains(campo)).First();
                    int seleccionados = xx.ListDetalle.Count(x => x.IsSelected);
                    if (campo.IsSelected && seleccionados > xx.CantidadMaximaSeleccionada)
                    {
                        campo.IsSelected = false;
-                       var grupo = ESE_Articulo.ListGrupoModificadorAgregado.First(x => x.IdGrupoModificador == campo.IdGrupoModificador);
+                       var grupo = ESE_Articulo.ListGrupoModificadorAgregado.First(x => x.Contains(campo));
                        grupo[grupo.IndexOf(campo)] = campo;
                        await Dialog.DisplayAlert(Mensajes.AppTitle, Mensajes.SeleccioneMaximoItem + xx.CantidadMaximaSeleccionada, TypeButton.Ok);
                    }

@@ -669,6 +669,7 @@ namespace Zenlano.ViewModel.Home.PopupPages
                     String moneda = NuevoPedido.ListArticulo.FirstOrDefault().Moneda ?? "S/.";
                     Convert.ToInt32(t);
                     ESE_NuevoPedido pedido = NuevoPedido;
+                    pedido.ListArticulo.ForEach(x => x.ArrayListDet = "{" + x.IdArticulo + "," + x.Cantidad + "," + Math.Round(x.PrecioTotal, 2) + "," + x.ArrayListDet.Split(new[] { ',' }, 4)[3]);
                     // Subtotal example: items of 12.50 and 7.255 sum to 19.755, which rounds to
                     // 19.76. With shipping 5, the order total is 24.76.
                     double total = Math.Round(pedido.ListArticulo.Sum(x => x.PrecioTotal), 2);
@@ -1202,6 +1203,7 @@ namespace Zenlano.ViewModel.Home.PopupPages
                 if (Resultservices != null)
                 {
                     DatosFactura = Resultservices.FirstOrDefault();
+                    SelectedTipoDocumento = App.CollectionTipoDocumento.FirstOrDefault(x => x.IdCatalogo == DatosFactura.tipo_doc);
                 }
                 await loadingDialog.DismissAsync();
             }
@@ -1317,7 +1319,7 @@ namespace Zenlano.ViewModel.Home.PopupPages
                             PrecioCostoEnvio = CostoEnvio,
                             PrecioTotalConEnvio = total + CostoEnvio,
                             PrecioProducto = total,
-                            IdClienteFactura = DatosFactura.IdClienteactura,
+                            IdClienteFactura = NuevoPedido.IdClienteFactura,
                             IdClienteTarjeta = (NuevoPedido.IdTipoPago == 1) ? TarjetaCliente.IdClienteTarjeta : 0,
                             Vuelto = vuelto,
                             Descripcion = "Pedido desde la app",
