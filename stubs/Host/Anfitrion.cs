@@ -46,6 +46,7 @@ namespace Zenlano.Host
             RouteServices.UrlGoogleMaps = servidor + "maps/api/";
             RouteServices.UrlFacebookGraph = servidor;
             RouteServices.UrlFirebase = servidor;
+            Xamarin.Essentials.Geocoding.UrlBase = servidor;
             if (UI == null)
             {
                 UI = new HiloUI();

@@ -20,7 +20,7 @@ namespace Zenlano.Tests
         private static WebApplication servidor;
         public static string Url { get; private set; }
 
-        public static App Iniciar(bool recordarSesion = false)
+        public static App Iniciar(bool recordarSesion = false, bool conservarDatos = false)
         {
             if (servidor == null)
             {
@@ -31,9 +31,26 @@ namespace Zenlano.Tests
                 servidor = ServidorZenlano.Crear(Url);
                 servidor.StartAsync().GetAwaiter().GetResult();
             }
-            Preferences.Clear();
+            if (!conservarDatos) Preferences.Clear();
             if (recordarSesion) Preferences.Set("precuerda", "1");
             return Anfitrion.Iniciar(Url);
+        }
+
+        /// <summary>Inicia la app y entra como lo haría el usuario desde CP_Login.</summary>
+        public static async Task<Zenlano.View.MenuPrincipal.MasterDetailPages.GenericMenu> IniciarSesion(string correo = "ana@zenlano.pe", string clave = "ana12345")
+        {
+            Iniciar();
+            var login = await Pagina<Zenlano.View.Login.ContentPages.CP_Login>();
+            await Anfitrion.Esperar(() => App.CollectionTipoPago.Count > 0 && !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(), "datos de la app");
+            await Anfitrion.EnUI(() =>
+            {
+                login.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtUsuario").Text = correo;
+                login.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtClave").Text = clave;
+                login.FindByName<Button>("BotonLogin").SendClicked();
+            });
+            await Anfitrion.Esperar(() => Application.Current.MainPage is Zenlano.View.MenuPrincipal.MasterDetailPages.GenericMenu && App.User?.CodUsuario == correo
+                && !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(), "menú de " + correo);
+            return (Zenlano.View.MenuPrincipal.MasterDetailPages.GenericMenu)Application.Current.MainPage;
         }
 
         public static Task<T> Pagina<T>(int segundos = 20) where T : Page => Pagina<T>(p => true, segundos);

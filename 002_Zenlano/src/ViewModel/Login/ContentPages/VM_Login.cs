@@ -682,7 +682,7 @@ namespace Zenlano.ViewModel.Login.ContentPages
 
                                 Notificacion(dataServicio2.NumRel.ToString());
 
-                                string sUserCollection = Newtonsoft.Json.JsonConvert.SerializeObject(new ESecureData() { Clave = Usuario.Clave, CodUsuario = Usuario.CodUsuario, NumRel = Usuario.NumRel.ToString(), TokenFacebook = Usuario.TokenFacebook });
+                                string sUserCollection = Newtonsoft.Json.JsonConvert.SerializeObject(new ESecureData() { Clave = Usuario.Clave, CodUsuario = dataenviar.CodUsuario, NumRel = dataenviar.NumRel.ToString(), TokenFacebook = dataenviar.TokenFacebook });
                                 Preferences.Set("psecuredata", sUserCollection);
                                 Preferences.Set("precuerda", "1");
                                 Preferences.Set("pconfb", "1");
