@@ -154,6 +154,8 @@ namespace Zenlano
                     // Reads the static ModalBuscandoConductor on every tick. A later call that
                     // replaces it also moves this timer onto the new popup.
                     VM_BusandoConductor vm = (VM_BusandoConductor)ModalBuscandoConductor.BindingContext;
+                    if (vm.PedidoAceptadoShow)
+                        return false;
                     vm.IdPedido = IdPedido;
                     vm.PedidoAsignado = true;
                     string IdPedidoParameter = IdPedido;

@@ -57,8 +57,9 @@ namespace Zenlano.Tests
 
         public static async Task<T> Pagina<T>(Func<T, bool> condicion, int segundos = 20) where T : Page
         {
-            await Anfitrion.Esperar(() => Anfitrion.PaginaActual is T p && condicion(p), typeof(T).Name, segundos);
-            return (T)Anfitrion.PaginaActual;
+            T pagina = null;
+            await Anfitrion.Esperar(() => (pagina = Anfitrion.PaginaActual as T) != null && condicion(pagina), typeof(T).Name, segundos);
+            return pagina;
         }
 
         public static Task Alerta(string texto, int segundos = 20) =>
