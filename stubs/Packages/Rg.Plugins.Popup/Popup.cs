@@ -95,9 +95,3 @@ namespace Rg.Plugins.Popup.Services
         }
     }
 }
-
-namespace Rg.Plugins.Popup.Extensions
-{
-    // Only so that the app's `using Rg.Plugins.Popup.Extensions;` resolves; nothing from it is called.
-    static class Ninguno { }
-}

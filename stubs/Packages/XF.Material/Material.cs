@@ -170,8 +170,3 @@ namespace XF.Material.Forms.UI.Dialogs.Configurations
         public int InputMaxLength { get; set; } = -1;
     }
 }
-
-// Only so that the app's usings of these namespaces resolve; nothing from them is called.
-namespace XF.Material.Forms.Models { static class Ninguno { } }
-namespace XF.Material.Forms.Resources { static class Ninguno { } }
-namespace XF.Material.Forms.UI.Internals { static class Ninguno { } }

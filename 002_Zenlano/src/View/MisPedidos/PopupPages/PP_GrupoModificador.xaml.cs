@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Xamarin.Forms.Xaml;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Zenlano.Model;

@@ -8,7 +8,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using XamarinFastEntrySample.FastEntry;
 using Rg.Plugins.Popup.Pages;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using Zenlano.Model.Culqi;
 using Zenlano.Model.Delivery;
@@ -17,12 +16,9 @@ using CynoZa.XamarinForms.Model;
 using CynoZa.XamarinForms.Enum;
 using CynoZa.XamarinForms.Controls;
 using Zenlano.Configuration;
-using XF.Material.Forms.Models;
-using XF.Material.Forms.Resources;
 using XF.Material.Forms.UI;
 using XF.Material.Forms.UI.Dialogs;
 using XF.Material.Forms.UI.Dialogs.Configurations;
-using XF.Material.Forms.UI.Internals;
 
 namespace Zenlano.View.Tarjeta.PopupPages
 {
