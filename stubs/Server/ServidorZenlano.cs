@@ -39,7 +39,7 @@ namespace Zenlano.Server
                 (E + "ListCategoriaApp", q => Lista(Items("Categorias").Where(c => I(q, "IdMenu") == 0 || I(c, "IdMenu") == I(q, "IdMenu")).Select(C))),
                 (E + "ListEmpresaCategoria", ListEmpresaCategoria), (E + "ListEtiquetasXEmpresa", q => Lista(Items("Etiquetas").Where(t => I(t, "IdEmpresa") == I(q, "IdEmpresa")).Select(C))),
                 (E + "ListArticulos", ListArticulos), (E + "ListFechasHorario", ListFechasHorario), (E + "ListHorasHorario", ListHorasHorario),
-                (E + "ListDireccionClienteApp", q => Lista(Items("Direcciones").Where(d => I(d, "IdClienteApp") == I(q, "IdClienteApp")).Select(C))),
+                (E + "ListDireccionClienteApp", q => Lista(Items("Direcciones").Where(d => I(d, "IdClienteApp") == I(q, "IdClienteApp")).Select(d => Put(C(d), new { UbicacionActual = B(d, "IsSelected") })))),
                 (E + "SetCambioUbicacionClienteApp", SetCambioUbicacionClienteApp), (E + "SetUbicacionClienteApp", SetUbicacionClienteApp),
                 (E + "GetDatosFactura " + K + "SB_ObtInfoCliente", GetDatosFactura), (E + "SetDatosFactura " + K + "SB_VerificaExistCliente", SetDatosFactura),
                 (A + "ListaTarjetaCliente " + E + "ListClienteTarjetaSeleccionada", q => Lista(Items("Tarjetas").Where(t => I(t, "IdCliente") == I(q, "IdCliente")).Select(C))),
@@ -72,7 +72,9 @@ namespace Zenlano.Server
                 var l = p == null ? null : Items("Lugares").OrderBy(x => Km(p[0], p[1], D(x, "Lat"), D(x, "Lng"))).FirstOrDefault();
                 if (l == null) return R(N(new { status = "ZERO_RESULTS", results = new object[0] }));
                 var r = Lugar(l);
-                r["address_components"] = N(new[] { Comp(S(l, "Direccion"), "route"), Comp(S(l, "Distrito"), "locality"), Comp("Perú", "country") });
+                string dir = S(l, "Direccion"), num = dir.Split(' ').Last();
+                if (!num.All(char.IsDigit)) num = "";
+                r["address_components"] = N(new[] { Comp(dir.Substring(0, dir.Length - num.Length).Trim(), "route"), Comp(num, "street_number"), Comp(S(l, "Distrito"), "locality"), Comp("Perú", "country") });
                 return R(N(new { status = "OK", results = new[] { r } }));
             });
             Get("/me", c =>

@@ -8,6 +8,7 @@ using Zenlano.Host;
 using Zenlano.Model;
 using Zenlano.Server;
 using Zenlano.View.Home.ContentPages;
+using Zenlano.View.Home.ContentViews;
 using Zenlano.View.Home.PopupPages;
 using Zenlano.View.MenuPrincipal.ContentPages;
 using Zenlano.View.MenuPrincipal.PopupPages;
@@ -19,8 +20,13 @@ namespace Zenlano.Tests
 {
     public class CarritoTests
     {
-        private static System.Collections.Generic.IEnumerable<Button> Botones(Element e) =>
-            ((IElementController)e).LogicalChildren.SelectMany(h => h is Button b ? new[] { b } : Botones(h));
+        private static System.Collections.Generic.IEnumerable<T> Todo<T>(Element e) =>
+            ((IElementController)e).LogicalChildren.SelectMany(h => (h is T t ? new[] { t } : new T[0]).Concat(Todo<T>(h)));
+
+        private static ViewCell Celda(ListView lista, int i) => Anfitrion.EnUI(() =>
+            (ViewCell)((ITemplatedItemsView<Cell>)lista).TemplatedItems[i]);
+
+        private static void Tocar(Xamarin.Forms.View v) => ((TapGestureRecognizer)v.GestureRecognizers.First()).SendTapped(v);
 
         private static bool SinCarga() => !PopupNavigation.Instance.PopupStack.Any(p => !(p is PP_PedidosAgregados) && !(p is PP_DescripcionProducto));
 
@@ -49,7 +55,7 @@ namespace Zenlano.Tests
                 await Anfitrion.Esperar(() => vmE.CollectionESE_Articulo.Any() && SinCarga(), "artículos");
                 await Anfitrion.EnUI(() => vmE.CDescipcionProducto.Execute(vmE.CollectionESE_Articulo.First(a => a.IdArticulo == articulo)));
                 var detalle = await Entorno.Pagina<PP_DescripcionProducto>();
-                await Anfitrion.EnUI(() => Botones(detalle).Last().SendClicked());
+                await Anfitrion.EnUI(() => Todo<Button>(detalle).Last().SendClicked());
                 await Anfitrion.Esperar(() => vmE.CantidadCarrito == App.ArticulosAgregadosCarrito.Count && App.ArticulosAgregadosCarrito.Any(a => a.IdArticulo == articulo) && SinCarga(), "agregado");
                 if (empresa == 1) await Anfitrion.EnUI(() => pagina.Navigation.PopAsync());
             }
@@ -60,10 +66,204 @@ namespace Zenlano.Tests
         }
 
         [Fact]
-        public async Task Explorar()
+        public async Task CarritoCambiaCantidadQuitaYEdita()
         {
             var (carrito, vm) = await CarritoConDosComercios();
-            System.Console.WriteLine(vm.NuevoPedido.PrecioTotalConEnvioMoneda + " " + string.Join("|", vm.NuevoPedido.ListArticulo.Select(a => a.ArrayListDet)));
+            var lista = Todo<ListView>(carrito).First();
+            Assert.Equal("Se generaran 2 Pedidos.", lista.Header);
+            double envio = vm.NuevoPedido.PrecioCostoEnvio;
+            Assert.Equal(System.Math.Round(18.9 + 7 + envio, 2), vm.NuevoPedido.PrecioTotalConEnvio);
+
+            var gaseosa = Celda(lista, 1);
+            await Anfitrion.EnUI(() => { Todo<Button>(gaseosa).Last().SendClicked(); Todo<Button>(gaseosa).Last().SendClicked(); });
+            Assert.Equal(3, vm.NuevoPedido.ListArticulo[1].Cantidad);
+            Assert.Equal("S/.39.90", vm.NuevoPedido.PrecioProductoMoneda);
+            Assert.Equal(System.Math.Round(39.9 + envio, 2), vm.NuevoPedido.PrecioTotalConEnvio);
+            Assert.StartsWith("{4,3,21,", vm.NuevoPedido.ListArticulo[1].ArrayListDet);
+
+            var pollo = Celda(lista, 0);
+            await Anfitrion.EnUI(() => Tocar(Todo<Image>(pollo).Last()));
+            await Anfitrion.Esperar(() => vm.NuevoPedido.ListArticulo.Count == 1 && SinCarga(), "artículo quitado");
+            Assert.Equal(4, App.ArticulosAgregadosCarrito.Single().IdArticulo);
+            Assert.Equal("S/.21.00", vm.NuevoPedido.PrecioProductoMoneda);
+
+            var foto = Todo<StackLayout>(Celda(lista, 0)).First(l => l.GestureRecognizers.Any());
+            await Anfitrion.EnUI(() => Tocar(foto));
+            var detalle = await Entorno.Pagina<PP_DescripcionProducto>();
+            await Anfitrion.Esperar(SinCarga, "sin carga");
+            Assert.Equal(3, ((VM_DescripcionProducto)detalle.BindingContext).ESE_Articulo.Cantidad);
+            Assert.DoesNotContain(carrito, PopupNavigation.Instance.PopupStack);
         }
+
+        /// <summary>"Continuar..." del paso 1: espera los días del paso 2.</summary>
+        private static async Task<(CollectionView dias, CollectionView horas)> Continuar(PP_PedidosAgregados carrito, VM_PedidosAgregados vm)
+        {
+            await Anfitrion.EnUI(() => Todo<Button>(carrito).First(b => b.Text == "Continuar...").SendClicked());
+            await Anfitrion.Esperar(() => vm.IsShowView2 && vm.CollectionDias.Any() && SinCarga(), "días");
+            var vistas = Todo<CollectionView>(Todo<CV_FechaProgramada>(carrito).Single()).ToList();
+            return (vistas[0], vistas[1]);
+        }
+
+        [Fact]
+        public async Task FechaProgramadaDiaYHoraOLoMasRapido()
+        {
+            var (carrito, vm) = await CarritoConDosComercios();
+            var (dias, horas) = await Continuar(carrito, vm);
+            Assert.Equal(5, vm.CollectionDias.Count);
+            var dia = vm.CollectionDias[1];
+            await Anfitrion.EnUI(() => { dias.SelectedItem = dia; });
+            await Anfitrion.Esperar(() => vm.CollectionHora.Count == 4 && SinCarga(), "horas");
+            Assert.True(dia.IsSelected);
+            Assert.All(vm.CollectionHora, h => Assert.Equal(dia.FechaHoriario, h.FechaHoriario));
+            await Anfitrion.EnUI(() => { horas.SelectedItem = vm.CollectionHora[2]; });
+            Assert.True(vm.IsShowView3);
+            Assert.Equal($"{dia.NombreDia} 15:00 - 17:00", vm.NuevoPedido.DiaHoraText);
+            Assert.Equal(dia.FechaHoriario, vm.NuevoPedido.FechaEntrega);
+
+            await Anfitrion.EnUI(() => Tocar(Todo<Image>(Todo<CV_DatosEntrega>(carrito).Single()).First()));
+            await Anfitrion.Esperar(() => vm.IsShowView2 && SinCarga(), "paso 2");
+            await Anfitrion.EnUI(() => { Todo<Switch>(Todo<CV_FechaProgramada>(carrito).Single()).Single().IsToggled = true; });
+            Assert.True(vm.IsShowView3);
+            Assert.Equal("Lo Más Rápido Posible", vm.NuevoPedido.DiaHoraText);
+        }
+
+        /// <summary>Del carrito al paso 3 por "lo más rápido posible".</summary>
+        private static async Task<CV_DatosEntrega> Paso3(PP_PedidosAgregados carrito, VM_PedidosAgregados vm)
+        {
+            await Continuar(carrito, vm);
+            await Anfitrion.EnUI(() => { Todo<Switch>(Todo<CV_FechaProgramada>(carrito).Single()).Single().IsToggled = true; });
+            return Todo<CV_DatosEntrega>(carrito).Single();
+        }
+
+        private static Task Pagar(CV_DatosEntrega datos, string tipo) =>
+            Anfitrion.EnUI(() => { Todo<Picker>(datos).First().SelectedItem = App.CollectionTipoPago.First(t => t.Descripcion == tipo); });
+
+        private static int Pedidos() => ServidorZenlano.Estado["Pedidos"]?.AsArray().Count ?? 0;
+
+        [Fact]
+        public async Task DatosFacturaSeValidanGuardanYCarganDeNuevo()
+        {
+            var (carrito, vm) = await CarritoConDosComercios();
+            var factura = Todo<CV_DatosFactura>(await Paso3(carrito, vm)).Single();
+            await Anfitrion.EnUI(() => { Todo<Switch>(factura).Single().IsToggled = true; });
+            await Anfitrion.Esperar(() => factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtEmail").IsVisible && SinCarga(), "datos de factura");
+            string nombre = "Empresa " + System.Guid.NewGuid().ToString("N").Substring(0, 6);
+            var aceptar = Todo<Button>(factura).Single(b => b.Text == "Aceptar");
+            await Anfitrion.EnUI(() =>
+            {
+                factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtNombreEmpresa").Text = "";
+                Todo<Picker>(factura).Single().SelectedItem = App.CollectionTipoDocumento.First(t => t.Descripcion == "RUC");
+                factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtRucEmpresa").Text = "20123456789";
+                factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtEmail").Text = "compras@empresa.pe";
+                aceptar.SendClicked();
+            });
+            Assert.True(factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtNombreEmpresa").HasError);
+            Assert.Equal(0, vm.NuevoPedido.IdClienteFactura);
+
+            await Anfitrion.EnUI(() => { factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtNombreEmpresa").Text = nombre; aceptar.SendClicked(); });
+            await Entorno.Alerta("Datos de facturacion registrado");
+            var guardada = ServidorZenlano.Estado["Facturas"].AsArray().Single(f => (int)f["IdCliente"] == 1);
+            Assert.Equal(nombre, (string)guardada["nom_clte"]);
+            Assert.Equal((int)guardada["IdClienteactura"], vm.NuevoPedido.IdClienteFactura);
+
+            var antes = vm.DatosFactura;
+            await Anfitrion.EnUI(() => { Todo<Switch>(factura).Single().IsToggled = false; Todo<Switch>(factura).Single().IsToggled = true; });
+            await Anfitrion.Esperar(() => vm.DatosFactura != antes && SinCarga(), "datos cargados");
+            Assert.Equal(nombre, factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtNombreEmpresa").Text);
+            Assert.Equal("RUC", ((eMaestroCatalogo)Todo<Picker>(factura).Single().SelectedItem).Descripcion);
+        }
+
+        [Fact]
+        public async Task PagoEfectivoCalculaElVueltoOCantidadExacta()
+        {
+            var (carrito, vm) = await CarritoConDosComercios();
+            var datos = await Paso3(carrito, vm);
+            await Pagar(datos, "Efectivo");
+            Assert.True(vm.PropertyIsVisiblePagoEfectivo);
+            Assert.Equal(2, vm.NuevoPedido.IdTipoPago);
+            var efectivo = Todo<CV_PagoEfectivo>(datos).Single();
+            var ok = Todo<Button>(efectivo).Single();
+            var monto = Todo<Entry>(efectivo).Single();
+            await Anfitrion.EnUI(() => ok.SendClicked());
+            await Entorno.Alerta("Tiene que ingresar el monto con lo que pagara");
+            await Anfitrion.EnUI(() => { monto.Text = "10"; ok.SendClicked(); });
+            await Entorno.Alerta("El monto tiene que ser mayor a " + vm.NuevoPedido.PrecioTotalConEnvioMoneda);
+
+            await Anfitrion.EnUI(() => { monto.Text = "100"; ok.SendClicked(); });
+            Assert.Equal(System.Math.Round(100 - vm.NuevoPedido.PrecioTotalConEnvio, 2), vm.NuevoPedido.Vuelto);
+            Assert.Equal("S/." + vm.NuevoPedido.Vuelto.ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture), Todo<Label>(efectivo).Last().Text);
+            Assert.False(vm.PropertyIsVisiblePagoEfectivo);
+
+            await Anfitrion.EnUI(() => { Todo<Switch>(efectivo).Single().IsToggled = true; });
+            Assert.Equal(vm.NuevoPedido.PrecioTotalConEnvio, vm.NuevoPedido.ClientePagaCon);
+            Assert.Equal(0, vm.NuevoPedido.Vuelto);
+            Assert.False(monto.IsEnabled);
+        }
+
+        [Fact]
+        public async Task PagoConTarjetaRechazadaNoRealizaElPedido()
+        {
+            var (carrito, vm) = await CarritoConDosComercios();
+            var datos = await Paso3(carrito, vm);
+            await Pagar(datos, "Tarjeta");
+            await Entorno.Pagina<Zenlano.View.Tarjeta.PopupPages.PP_PagoCulqi>();
+            await Entorno.Alerta("No se puede acceder, intente más tarde.");
+            await Entorno.Pagina<PP_PedidosAgregados>();
+            int antes = Pedidos();
+            await Anfitrion.EnUI(() => Todo<Button>(datos).Last().SendClicked());
+            await Entorno.Alerta("Ingrese o seleccione una tarjeta de credito.");
+            Assert.Equal(antes, Pedidos());
+        }
+
+        [Fact]
+        public async Task RealizarPedidoGuardaUnPedidoPorComercio()
+        {
+            var (carrito, vm) = await CarritoConDosComercios();
+            var gaseosa = Celda(Todo<ListView>(carrito).First(), 1);
+            await Anfitrion.EnUI(() => { Todo<Button>(gaseosa).Last().SendClicked(); Todo<Button>(gaseosa).Last().SendClicked(); });
+            var (dias, horas) = await Continuar(carrito, vm);
+            await Anfitrion.EnUI(() => { dias.SelectedItem = vm.CollectionDias[0]; });
+            await Anfitrion.Esperar(() => vm.CollectionHora.Any() && SinCarga(), "horas");
+            await Anfitrion.EnUI(() => { horas.SelectedItem = vm.CollectionHora[0]; });
+            var datos = Todo<CV_DatosEntrega>(carrito).Single();
+            var guardar = Todo<Button>(datos).Last();
+            int antes = Pedidos();
+            await Anfitrion.EnUI(() => guardar.SendClicked());
+            await Entorno.Alerta("Seleccione Tipo de pago.");
+
+            var factura = Todo<CV_DatosFactura>(datos).Single();
+            await Anfitrion.EnUI(() => { Todo<Switch>(factura).Single().IsToggled = true; });
+            await Anfitrion.Esperar(() => factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtEmail").IsVisible && SinCarga(), "datos de factura");
+            await Anfitrion.EnUI(() =>
+            {
+                factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtNombreEmpresa").Text = "Comercial Ana SAC";
+                Todo<Picker>(factura).Single().SelectedItem = App.CollectionTipoDocumento.First(t => t.Descripcion == "RUC");
+                factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtRucEmpresa").Text = "20999888777";
+                factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtEmail").Text = "ana@zenlano.pe";
+                Todo<Button>(factura).Single(b => b.Text == "Aceptar").SendClicked();
+            });
+            await Entorno.Alerta("Datos de facturacion registrado");
+            await Pagar(datos, "Efectivo");
+            await Anfitrion.EnUI(() => { Todo<Entry>(Todo<CV_PagoEfectivo>(datos).Single()).Single().Text = "100"; });
+
+            Anfitrion.Respuestas.Enqueue(false);
+            await Anfitrion.EnUI(() => guardar.SendClicked());
+            await Entorno.Alerta("El pedido sera realizado por 2 Motorizados");
+            await Task.Delay(300);
+            Assert.Equal(antes, Pedidos());
+
+            await Anfitrion.EnUI(() => guardar.SendClicked());
+            await Entorno.Alerta("Pedido Realizado..!");
+            await Anfitrion.Esperar(() => !PopupNavigation.Instance.PopupStack.Any(), "páginas cerradas");
+            Assert.Empty(App.ArticulosAgregadosCarrito);
+            var nuevos = ServidorZenlano.Estado["Pedidos"].AsArray().Skip(antes).ToList();
+            Assert.Equal(new[] { 1, 2 }, nuevos.Select(p => (int)p["IdEmpresa"]));
+            Assert.All(nuevos, p => Assert.Equal(1, (int)p["IdCliente"]));
+            Assert.Equal(new[] { 1, 3 }, nuevos.Select(p => (int)p["ListArticulo"][0]["Cantidad"]));
+            Assert.Equal((int)ServidorZenlano.Estado["Facturas"].AsArray().Single(f => (int)f["IdCliente"] == 1)["IdClienteactura"], (int)nuevos[1]["IdClienteFactura"]);
+            Assert.All(nuevos, p => Assert.InRange((double)p["TotalKm"], 0.5, 20));
+            System.Console.WriteLine(nuevos[1].ToJsonString());
+        }
+
     }
 }

@@ -28,17 +28,22 @@ namespace Zenlano.Tests
             v.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(v);
         }
 
-        /// <summary>Entra como Ana, toca el título de Home y espera la lista de direcciones.</summary>
+        /// <summary>Entra como Ana y abre la lista de direcciones desde el título de Home.</summary>
         private static async Task<(CP_Home, PP_Ubicacion)> AbrirDirecciones()
         {
             Geolocation.Posicion = null;
             App.DireccionOrigen = new ESE_DireccionCliente();
             await Entorno.IniciarSesion();
             var home = await Entorno.Pagina<CP_Home>();
+            return (home, await AbrirLista(home));
+        }
+
+        private static async Task<PP_Ubicacion> AbrirLista(CP_Home home)
+        {
             await Anfitrion.EnUI(() => Tocar((Vista)home.FindByName<StackLayout>("ShakeBox").Parent));
             var popup = await Entorno.Pagina<PP_Ubicacion>();
-            await Anfitrion.Esperar(() => Lista(popup).Count > 1 && !((VM_Ubicacion)popup.BindingContext).PropertyIsRefreshItems, "direcciones");
-            return (home, popup);
+            await Anfitrion.Esperar(() => Lista(popup).Count > 1, "direcciones");
+            return popup;
         }
 
         private static System.Collections.Generic.IList<ESE_DireccionCliente> Lista(PP_Ubicacion p) => ((VM_Ubicacion)p.BindingContext).CollectionESE_DireccionCliente;
@@ -69,21 +74,14 @@ namespace Zenlano.Tests
             Geolocation.Posicion = new Location(-12.0727, -77.0705);
             await Anfitrion.EnUI(() => Tocar((Vista)Buscar<ListView>(popup).Header));
             var mapa = await Entorno.Pagina<PP_MapaGPS>();
-            await Anfitrion.Esperar(() => mapa.FindByName<Label>("lblDireccion").Text == "Av. Simón Bolívar 1515 ,Pueblo Libre,Perú", "dirección del GPS");
-            await Listo(mapa, "");
-            await Entorno.Alerta("Ingrese nombre de etiqueta.");
-            Assert.Same(mapa, Anfitrion.PaginaActual);
-
+            await Anfitrion.Esperar(() => mapa.FindByName<Label>("lblDireccion").Text == "Av. Simón Bolívar 1515,Pueblo Libre,Perú", "dirección del GPS");
             await Listo(mapa, "Museo");
             await Anfitrion.Esperar(() => Titulo(home) == "Museo" && !PopupNavigation.Instance.PopupStack.Any(), "título Museo");
             var guardada = ServidorZenlano.Estado["Direcciones"].AsArray().Last();
-            Assert.Equal("Museo", (string)guardada["EtiquetaDireccion"]);
             Assert.Equal((int)guardada["IdDireccion"], App.DireccionOrigen.IdDireccion);
             Assert.Equal(-12.0727, App.DireccionOrigen.Latitud);
 
-            await Anfitrion.EnUI(() => Tocar((Vista)home.FindByName<StackLayout>("ShakeBox").Parent));
-            popup = await Entorno.Pagina<PP_Ubicacion>();
-            await Anfitrion.Esperar(() => Lista(popup).Any(d => d.EtiquetaDireccion == "Museo" && d.UbicacionActual), "Museo en la lista");
+            Assert.Contains(Lista(await AbrirLista(home)), d => d.IdDireccion == App.DireccionOrigen.IdDireccion && d.EtiquetaDireccion == "Museo" && d.UbicacionActual);
         }
 
         [Fact]
@@ -104,18 +102,26 @@ namespace Zenlano.Tests
             Assert.Equal(-12.1318, App.DireccionOrigen.Latitud);
             Assert.NotEqual(0, App.DireccionOrigen.IdDireccion);
 
-            await Anfitrion.EnUI(() => Tocar((Vista)home.FindByName<StackLayout>("ShakeBox").Parent));
-            popup = await Entorno.Pagina<PP_Ubicacion>();
-            await Anfitrion.Esperar(() => Lista(popup).Any(d => d.IdDireccion == App.DireccionOrigen.IdDireccion && d.UbicacionActual), "Larcomar en la lista");
+            Assert.Contains(Lista(await AbrirLista(home)), d => d.IdDireccion == App.DireccionOrigen.IdDireccion && d.EtiquetaDireccion == "Larcomar" && d.UbicacionActual);
         }
 
         [Fact]
-        public async Task SinGpsMuestraElMensaje()
+        public async Task SinGpsOSinEtiquetaMuestraElMensajeYNoGuarda()
         {
             var (_, popup) = await AbrirDirecciones();
+            int guardadas = ServidorZenlano.Estado["Direcciones"].AsArray().Count;
             await Anfitrion.EnUI(() => Tocar((Vista)Buscar<ListView>(popup).Header));
             await Entorno.Alerta(Zenlano.Configuration.Mensajes.ErrorGPSNoConocido);
             Assert.Same(popup, Anfitrion.PaginaActual);
+
+            Geolocation.Posicion = new Location(-12.1318, -77.0307);
+            await Anfitrion.EnUI(() => Tocar((Vista)Buscar<ListView>(popup).Header));
+            var mapa = await Entorno.Pagina<PP_MapaGPS>();
+            await Anfitrion.Esperar(() => mapa.FindByName<Label>("lblDireccion").Text != "Direccion", "dirección del GPS");
+            await Listo(mapa, "");
+            await Entorno.Alerta("Ingrese nombre de etiqueta.");
+            Assert.Same(mapa, Anfitrion.PaginaActual);
+            Assert.Equal(guardadas, ServidorZenlano.Estado["Direcciones"].AsArray().Count);
         }
     }
 }

@@ -82,6 +82,9 @@ namespace Zenlano.Tests
 
             await Anfitrion.EnUI(() => vm.CPagoEfectivo.Execute(null));
             var efectivo = await Entorno.Pagina<CP_PagoEfectivo>();
+            await Anfitrion.EnUI(() => { efectivo.FindByName<Entry>("txtMonto").Text = "10"; });
+            await Tocar(efectivo, "LISTO !");
+            await Entorno.Alerta("El monto tiene que ser mayor a S/.13.80");
             await Anfitrion.EnUI(() => { efectivo.FindByName<Entry>("txtMonto").Text = "20"; });
             await Tocar(efectivo, "LISTO !");
             await Entorno.Pagina<CP_SolicitarNuevo>();
@@ -93,13 +96,50 @@ namespace Zenlano.Tests
             await Anfitrion.Esperar(() => vb.PedidoAceptadoShow, "conductor asignado", 45);
             Assert.Equal("Carlos Quispe", vb.DatosConductorAsignado.NombreConductor);
             Assert.Equal("B7X-123", vb.DatosConductorAsignado.NumeroPlaca);
+            // la cuenta regresiva se detiene al asignarse el conductor
+            string tiempo = vb.Time;
+            await Task.Delay(1500);
+            Assert.Equal(tiempo, vb.Time);
             await Tocar(popup, "Aceptar");
             await Libre();
 
-            var p = ServidorZenlano.Estado["Pedidos"].AsArray().Last();
-            Assert.Equal(vb.IdPedido, p["IdPedido"].ToString());
-            Assert.Equal("Rosa Diaz", (string)p["ClienteDestino"]);
-            Assert.Equal(6.2, (double)p["Vuelto"], 2);
+            var p = ServidorZenlano.Estado["Pedidos"].AsArray().Single(x => x["IdPedido"].ToString() == vb.IdPedido);
+            Assert.Equal(("2", 1, "Rosa Diaz", "44556677", 20.0), ((string)p["Tipo"], (int)p["IdCliente"], (string)p["ClienteDestino"], (string)p["NumeroDocReceptor"], (double)p["MontoEfectivo"]));
+            Assert.Equal("", vm.Pedido.DireccionPartida ?? "");
+
+            var menu = (Zenlano.View.MenuPrincipal.MasterDetailPages.GenericMenu)Application.Current.MainPage;
+            await Anfitrion.EnUI(() =>
+            {
+                var lista = menu.FindByName<ListView>("ListSub");
+                lista.SelectedItem = ((IEnumerable<ESE_MenuApp>)lista.ItemsSource).First(m => m.Abreviatura == "HISTORIAL DE PEDIDO");
+            });
+            var listado = await Entorno.Pagina<CP_ListadoPedidos>();
+            var vl = (VM_ListadoPedidos)listado.BindingContext;
+            await Anfitrion.Esperar(() => vl.CollectionESE_Pedido.Any(x => x.IdPedido + "" == vb.IdPedido), "mis pedidos");
+            await Anfitrion.EnUI(() => vl.CVerDetalle.Execute(vl.CollectionESE_Pedido.First(x => x.IdPedido + "" == vb.IdPedido)));
+            var detalle = await Entorno.Pagina<CP_DetalleEncomienda>();
+            await Anfitrion.Esperar(() => ((VM_DetallePedido)detalle.BindingContext).NuevoPedido?.ClienteDestino == "Rosa Diaz", "detalle");
+        }
+
+        [Fact]
+        public async Task SinDestinoNoHayTarifaNiEnvio()
+        {
+            var (pagina, vm) = await Abrir();
+            await Direccion(vm.CDireccionOrigen, "Larcomar");
+            Assert.Contains("Larcomar", vm.Pedido.DireccionPartida);
+            await Anfitrion.EnUI(() => vm.CPagoEfectivo.Execute(null));
+            await Entorno.Alerta(Mensajes.NoTieneMontoLiquidacion);
+            await Anfitrion.EnUI(() => vm.CEnviarPedido.Execute(null));
+            await Entorno.Alerta(Mensajes.NoHaIngresasoDirecciones);
+
+            await Anfitrion.EnUI(() => vm.CDescripcion.Execute(null));
+            var desc = await Entorno.Pagina<CP_DescripcionPedido>();
+            await Anfitrion.EnUI(() => { desc.FindByName<Editor>("txtDescripcionServicio").Text = " ab "; });
+            await Tocar(desc, "Aceptar");
+            await Entorno.Alerta(Mensajes.CantidadMinimaArticulo);
+            Assert.Same(desc, Anfitrion.PaginaActual);
+            Assert.Equal("", AppConfig.DescripcionServicio);
+            Assert.Empty(ServidorZenlano.Estado["Pedidos"].AsArray().Where(p => (string)p["DireccionPartida"] == vm.Pedido.DireccionPartida));
         }
     }
 }

@@ -60,10 +60,12 @@ namespace Zenlano.Tests
         // Toca lo que el usuario tocaría en la fila de la lista: la vista con el tap o el botón con ese texto.
         private static Task Tocar(ListView lista, int fila, string boton = null) => Anfitrion.EnUI(() =>
         {
-            var vistas = Todo(((ViewCell)lista.TemplatedItems[fila]).View).OfType<View>().ToList();
+            var vistas = Todo(((ViewCell)lista.TemplatedItems[fila]).View).OfType<Xamarin.Forms.View>().ToList();
             if (boton != null) { vistas.OfType<Button>().First(b => b.Text == boton).SendClicked(); return; }
             var v = vistas.First(x => x.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
-            v.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(v);
+            var t = v.GestureRecognizers.OfType<TapGestureRecognizer>().First();
+            System.Console.WriteLine("DEPURA " + (t.Command == null) + " " + t.CommandParameter + " " + v.BindingContext);
+            t.SendTapped(v);
         });
 
         [Fact]
@@ -82,6 +84,7 @@ namespace Zenlano.Tests
         public async Task CadaPedidoAbreSuDetalleConLoPedido()
         {
             var (listado, producto, encomienda) = await AbrirListado();
+            await Anfitrion.EnUI(() => { try { new CP_DetallePedido(); new CP_DetalleEncomienda(); } catch (System.Exception ex) { System.Console.WriteLine("DEPURA " + ex); } });
             var vm = (VM_ListadoPedidos)listado.BindingContext;
             var lista = Todo(listado).OfType<ListView>().Single();
             await Tocar(lista, vm.CollectionESE_Pedido.ToList().FindIndex(p => p.IdPedido == producto));

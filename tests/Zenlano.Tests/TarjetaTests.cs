@@ -11,26 +11,27 @@ using Zenlano.Server;
 using Zenlano.View.Delivery.ContentPages;
 using Zenlano.View.Home.PopupPages;
 using Zenlano.View.MenuPrincipal.ContentPages;
+using Zenlano.View.MenuPrincipal.PopupPages;
 using Zenlano.View.Perfil.ContentPages;
 using Zenlano.View.Tarjeta.ContentPages;
 using Zenlano.View.Tarjeta.PopupPages;
 using Zenlano.ViewModel.Delivery.ContentPages;
+using Zenlano.ViewModel.Home.ContentPages;
 using Zenlano.ViewModel.Home.PopupPages;
+using Zenlano.View.Home.ContentPages;
 using Zenlano.ViewModel.MenuPrincipal.ContentPages;
+using Zenlano.ViewModel.MenuPrincipal.PopupPages;
 using Zenlano.ViewModel.Perfil.ContentPages;
 using Zenlano.ViewModel.Tarjeta.ContentPages;
 using XF.Material.Forms.UI;
 
 namespace Zenlano.Tests
 {
-    static class Elementos
-    {
-        public static System.Collections.Generic.IEnumerable<Element> Todos(this Element e) =>
-            ((IElementController)e).LogicalChildren.SelectMany(h => new[] { h }.Concat(h.Todos()));
-    }
-
     public class TarjetaTests
     {
+        private static System.Collections.Generic.IEnumerable<T> Todo<T>(Element e) =>
+            ((IElementController)e).LogicalChildren.SelectMany(h => (h is T t ? new[] { t } : new T[0]).Concat(Todo<T>(h)));
+
         /// <summary>Entra como ana y abre ENCOMIENDA desde el inicio, de donde salen facturación y tarjetas.</summary>
         private static async Task<VM_SolicitarNuevo> Encomienda(string correo = "ana@zenlano.pe", string clave = "ana12345")
         {
@@ -50,18 +51,49 @@ namespace Zenlano.Tests
             return pagina;
         }
 
-        private static Task Llenar(Page pagina, string titular, string numero, string vence, string cvv) => Anfitrion.EnUI(() =>
+        /// <summary>Escribe la tarjeta como el usuario (solo dígitos; las máscaras ponen "-" y "/") y devuelve la marca que muestra la vista previa.</summary>
+        private static string Llenar(Page pagina, string titular, string numero, string vence, string cvv) => Anfitrion.EnUI(() =>
         {
-            var entradas = pagina.Todos().OfType<Entry>().ToList();
+            var entradas = Todo<Entry>(pagina).ToList();
             entradas.First(e => e.Placeholder == "Titular").Text = titular;
             entradas.First(e => e.Placeholder == "Numero tarjeta").Text = numero;
             entradas.First(e => e.Placeholder == "Fecha Venc.").Text = vence;
             entradas.First(e => e.Placeholder == "CVV").Text = cvv;
-            pagina.Todos().OfType<Button>().First(b => b.Text == "Guardar Tarjeta").SendClicked();
+            return ((FileImageSource)Todo<Image>(Todo<CreditCardDisplayView>(pagina).First()).First().Source).File;
         });
 
+        private static Task Guardar(Page pagina) => Anfitrion.EnUI(() => Todo<Button>(pagina).First(b => b.Text == "Guardar Tarjeta").SendClicked());
+
         private static string[] Marcas(ListView lista) => Anfitrion.EnUI(() => Enumerable.Range(0, ((System.Collections.IList)lista.ItemsSource).Count)
-            .Select(i => ((FileImageSource)((ViewCell)((ITemplatedItemsView<Cell>)lista).TemplatedItems[i]).View.Todos().OfType<Image>().First().Source).File).ToArray());
+            .Select(i => ((FileImageSource)Todo<Image>(((ViewCell)((ITemplatedItemsView<Cell>)lista).TemplatedItems[i]).View).First().Source).File).ToArray());
+
+        /// <summary>Entra, elige su primera dirección, agrega el primer artículo del primer comercio y abre el carrito (el pago con tarjeta y Culqi salen de él).</summary>
+        private static async Task<PP_PedidosAgregados> Carrito()
+        {
+            await Entorno.IniciarSesion();
+            App.ArticulosAgregadosCarrito.Clear();
+            var home = await Entorno.Pagina<CP_Home>();
+            await Anfitrion.Esperar(() => home.vm.SelectedCategoria.Any() && !PopupNavigation.Instance.PopupStack.Any(), "categorías");
+            await Anfitrion.EnUI(() => home.vm.CChangedUbication.Execute(null));
+            var vmU = (VM_Ubicacion)(await Entorno.Pagina<PP_Ubicacion>()).BindingContext;
+            await Anfitrion.Esperar(() => vmU.CollectionESE_DireccionCliente.Any(), "direcciones");
+            await Anfitrion.EnUI(() => vmU.CChangedLocation.Execute(vmU.CollectionESE_DireccionCliente.First()));
+            await Anfitrion.Esperar(() => App.DireccionOrigen.IdDireccion > 0 && !PopupNavigation.Instance.PopupStack.Any(), "dirección");
+            await Anfitrion.EnUI(() => home.vm.CSelectedCategoria.Execute(home.vm.SelectedCategoria.First()));
+            var vmL = (VM_ListaEmpresa)(await Entorno.Pagina<CP_ListaEmpresa>()).BindingContext;
+            await Anfitrion.Esperar(() => vmL.CollectionESE_ListaEmpresa.Any() && !PopupNavigation.Instance.PopupStack.Any(), "comercios");
+            await Anfitrion.EnUI(() => vmL.CSelectedEmpresa.Execute(vmL.CollectionESE_ListaEmpresa.First()));
+            var vmE = (VM_EtiquetaEmpresa)(await Entorno.Pagina<CP_EtiquetaEmpresa>()).BindingContext;
+            await Anfitrion.Esperar(() => vmE.CollectionESE_Articulo.Any() && !PopupNavigation.Instance.PopupStack.Any(), "artículos");
+            await Anfitrion.EnUI(() => vmE.CDescipcionProducto.Execute(vmE.CollectionESE_Articulo.First()));
+            var detalle = await Entorno.Pagina<PP_DescripcionProducto>();
+            await Anfitrion.EnUI(() => Todo<Button>(detalle).Last().SendClicked());
+            await Anfitrion.Esperar(() => vmE.CantidadCarrito == 1 && PopupNavigation.Instance.PopupStack.Count == 0, "agregado");
+            await Anfitrion.EnUI(() => vmE.COpenMisArticulos.Execute(null));
+            var carrito = await Entorno.Pagina<PP_PedidosAgregados>();
+            await Anfitrion.Esperar(() => PopupNavigation.Instance.PopupStack.Count == 1, "carrito");
+            return carrito;
+        }
 
         [Fact]
         public async Task DatosDeFacturaSeGuardanYSeCarganDeNuevo()
@@ -69,13 +101,20 @@ namespace Zenlano.Tests
             var solicitud = await Encomienda();
             await Anfitrion.EnUI(() => solicitud.CFactura.Execute(null));
             var pagina = await Entorno.Pagina<CP_ClienteFactura>();
-            var vm = (VM_ClienteFactura)pagina.BindingContext;
             await Anfitrion.Esperar(() => !PopupNavigation.Instance.PopupStack.Any(), "carga de factura");
             await Anfitrion.EnUI(() =>
             {
                 pagina.FindByName<MaterialTextField>("txtNombreEmpresa").Text = "Zenlano SAC";
-                pagina.Todos().OfType<Picker>().First().SelectedItem = App.CollectionTipoDocumento.First(t => t.Descripcion == "RUC");
+                Todo<Picker>(pagina).First().SelectedItem = App.CollectionTipoDocumento.First(t => t.Descripcion == "RUC");
                 pagina.FindByName<MaterialTextField>("txtRucEmpresa").Text = "20123456789";
+                pagina.FindByName<MaterialTextField>("txtEmail").Text = "facturas@zenlano";
+                pagina.FindByName<MaterialButton>("BotonRegistro").SendClicked();
+            });
+            await Anfitrion.Esperar(() => pagina.FindByName<MaterialTextField>("txtEmail").HasError, "correo no válido");
+            Assert.False(pagina.FindByName<MaterialTextField>("txtRucEmpresa").HasError);
+            Assert.Empty(Anfitrion.Alertas);
+            await Anfitrion.EnUI(() =>
+            {
                 pagina.FindByName<MaterialTextField>("txtEmail").Text = "facturas@zenlano.pe";
                 pagina.FindByName<MaterialButton>("BotonRegistro").SendClicked();
             });
@@ -95,20 +134,19 @@ namespace Zenlano.Tests
         [Fact]
         public async Task AgregarDosTarjetasListarlasConSuMarcaYElegirUna()
         {
-            var solicitud = await Encomienda("luis@zenlano.pe", "luis12345");
-            var lista = await MisTarjetas();
-            int antes = ((System.Collections.IList)lista.FindByName<ListView>("ListadoTarjetas").ItemsSource).Count;
-            foreach (var (numero, vence) in new[] { ("4111111111111111", "12/30"), ("5500000000000004", "07/29") })
+            await Encomienda("luis@zenlano.pe", "luis12345");
+            int antes = ServidorZenlano.Estado["Tarjetas"]?.AsArray().Count(t => (int)t["IdCliente"] == 2) ?? 0;
+            foreach (var (numero, vence, marca) in new[] { ("4111111111111111", "1230", "ic_visa_white"), ("5500000000000004", "0729", "ic_mastercard_white") })
             {
-                lista = await MisTarjetas();
+                var lista = await MisTarjetas();
                 await Anfitrion.EnUI(() => ((IMenuItemController)lista.ToolbarItems[0]).Activate());
                 var nueva = await Entorno.Pagina<CreditCardPage>();
-                await Llenar(nueva, "Luis Rojas", numero, vence, "123");
+                Assert.Equal(marca, Llenar(nueva, "Luis Rojas", numero, vence, "123"));
+                await Guardar(nueva);
                 await Entorno.Alerta("Tarjeta registrada");
                 await Entorno.Pagina<CP_SolicitarNuevo>();
             }
-            lista = await MisTarjetas();
-            var listado = lista.FindByName<ListView>("ListadoTarjetas");
+            var listado = (await MisTarjetas()).FindByName<ListView>("ListadoTarjetas");
             var tarjetas = ((System.Collections.IEnumerable)listado.ItemsSource).Cast<Zenlano.Model.Culqi.ENClienteTarjeta>().ToList();
             Assert.Equal(antes + 2, tarjetas.Count);
             Assert.Equal(new[] { "ic_visa", "ic_mastercard" }, Marcas(listado).Skip(antes));
@@ -118,6 +156,72 @@ namespace Zenlano.Tests
             await Entorno.Pagina<CP_SolicitarNuevo>();
             Assert.True(AppConfig.MetodoaPagoRealizado);
             Assert.Equal(tarjetas.Last().IdClienteTarjeta, AppConfig.ESE_ClienteTarjeta.IdClienteTarjeta);
+        }
+
+        [Fact]
+        public async Task TarjetaSinVencimientoMuestraElMensajeYNoSeGuarda()
+        {
+            await Encomienda();
+            var lista = await MisTarjetas();
+            int antes = ServidorZenlano.Estado["Tarjetas"]?.AsArray().Count ?? 0;
+            await Anfitrion.EnUI(() => ((IMenuItemController)lista.ToolbarItems[0]).Activate());
+            var nueva = await Entorno.Pagina<CreditCardPage>();
+            Llenar(nueva, "Ana Torres", "4111111111111111", "", "123");
+            await Guardar(nueva);
+            await Entorno.Alerta("Ingrese fecha de vencimiento de la tarjeta.");
+            Llenar(nueva, "Ana Torres", "4111111111111111", "0120", "123");
+            await Guardar(nueva);
+            await Entorno.Alerta("Ingrese un año de vencimiento valido.");
+            Assert.Same(nueva, Anfitrion.PaginaActual);
+            Assert.Equal(antes, ServidorZenlano.Estado["Tarjetas"]?.AsArray().Count ?? 0);
+        }
+
+        [Fact]
+        public async Task PopupDelCarritoAgregaYEligeTarjeta()
+        {
+            var vm = (VM_PedidosAgregados)(await Carrito()).BindingContext;
+            await Anfitrion.EnUI(() => vm.CChangedCard.Execute(null));
+            var popup = await Entorno.Pagina<PP_PopupTarjeta>();
+            await Anfitrion.Esperar(() => PopupNavigation.Instance.PopupStack.Count == 2, "tarjetas");
+            await Anfitrion.EnUI(() => Todo<Button>(popup).First(b => b.Text == "Agregar Tarjeta").SendClicked());
+            Llenar(popup, "Ana Torres", "5500000000000004", "1130", "321");
+            await Guardar(popup);
+            await Entorno.Alerta("Tarjeta registrada");
+            await Entorno.Pagina<PP_PedidosAgregados>();
+
+            await Anfitrion.EnUI(() => vm.CChangedCard.Execute(null));
+            popup = await Entorno.Pagina<PP_PopupTarjeta>(p => p != popup);
+            var listado = popup.FindByName<ListView>("ListadoTarjetas");
+            await Anfitrion.Esperar(() => listado.ItemsSource != null && PopupNavigation.Instance.PopupStack.Count == 2, "tarjetas");
+            var tarjeta = ((System.Collections.IEnumerable)listado.ItemsSource).Cast<Zenlano.Model.Culqi.ENClienteTarjeta>().Last();
+            Assert.Equal("MasterCard", tarjeta.Marca);
+            await Anfitrion.EnUI(() => { listado.SelectedItem = tarjeta; });
+            await Entorno.Pagina<PP_PedidosAgregados>();
+            Assert.Equal(tarjeta.IdClienteTarjeta, vm.TarjetaCliente.IdClienteTarjeta);
+            Assert.Equal("MasterCard", vm.TarjetaCliente.Marca);
+        }
+
+        [Fact]
+        public async Task CulqiSinPagoTerminaEnErrorYPagadoDevuelveLaTarjeta()
+        {
+            var carrito = await Carrito();
+            var vm = (VM_PedidosAgregados)carrito.BindingContext;
+            var tipoPago = Anfitrion.EnUI(() => Todo<Zenlano.Assistant.Controls.CustomPicker>(carrito).First(p => p.ItemsSource == App.CollectionTipoPago));
+            var tarjeta = App.CollectionTipoPago.First(t => t.IdCatalogo == "1");
+            await Anfitrion.EnUI(() => { tipoPago.SelectedItem = tarjeta; });
+            var culqi = await Entorno.Pagina<PP_PagoCulqi>();
+            string url = Anfitrion.EnUI(() => ((UrlWebViewSource)Todo<WebView>(culqi).First().Source).Url);
+            Assert.Matches(@"/PaymentCheck/Pago/VistaPago\?cod=[A-Z]{5}&monto=" + (int)(vm.NuevoPedido.PrecioTotalConEnvio * 100) + "&idcliente=1$", url);
+            await Entorno.Alerta("No se puede acceder, intente más tarde.");
+            await Entorno.Pagina<PP_PedidosAgregados>();
+            Assert.Null(vm.TarjetaCliente);
+
+            ServidorZenlano.MarcarPagado("1");
+            await Anfitrion.EnUI(() => { tipoPago.SelectedItem = null; tipoPago.SelectedItem = tarjeta; });
+            await Anfitrion.Esperar(() => vm.TarjetaCliente != null, "tarjeta de Culqi");
+            await Entorno.Pagina<PP_PedidosAgregados>();
+            Assert.Equal(1, vm.TarjetaCliente.IdCliente);
+            Assert.Equal("411111******1111", vm.TarjetaCliente.NumeroTarjeta);
         }
     }
 }

@@ -1,23 +1,41 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
-using Zenlano.Host;
 using Zenlano.Assistant.Controls;
+using Zenlano.Configuration;
+using Zenlano.Host;
 using Zenlano.Model;
 using Zenlano.View.Home.ContentPages;
 using Zenlano.View.Home.PopupPages;
 using Zenlano.View.MenuPrincipal.ContentPages;
 using Zenlano.ViewModel.Home.ContentPages;
-using Zenlano.ViewModel.Home.PopupPages;
+using Vista = Xamarin.Forms.View;
 
 namespace Zenlano.Tests
 {
     public class TiendaTests
     {
-        private static async Task<CP_Home> Home()
+        static IEnumerable<Vista> Vistas(Element e) => (e is Vista v ? new[] { v } : new Vista[0])
+            .Concat((e is ViewCell c ? new Element[] { c.View } : (IEnumerable<Element>)((IElementController)e).LogicalChildren).SelectMany(Vistas));
+
+        static T Buscar<T>(Element e, System.Func<T, bool> cond = null) => Anfitrion.EnUI(() => Vistas(e).OfType<T>().Single(x => cond == null || cond(x)));
+
+        static Task Tocar(Element e) => Anfitrion.EnUI(() =>
+        {
+            var v = Vistas(e).First(x => x.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+            v.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(v);
+        });
+
+        static Cell Celda(ListView l, int i, int grupo = -1) => Anfitrion.EnUI(() =>
+            grupo < 0 ? ((ITemplatedItemsView<Cell>)l).TemplatedItems[i] : ((ITemplatedItemsView<Cell>)l).TemplatedItems.GetGroup(grupo)[i]);
+
+        static Task SinPopups() => Anfitrion.Esperar(() => !PopupNavigation.Instance.PopupStack.Any(), "sin popups");
+
+        static async Task<CP_Home> Inicio()
         {
             App.DireccionOrigen = new ESE_DireccionCliente();
             App.ArticulosAgregadosCarrito = new ObservableCollection<ESE_Articulo>();
@@ -27,48 +45,127 @@ namespace Zenlano.Tests
             return home;
         }
 
-        [Fact]
-        public async Task Exploracion()
+        static async Task<(CP_ListaEmpresa, VM_ListaEmpresa)> Empresas(CP_Home home)
         {
-            var home = await Home();
-            Assert.Equal(2, home.vm.CollectionESE_Publicidad.Count);
-            var dir = new ESE_DireccionCliente { EtiquetaDireccion = "Casa", Latitud = -12.1211, Longitud = -77.0297 };
-            await Anfitrion.EnUI(() => home.vm.RefreshData(dir, 2));
-            await Anfitrion.EnUI(() => home.vm.CSelectedCategoria.Execute(home.vm.SelectedCategoria[0]));
-            var lista = await Entorno.Pagina<CP_ListaEmpresa>();
-            var vl = (VM_ListaEmpresa)lista.BindingContext;
-            await Anfitrion.Esperar(() => vl.CollectionESE_ListaEmpresa.Count == 2 && vl.CollectionESE_ListaEmpresa.All(e => e.Distancia > 0) && !PopupNavigation.Instance.PopupStack.Any(), "empresas");
-            await Anfitrion.EnUI(() => vl.CSelectedEmpresa.Execute(vl.CollectionESE_ListaEmpresa[0]));
-            var emp = await Entorno.Pagina<CP_EtiquetaEmpresa>();
-            var ve = (VM_EtiquetaEmpresa)emp.BindingContext;
-            await Anfitrion.Esperar(() => ve.CollectionESE_Articulo.Count == 2 && ve.CollectionESE_EtiquetaEmpresa.Count == 2 && !PopupNavigation.Instance.PopupStack.Any(), "articulos");
-            await Anfitrion.EnUI(() => ve.CDescipcionProducto.Execute(ve.CollectionESE_Articulo[0]));
-            var pp = await Entorno.Pagina<PP_DescripcionProducto>();
-            var lst = pp.FindByName<ListView>("lstView");
-            MyCheckBox Casilla(int g, int i) => Anfitrion.EnUI(() => (MyCheckBox)((StackLayout)((ViewCell)((ITemplatedItemsView<Cell>)lst).TemplatedItems.GetGroup(g)[i]).View).Children[0]);
-            void Tocar(View v) => ((TapGestureRecognizer)v.GestureRecognizers[0]).SendTapped(v);
-            var c00 = Casilla(0, 0); var c01 = Casilla(0, 1);
-            await Anfitrion.EnUI(() => Tocar(c00));
-            await Anfitrion.EnUI(() => Tocar(c01));
-            await Entorno.Alerta("maximo 1");
-            await Anfitrion.EnUI(() => System.Console.WriteLine($"c00 {c00.IsSelected} c01 {c01.IsSelected} new01 {Casilla(0,1).IsSelected}"));
-            var paso = pp.FindByName<ListView>("lstView");
-            var stepper = Anfitrion.EnUI(() => ((Grid)((Grid)((Grid)pp.Content).Children[0]).Children.Last()).Children.OfType<CustomStepper>().First());
-            await Anfitrion.EnUI(() => { ((Button)((StackLayout)stepper.Content).Children[2]).SendClicked(); ((Button)((StackLayout)stepper.Content).Children[2]).SendClicked(); });
-            var boton = Anfitrion.EnUI(() => ((Grid)((Grid)((Grid)pp.Content).Children[0]).Children.Last()).Children.OfType<Button>().First());
-            System.Console.WriteLine(boton.Text + " " + boton.IsEnabled);
-            await Anfitrion.EnUI(() => boton.SendClicked());
+            var casa = (await new Services.Home().ListDireccionClienteApp(new ESE_DireccionCliente { IdClienteApp = 1 })).First(d => d.EtiquetaDireccion == "Casa");
+            await Anfitrion.EnUI(() => home.vm.RefreshData(casa, 2));
+            await Tocar(Celda(home.FindByName<ListView>("opciones"), 0));
+            var pagina = await Entorno.Pagina<CP_ListaEmpresa>();
+            var vm = (VM_ListaEmpresa)pagina.BindingContext;
+            await Anfitrion.Esperar(() => vm.CollectionESE_ListaEmpresa.Count == 2 && vm.CollectionESE_ListaEmpresa.All(e => e.Distancia > 0), "empresas");
+            await SinPopups();
+            return (pagina, vm);
+        }
+
+        static async Task<(CP_EtiquetaEmpresa, VM_EtiquetaEmpresa)> Empresa(CP_Home home)
+        {
+            var (lista, _) = await Empresas(home);
+            await Tocar(Celda(Buscar<ListView>(lista), 0));
+            var pagina = await Entorno.Pagina<CP_EtiquetaEmpresa>();
+            var vm = (VM_EtiquetaEmpresa)pagina.BindingContext;
+            await Anfitrion.Esperar(() => vm.CollectionESE_Articulo.Count == 2 && vm.CollectionESE_EtiquetaEmpresa.Count == 2, "artículos y etiquetas");
+            await SinPopups();
+            return (pagina, vm);
+        }
+
+        [Fact]
+        public async Task InicioMuestraPublicidadMenusYCategorias()
+        {
+            var home = await Inicio();
+            var vm = home.vm;
+            Assert.Equal(new[] { "Envío gratis en tu primer pedido", "Encomiendas en toda Lima" }, vm.CollectionESE_Publicidad.Select(p => p.Texto));
+            Assert.Equal(2, vm.CollectionESE_Ofertas.Count);
+            Assert.Equal(new[] { "COMIDA", "SALUD", "ENCOMIENDA" }, vm.CollectionESE_Menu.Select(m => m.Menu));
+            Assert.Equal("Restaurantes", vm.SelectedCategoria.Single().Categoria);
+
+            var menus = Buscar<HorizontalList>(home).Children;
+            await Tocar(menus[1]);
+            Assert.Equal("Farmacias", vm.SelectedCategoria.Single().Categoria);
+            Assert.Equal(new[] { Color.White, Color.FromHex("#8F9ABA"), Color.White }, menus.Select(m => m.BackgroundColor));
+
+            await Tocar(Anfitrion.EnUI(() => Vistas(home).OfType<PanCardView.CarouselView>().First()));
+            Assert.Contains("https://promos.zenlano.example/envio", Anfitrion.UrisAbiertas);
+
+            await Tocar(menus[2]);
+            await Entorno.Pagina<Zenlano.View.Delivery.ContentPages.CP_SolicitarNuevo>();
+            await SinPopups();
+        }
+
+        [Fact]
+        public async Task CategoriaPideUbicacionYLuegoListaEmpresasConDistanciaYCosto()
+        {
+            var home = await Inicio();
+            await Tocar(Celda(home.FindByName<ListView>("opciones"), 0));
+            await Entorno.Alerta(Mensajes.IngresarUbicacion);
+            Assert.Equal("a", home.vm.PropertyIsAnimation);
+            Assert.Same(home, Anfitrion.PaginaActual);
+
+            var (lista, vm) = await Empresas(home);
+            var dorado = vm.CollectionESE_ListaEmpresa.Single(e => e.Nombre == "Pollería El Dorado");
+            var napoli = vm.CollectionESE_ListaEmpresa.Single(e => e.Nombre == "Pizzería Napoli");
+            Assert.Equal((2.78, "S/.5.22", 3.243, "S/.6.27"), (dorado.Distancia, dorado.MonedaCostoEnvio, napoli.Distancia, napoli.MonedaCostoEnvio));
+
+            var buscar = Buscar<SearchBar>(NavigationPage.GetTitleView(lista));
+            await Anfitrion.EnUI(() => { buscar.Text = "napoli"; });
+            Assert.Equal("Pizzería Napoli", vm.CollectionESE_ListaEmpresa.Single().Nombre);
+        }
+
+        [Fact]
+        public async Task EmpresaMuestraEtiquetasYArticulosPorEtiqueta()
+        {
+            var (pagina, vm) = await Empresa(await Inicio());
+            Assert.Equal(new[] { "Pollos", "Bebidas" }, vm.CollectionESE_EtiquetaEmpresa.Select(e => e.Etiqueta));
+            Assert.Equal("2 Registros.", vm.PropertyRowCount);
+
+            await Tocar(Buscar<HorizontalList>(pagina).Children[1]);
+            await Anfitrion.Esperar(() => vm.CollectionESE_Articulo.Count == 1, "artículos de Bebidas");
+            Assert.Equal("Chicha morada 1L", vm.CollectionESE_Articulo[0].Nombre);
+            Assert.Equal("1 Registros.", vm.PropertyRowCount);
+
+            await Anfitrion.EnUI(() => Buscar<Button>(pagina).SendClicked());
+            await Entorno.Alerta(Mensajes.NohayProductosAgregados);
+        }
+
+        static async Task<PP_DescripcionProducto> Detalle(ListView lista, int i)
+        {
+            await Tocar(Celda(lista, i));
+            return await Entorno.Pagina<PP_DescripcionProducto>();
+        }
+
+        static Task Agregar(PP_DescripcionProducto detalle) => Anfitrion.EnUI(() => Buscar<Button>(detalle, b => b.Text.StartsWith("Agregar")).SendClicked());
+
+        [Fact]
+        public async Task ProductoConModificadoresYOtroVanAlCarrito()
+        {
+            var (pagina, vm) = await Empresa(await Inicio());
+            var lista = Buscar<ListView>(pagina);
+            var detalle = await Detalle(lista, 0);
+            var mods = detalle.FindByName<ListView>("lstView");
+            await Tocar(Celda(mods, 0, 0));
+            await Tocar(Celda(mods, 1, 0));
+            await Entorno.Alerta(Mensajes.SeleccioneMaximoItem + "1");
+            await Tocar(Celda(mods, 0, 0));
+            await Entorno.Alerta(Mensajes.SeleccioneMinimoItem + "1");
+            await Tocar(Celda(mods, 0, 0));
+            await Tocar(Celda(mods, 1, 1));
+            var mas = Buscar<Button>(detalle, b => b.Text == "+");
+            await Anfitrion.EnUI(() => { mas.SendClicked(); mas.SendClicked(); });
+            Assert.Equal("Agregar S/.56.70", Buscar<Button>(detalle, b => b.Text.StartsWith("Agregar")).Text);
+            await Agregar(detalle);
             await Entorno.Pagina<CP_EtiquetaEmpresa>();
-            var art = App.ArticulosAgregadosCarrito.Single();
-            System.Console.WriteLine($"{art.Nombre} {art.Cantidad} {art.PrecioTotal} {art.ArrayListDet} {ve.CantidadCarrito}");
-            await Anfitrion.EnUI(() => ve.CDescipcionProducto.Execute(ve.CollectionESE_Articulo[1]));
-            pp = await Entorno.Pagina<PP_DescripcionProducto>();
-            boton = Anfitrion.EnUI(() => ((Grid)((Grid)((Grid)pp.Content).Children[0]).Children.Last()).Children.OfType<Button>().First());
-            await Anfitrion.EnUI(() => boton.SendClicked());
+            var pollo = App.ArticulosAgregadosCarrito.Single();
+            Assert.Equal(("{1,3,56.7,Pollo a la brasa 1/4,\"1,4\"}", 2.78), (pollo.ArrayListDet, pollo.Empresa.Distancia));
+
+            await Agregar(await Detalle(lista, 1));
+            await Anfitrion.Esperar(() => vm.CantidadCarrito == 2, "dos en el carrito");
+            Assert.Equal("Carrito (2)", Buscar<Button>(pagina).Text);
+
+            detalle = await Detalle(lista, 0);
+            await Anfitrion.EnUI(() => Buscar<Button>(detalle, b => b.Text == "-").SendClicked());
+            await Agregar(detalle);
             await Entorno.Pagina<CP_EtiquetaEmpresa>();
-            System.Console.WriteLine($"{ve.CantidadCarrito} {App.ArticulosAgregadosCarrito.Count}");
-            await Task.Delay(500);
-            System.Console.WriteLine(string.Join(" | ", Anfitrion.Alertas));
+            Assert.Equal(new[] { 2, 1 }, App.ArticulosAgregadosCarrito.Select(a => a.Cantidad));
+            Assert.Equal(2, vm.CantidadCarrito);
         }
     }
 }

@@ -247,9 +247,7 @@ namespace Zenlano.ViewModel.Home.ContentPages
                 {
                     if (ObjDistancia.status.Equals("OK"))
                     {
-                        // This stores the first leg's raw distance value without scaling.
-                        // VM_ListaEmpresa divides the same value by 1000 to get kilometres, so
-                        // here the unit differs from the list page.
+                        // Kilometres, as VM_ListaEmpresa stores them.
                         _EmpresaSelected.Distancia = ObjDistancia.routes[0].legs[0].distance.value / 1000.0;
                     }
                     else

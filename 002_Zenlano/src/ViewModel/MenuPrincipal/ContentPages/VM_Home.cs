@@ -237,7 +237,7 @@ namespace Zenlano.ViewModel.MenuPrincipal.ContentPages
                         SelectedMenu(item.IdMenu);
                         // Every entry is reset before the tapped one is highlighted, so only one
                         // stays marked.
-                        CollectionESE_Menu.ToList().ForEach(x =>  x.ColorBackground = "#fffff"  );
+                        CollectionESE_Menu.ToList().ForEach(x =>  x.ColorBackground = "#ffffff"  );
                         item.ColorBackground = "#8F9ABA";
                     }
 
@@ -364,7 +364,7 @@ namespace Zenlano.ViewModel.MenuPrincipal.ContentPages
                     if (CollectionESE_Menu.Count > 0)
                     {
                         SelectedMenu(CollectionESE_Menu.FirstOrDefault().IdMenu);
-                        CollectionESE_Menu.ToList().ForEach(x => x.ColorBackground = "#fffff");
+                        CollectionESE_Menu.ToList().ForEach(x => x.ColorBackground = "#ffffff");
                         CollectionESE_Menu.FirstOrDefault().ColorBackground = "#8F9ABA";
                     }
                 }
