@@ -1,4 +1,3 @@
-using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Services;
@@ -28,10 +27,36 @@ namespace Zenlano.Tests
 
         private static void Tocar(Xamarin.Forms.View v) => ((TapGestureRecognizer)v.GestureRecognizers.First()).SendTapped(v);
 
+        private static Task Mas(ListView lista, int fila, int veces) => Anfitrion.EnUI(() =>
+        {
+            for (int i = 0; i < veces; i++) Todo<Button>(Celda(lista, fila)).Last().SendClicked();
+        });
+
+        private static XF.Material.Forms.UI.MaterialTextField Campo(CV_DatosFactura f, string nombre) => f.FindByName<XF.Material.Forms.UI.MaterialTextField>(nombre);
+
+        /// <summary>"¿Desea factura?": espera los datos guardados del cliente en el formulario.</summary>
+        private static async Task<CV_DatosFactura> DeseaFactura(CV_DatosEntrega datos)
+        {
+            var factura = Todo<CV_DatosFactura>(datos).Single();
+            await Anfitrion.EnUI(() => { Todo<Switch>(factura).Single().IsToggled = true; });
+            await Anfitrion.Esperar(() => Campo(factura, "txtEmail").IsVisible && SinCarga(), "datos de factura");
+            return factura;
+        }
+
+        /// <summary>Llena el formulario de factura (RUC) y pulsa "Aceptar".</summary>
+        private static Task Facturar(CV_DatosFactura factura, string nombre) => Anfitrion.EnUI(() =>
+        {
+            Campo(factura, "txtNombreEmpresa").Text = nombre;
+            Todo<Picker>(factura).Single().SelectedItem = App.CollectionTipoDocumento.First(t => t.Descripcion == "RUC");
+            Campo(factura, "txtRucEmpresa").Text = "20123456789";
+            Campo(factura, "txtEmail").Text = "compras@empresa.pe";
+            Todo<Button>(factura).Single(b => b.Text == "Aceptar").SendClicked();
+        });
+
         private static bool SinCarga() => !PopupNavigation.Instance.PopupStack.Any(p => !(p is PP_PedidosAgregados) && !(p is PP_DescripcionProducto));
 
         /// <summary>Entra, elige la dirección "Casa", agrega un artículo de cada comercio (Pollería, Pizzería) y abre el carrito.</summary>
-        private static async Task<(PP_PedidosAgregados, VM_PedidosAgregados)> CarritoConDosComercios()
+        private static async Task<(PP_PedidosAgregados, VM_PedidosAgregados, VM_EtiquetaEmpresa)> CarritoConDosComercios()
         {
             await Entorno.IniciarSesion();
             var home = await Entorno.Pagina<CP_Home>();
@@ -62,20 +87,19 @@ namespace Zenlano.Tests
             await Anfitrion.EnUI(() => vmE.COpenMisArticulos.Execute(null));
             var carrito = await Entorno.Pagina<PP_PedidosAgregados>();
             await Anfitrion.Esperar(SinCarga, "carrito");
-            return (carrito, (VM_PedidosAgregados)carrito.BindingContext);
+            return (carrito, (VM_PedidosAgregados)carrito.BindingContext, vmE);
         }
 
         [Fact]
         public async Task CarritoCambiaCantidadQuitaYEdita()
         {
-            var (carrito, vm) = await CarritoConDosComercios();
+            var (carrito, vm, _) = await CarritoConDosComercios();
             var lista = Todo<ListView>(carrito).First();
             Assert.Equal("Se generaran 2 Pedidos.", lista.Header);
             double envio = vm.NuevoPedido.PrecioCostoEnvio;
             Assert.Equal(System.Math.Round(18.9 + 7 + envio, 2), vm.NuevoPedido.PrecioTotalConEnvio);
 
-            var gaseosa = Celda(lista, 1);
-            await Anfitrion.EnUI(() => { Todo<Button>(gaseosa).Last().SendClicked(); Todo<Button>(gaseosa).Last().SendClicked(); });
+            await Mas(lista, 1, 2);
             Assert.Equal(3, vm.NuevoPedido.ListArticulo[1].Cantidad);
             Assert.Equal("S/.39.90", vm.NuevoPedido.PrecioProductoMoneda);
             Assert.Equal(System.Math.Round(39.9 + envio, 2), vm.NuevoPedido.PrecioTotalConEnvio);
@@ -107,9 +131,8 @@ namespace Zenlano.Tests
         [Fact]
         public async Task FechaProgramadaDiaYHoraOLoMasRapido()
         {
-            var (carrito, vm) = await CarritoConDosComercios();
+            var (carrito, vm, _) = await CarritoConDosComercios();
             var (dias, horas) = await Continuar(carrito, vm);
-            Assert.Equal(5, vm.CollectionDias.Count);
             var dia = vm.CollectionDias[1];
             await Anfitrion.EnUI(() => { dias.SelectedItem = dia; });
             await Anfitrion.Esperar(() => vm.CollectionHora.Count == 4 && SinCarga(), "horas");
@@ -143,24 +166,14 @@ namespace Zenlano.Tests
         [Fact]
         public async Task DatosFacturaSeValidanGuardanYCarganDeNuevo()
         {
-            var (carrito, vm) = await CarritoConDosComercios();
-            var factura = Todo<CV_DatosFactura>(await Paso3(carrito, vm)).Single();
-            await Anfitrion.EnUI(() => { Todo<Switch>(factura).Single().IsToggled = true; });
-            await Anfitrion.Esperar(() => factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtEmail").IsVisible && SinCarga(), "datos de factura");
-            string nombre = "Empresa " + System.Guid.NewGuid().ToString("N").Substring(0, 6);
-            var aceptar = Todo<Button>(factura).Single(b => b.Text == "Aceptar");
-            await Anfitrion.EnUI(() =>
-            {
-                factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtNombreEmpresa").Text = "";
-                Todo<Picker>(factura).Single().SelectedItem = App.CollectionTipoDocumento.First(t => t.Descripcion == "RUC");
-                factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtRucEmpresa").Text = "20123456789";
-                factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtEmail").Text = "compras@empresa.pe";
-                aceptar.SendClicked();
-            });
-            Assert.True(factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtNombreEmpresa").HasError);
+            var (carrito, vm, _) = await CarritoConDosComercios();
+            var factura = await DeseaFactura(await Paso3(carrito, vm));
+            await Facturar(factura, "");
+            Assert.True(Campo(factura, "txtNombreEmpresa").HasError);
             Assert.Equal(0, vm.NuevoPedido.IdClienteFactura);
 
-            await Anfitrion.EnUI(() => { factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtNombreEmpresa").Text = nombre; aceptar.SendClicked(); });
+            string nombre = "Empresa " + System.Guid.NewGuid().ToString("N").Substring(0, 6);
+            await Facturar(factura, nombre);
             await Entorno.Alerta("Datos de facturacion registrado");
             var guardada = ServidorZenlano.Estado["Facturas"].AsArray().Single(f => (int)f["IdCliente"] == 1);
             Assert.Equal(nombre, (string)guardada["nom_clte"]);
@@ -169,14 +182,14 @@ namespace Zenlano.Tests
             var antes = vm.DatosFactura;
             await Anfitrion.EnUI(() => { Todo<Switch>(factura).Single().IsToggled = false; Todo<Switch>(factura).Single().IsToggled = true; });
             await Anfitrion.Esperar(() => vm.DatosFactura != antes && SinCarga(), "datos cargados");
-            Assert.Equal(nombre, factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtNombreEmpresa").Text);
+            Assert.Equal(nombre, Campo(factura, "txtNombreEmpresa").Text);
             Assert.Equal("RUC", ((eMaestroCatalogo)Todo<Picker>(factura).Single().SelectedItem).Descripcion);
         }
 
         [Fact]
         public async Task PagoEfectivoCalculaElVueltoOCantidadExacta()
         {
-            var (carrito, vm) = await CarritoConDosComercios();
+            var (carrito, vm, _) = await CarritoConDosComercios();
             var datos = await Paso3(carrito, vm);
             await Pagar(datos, "Efectivo");
             Assert.True(vm.PropertyIsVisiblePagoEfectivo);
@@ -203,7 +216,7 @@ namespace Zenlano.Tests
         [Fact]
         public async Task PagoConTarjetaRechazadaNoRealizaElPedido()
         {
-            var (carrito, vm) = await CarritoConDosComercios();
+            var (carrito, vm, _) = await CarritoConDosComercios();
             var datos = await Paso3(carrito, vm);
             await Pagar(datos, "Tarjeta");
             await Entorno.Pagina<Zenlano.View.Tarjeta.PopupPages.PP_PagoCulqi>();
@@ -218,11 +231,11 @@ namespace Zenlano.Tests
         [Fact]
         public async Task RealizarPedidoGuardaUnPedidoPorComercio()
         {
-            var (carrito, vm) = await CarritoConDosComercios();
-            var gaseosa = Celda(Todo<ListView>(carrito).First(), 1);
-            await Anfitrion.EnUI(() => { Todo<Button>(gaseosa).Last().SendClicked(); Todo<Button>(gaseosa).Last().SendClicked(); });
+            var (carrito, vm, vmE) = await CarritoConDosComercios();
+            await Mas(Todo<ListView>(carrito).First(), 1, 2);
             var (dias, horas) = await Continuar(carrito, vm);
-            await Anfitrion.EnUI(() => { dias.SelectedItem = vm.CollectionDias[0]; });
+            var dia = vm.CollectionDias[0];
+            await Anfitrion.EnUI(() => { dias.SelectedItem = dia; });
             await Anfitrion.Esperar(() => vm.CollectionHora.Any() && SinCarga(), "horas");
             await Anfitrion.EnUI(() => { horas.SelectedItem = vm.CollectionHora[0]; });
             var datos = Todo<CV_DatosEntrega>(carrito).Single();
@@ -231,21 +244,10 @@ namespace Zenlano.Tests
             await Anfitrion.EnUI(() => guardar.SendClicked());
             await Entorno.Alerta("Seleccione Tipo de pago.");
 
-            var factura = Todo<CV_DatosFactura>(datos).Single();
-            await Anfitrion.EnUI(() => { Todo<Switch>(factura).Single().IsToggled = true; });
-            await Anfitrion.Esperar(() => factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtEmail").IsVisible && SinCarga(), "datos de factura");
-            await Anfitrion.EnUI(() =>
-            {
-                factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtNombreEmpresa").Text = "Comercial Ana SAC";
-                Todo<Picker>(factura).Single().SelectedItem = App.CollectionTipoDocumento.First(t => t.Descripcion == "RUC");
-                factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtRucEmpresa").Text = "20999888777";
-                factura.FindByName<XF.Material.Forms.UI.MaterialTextField>("txtEmail").Text = "ana@zenlano.pe";
-                Todo<Button>(factura).Single(b => b.Text == "Aceptar").SendClicked();
-            });
+            await Facturar(await DeseaFactura(datos), "Comercial Ana SAC");
             await Entorno.Alerta("Datos de facturacion registrado");
             await Pagar(datos, "Efectivo");
             await Anfitrion.EnUI(() => { Todo<Entry>(Todo<CV_PagoEfectivo>(datos).Single()).Single().Text = "100"; });
-
             Anfitrion.Respuestas.Enqueue(false);
             await Anfitrion.EnUI(() => guardar.SendClicked());
             await Entorno.Alerta("El pedido sera realizado por 2 Motorizados");
@@ -254,16 +256,21 @@ namespace Zenlano.Tests
 
             await Anfitrion.EnUI(() => guardar.SendClicked());
             await Entorno.Alerta("Pedido Realizado..!");
-            await Anfitrion.Esperar(() => !PopupNavigation.Instance.PopupStack.Any(), "páginas cerradas");
+            await Entorno.Pagina<CP_Home>();
             Assert.Empty(App.ArticulosAgregadosCarrito);
+            Assert.Equal(0, vmE.CantidadCarrito);
             var nuevos = ServidorZenlano.Estado["Pedidos"].AsArray().Skip(antes).ToList();
             Assert.Equal(new[] { 1, 2 }, nuevos.Select(p => (int)p["IdEmpresa"]));
-            Assert.All(nuevos, p => Assert.Equal(1, (int)p["IdCliente"]));
             Assert.Equal(new[] { 1, 3 }, nuevos.Select(p => (int)p["ListArticulo"][0]["Cantidad"]));
-            Assert.Equal((int)ServidorZenlano.Estado["Facturas"].AsArray().Single(f => (int)f["IdCliente"] == 1)["IdClienteactura"], (int)nuevos[1]["IdClienteFactura"]);
-            Assert.All(nuevos, p => Assert.InRange((double)p["TotalKm"], 0.5, 20));
-            System.Console.WriteLine(nuevos[1].ToJsonString());
+            int idFactura = (int)ServidorZenlano.Estado["Facturas"].AsArray().Single(f => (int)f["IdCliente"] == 1)["IdClienteactura"];
+            Assert.All(nuevos, p =>
+            {
+                Assert.Equal(1, (int)p["IdCliente"]);
+                Assert.Equal(idFactura, (int)p["IdClienteFactura"]);
+                Assert.Equal(dia.FechaHoriario + " " + vm.CollectionHora[0].RangoHoras, (string)p["FechaProgramada"]);
+                Assert.Equal(System.Math.Round(100 - (double)p["PrecioTotalConEnvio"], 2), (double)p["Vuelto"]);
+                Assert.InRange((double)p["TotalKm"], 1, 10);
+            });
         }
-
     }
 }

@@ -6,9 +6,9 @@ using Xunit;
 using Zenlano.Assistant.Enum;
 using Zenlano.Configuration;
 using Zenlano.Host;
-using Zenlano.Model;
 using Zenlano.Server;
 using Zenlano.View.Delivery.ContentPages;
+using Zenlano.View.Home.ContentPages;
 using Zenlano.View.Home.PopupPages;
 using Zenlano.View.MenuPrincipal.ContentPages;
 using Zenlano.View.MenuPrincipal.PopupPages;
@@ -18,11 +18,9 @@ using Zenlano.View.Tarjeta.PopupPages;
 using Zenlano.ViewModel.Delivery.ContentPages;
 using Zenlano.ViewModel.Home.ContentPages;
 using Zenlano.ViewModel.Home.PopupPages;
-using Zenlano.View.Home.ContentPages;
 using Zenlano.ViewModel.MenuPrincipal.ContentPages;
 using Zenlano.ViewModel.MenuPrincipal.PopupPages;
 using Zenlano.ViewModel.Perfil.ContentPages;
-using Zenlano.ViewModel.Tarjeta.ContentPages;
 using XF.Material.Forms.UI;
 
 namespace Zenlano.Tests
@@ -99,6 +97,8 @@ namespace Zenlano.Tests
         public async Task DatosDeFacturaSeGuardanYSeCarganDeNuevo()
         {
             var solicitud = await Encomienda();
+            AppConfig.IndicaGeneraFactura = false;
+            AppConfig.IdClienteFactura = 0;
             await Anfitrion.EnUI(() => solicitud.CFactura.Execute(null));
             var pagina = await Entorno.Pagina<CP_ClienteFactura>();
             await Anfitrion.Esperar(() => !PopupNavigation.Instance.PopupStack.Any(), "carga de factura");
@@ -107,7 +107,7 @@ namespace Zenlano.Tests
                 pagina.FindByName<MaterialTextField>("txtNombreEmpresa").Text = "Zenlano SAC";
                 Todo<Picker>(pagina).First().SelectedItem = App.CollectionTipoDocumento.First(t => t.Descripcion == "RUC");
                 pagina.FindByName<MaterialTextField>("txtRucEmpresa").Text = "20123456789";
-                pagina.FindByName<MaterialTextField>("txtEmail").Text = "facturas@zenlano";
+                pagina.FindByName<MaterialTextField>("txtEmail").Text = "facturas.zenlano.pe";
                 pagina.FindByName<MaterialButton>("BotonRegistro").SendClicked();
             });
             await Anfitrion.Esperar(() => pagina.FindByName<MaterialTextField>("txtEmail").HasError, "correo no válido");

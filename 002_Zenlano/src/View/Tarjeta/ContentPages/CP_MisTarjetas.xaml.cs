@@ -99,8 +99,8 @@ namespace Zenlano.View.Tarjeta.ContentPages
         protected override async void OnAppearing()
         {
             base.OnAppearing();
-            // Once a card has been chosen for payment, returning to this page (for example after
-            // the add-card page) pops it instead of reloading.
+            // In a select mode, once a card has been chosen for payment, returning to this page
+            // (for example after the add-card page) pops it instead of reloading.
             if (!AppConfig.MetodoaPagoRealizado || TipoView == TypeListTarjeta.Listado)
             {
                 this.LoadTarjetas();

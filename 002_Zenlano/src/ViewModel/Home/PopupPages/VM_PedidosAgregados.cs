@@ -925,8 +925,8 @@ namespace Zenlano.ViewModel.Home.PopupPages
         }
 
         /// <summary>
-        /// Opens the card payment popup for the total with shipping. This view model is passed in
-        /// so the popup can call back RefreshData with the chosen card.
+        /// Opens the card popup to choose or add a card. This view model is passed in so the popup
+        /// can call back RefreshData with the chosen card.
         /// </summary>
         public Command CChangedCard
         {
