@@ -132,7 +132,7 @@ namespace Zenlano
         /// <summary>
         /// Shows the driver-search popup and starts a one-second timer that runs a 5-minute
         /// countdown and asks the server whether a driver has accepted the order. The timer repeats
-        /// only while the tick returns true, which is always the current value of Verifica.
+        /// only while the tick returns true: the current value of Verifica, or false once a driver is shown.
         /// </summary>
         public static async Task MethodAwaitingChofer(string IdPedido = "0")
         {

@@ -1,7 +1,5 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -13,10 +11,13 @@ using Zenlano.Server;
 using Zenlano.View.Delivery.ContentPages;
 using Zenlano.View.Delivery.PopupPages;
 using Zenlano.View.MenuPrincipal.ContentPages;
+using Zenlano.View.MenuPrincipal.MasterDetailPages;
 using Zenlano.View.MisPedidos.ContentPages;
+using Zenlano.View.Perfil.ContentPages;
 using Zenlano.ViewModel.Delivery.ContentPages;
 using Zenlano.ViewModel.Delivery.PopupPages;
 using Zenlano.ViewModel.MisPedidos.ContentPages;
+using Zenlano.ViewModel.Perfil.ContentPages;
 
 namespace Zenlano.Tests
 {
@@ -27,9 +28,9 @@ namespace Zenlano.Tests
 
         private static Task Tocar(Page p, string texto) => Anfitrion.EnUI(() => Hijos<Button>(p).First(b => b.Text == texto).SendClicked());
 
-        private static Task Libre() => Anfitrion.Esperar(() => !PopupNavigation.Instance.PopupStack.Any(), "sin carga");
+        private static Task Libre() => Anfitrion.Esperar(() => !PopupNavigation.Instance.PopupStack.Any(), "sin popups");
 
-        /// <summary>Inicia sesión como ana y abre ENCOMIENDA desde el menú de inicio.</summary>
+        /// <summary>Entra como ana y abre ENCOMIENDA desde el menú del inicio.</summary>
         private static async Task<(CP_SolicitarNuevo, VM_SolicitarNuevo)> Abrir()
         {
             await Entorno.IniciarSesion();
@@ -41,7 +42,7 @@ namespace Zenlano.Tests
             return (pagina, (VM_SolicitarNuevo)pagina.BindingContext);
         }
 
-        /// <summary>Busca el lugar en CP_DirecctionMap, lo elige y confirma en CP_Mapa con "Listo".</summary>
+        /// <summary>Busca el lugar en CP_DirecctionMap, elige la predicción y confirma en CP_Mapa con "Listo".</summary>
         private static async Task Direccion(Command comando, string buscar)
         {
             await Anfitrion.EnUI(() => comando.Execute(null));
@@ -50,10 +51,17 @@ namespace Zenlano.Tests
             var lista = Hijos<ListView>(dir).Single();
             await Anfitrion.Esperar(() => lista.IsVisible, "predicciones de " + buscar);
             await Anfitrion.EnUI(() => { lista.SelectedItem = lista.ItemsSource.Cast<object>().First(); });
-            var mapa = await Entorno.Pagina<CP_Mapa>();
-            await Task.Delay(200);
-            await Tocar(mapa, "Listo");
+            await Tocar(await Entorno.Pagina<CP_Mapa>(), "Listo");
             await Entorno.Pagina<CP_SolicitarNuevo>();
+        }
+
+        private static async Task<CP_DescripcionPedido> Descripcion(VM_SolicitarNuevo vm, string texto, CP_DescripcionPedido desc = null)
+        {
+            if (desc == null) await Anfitrion.EnUI(() => vm.CDescripcion.Execute(null));
+            desc = desc ?? await Entorno.Pagina<CP_DescripcionPedido>();
+            await Anfitrion.EnUI(() => { desc.FindByName<Editor>("txtDescripcionServicio").Text = texto; });
+            await Tocar(desc, "Aceptar");
+            return desc;
         }
 
         [Fact]
@@ -64,15 +72,10 @@ namespace Zenlano.Tests
             await Direccion(vm.CDireccionOrigen, "Kennedy");
             await Direccion(vm.CDireccionDestino, "San Martín");
             await Anfitrion.Esperar(() => vm.Pedido.CostoTarifa > 0, "tarifa");
-            Assert.Equal("7.7 km", vm.Pedido.TotalKmText);
-            Assert.Equal("S/.13.80", vm.Pedido.CostoMoneda);
+            Assert.Equal(("7.7 km", "S/.13.80"), (vm.Pedido.TotalKmText, vm.Pedido.CostoMoneda));
 
-            await Anfitrion.EnUI(() => vm.CDescripcion.Execute(null));
-            var desc = await Entorno.Pagina<CP_DescripcionPedido>();
-            await Anfitrion.EnUI(() => { desc.FindByName<Editor>("txtDescripcionServicio").Text = "Sobre con documentos"; });
-            await Tocar(desc, "Aceptar");
+            await Descripcion(vm, "Sobre con documentos");
             await Entorno.Pagina<CP_SolicitarNuevo>();
-
             await Anfitrion.EnUI(() =>
             {
                 pagina.FindByName<Entry>("txtNombreReceptor").Text = "Rosa Diaz";
@@ -90,13 +93,27 @@ namespace Zenlano.Tests
             await Entorno.Pagina<CP_SolicitarNuevo>();
             Assert.Contains("vuelto S/.6.20", vm.PropertyPago);
 
+            await Anfitrion.EnUI(() => vm.CFactura.Execute(null));
+            var vf = (VM_ClienteFactura)(await Entorno.Pagina<CP_ClienteFactura>()).BindingContext;
+            await Libre();
+            await Anfitrion.EnUI(() =>
+            {
+                vf.DatosFactura.nom_clte = "Ana Torres EIRL";
+                vf.DatosFactura.nro_doc = "20123456789";
+                vf.DatosFactura.correo = "ana@zenlano.pe";
+                vf.SelectedTipoDocumento = vf.CollectionTipoDocumento.Last();
+                vf.CGuardarDatosFacturaMovil.Execute(null);
+            });
+            await Entorno.Pagina<CP_SolicitarNuevo>();
+            await Anfitrion.Esperar(() => vm.Pedido.RequiereFactura, "con factura");
+            await Libre();
+
             await Anfitrion.EnUI(() => vm.CEnviarPedido.Execute(null));
             var popup = await Entorno.Pagina<PP_BusandoConductor>();
             var vb = (VM_BusandoConductor)popup.BindingContext;
-            await Anfitrion.Esperar(() => vb.PedidoAceptadoShow, "conductor asignado", 45);
-            Assert.Equal("Carlos Quispe", vb.DatosConductorAsignado.NombreConductor);
-            Assert.Equal("B7X-123", vb.DatosConductorAsignado.NumeroPlaca);
-            // la cuenta regresiva se detiene al asignarse el conductor
+            // el servidor asigna el primer conductor libre; la app lo pregunta a los :30 (o al minuto si el reloj salta ese segundo)
+            await Anfitrion.Esperar(() => vb.PedidoAceptadoShow, "conductor asignado", 65);
+            Assert.Equal(("Carlos Quispe", "45678912", "B7X-123"), (vb.DatosConductorAsignado.NombreConductor, vb.DatosConductorAsignado.DniConductor, vb.DatosConductorAsignado.NumeroPlaca));
             string tiempo = vb.Time;
             await Task.Delay(1500);
             Assert.Equal(tiempo, vb.Time);
@@ -104,42 +121,47 @@ namespace Zenlano.Tests
             await Libre();
 
             var p = ServidorZenlano.Estado["Pedidos"].AsArray().Single(x => x["IdPedido"].ToString() == vb.IdPedido);
-            Assert.Equal(("2", 1, "Rosa Diaz", "44556677", 20.0), ((string)p["Tipo"], (int)p["IdCliente"], (string)p["ClienteDestino"], (string)p["NumeroDocReceptor"], (double)p["MontoEfectivo"]));
-            Assert.Equal("", vm.Pedido.DireccionPartida ?? "");
+            Assert.Equal(("2", 1, "Rosa Diaz", "44556677", 20.0, true), ((string)p["Tipo"], (int)p["IdCliente"], (string)p["ClienteDestino"], (string)p["NumeroDocReceptor"], (double)p["MontoEfectivo"], (bool)p["RequiereFactura"]));
+            Assert.True((int)p["IdClienteFactura"] > 0);
+            Assert.True(string.IsNullOrEmpty(vm.Pedido.DireccionPartida));
 
-            var menu = (Zenlano.View.MenuPrincipal.MasterDetailPages.GenericMenu)Application.Current.MainPage;
             await Anfitrion.EnUI(() =>
             {
-                var lista = menu.FindByName<ListView>("ListSub");
+                var lista = ((GenericMenu)Application.Current.MainPage).FindByName<ListView>("ListSub");
                 lista.SelectedItem = ((IEnumerable<ESE_MenuApp>)lista.ItemsSource).First(m => m.Abreviatura == "HISTORIAL DE PEDIDO");
             });
-            var listado = await Entorno.Pagina<CP_ListadoPedidos>();
-            var vl = (VM_ListadoPedidos)listado.BindingContext;
-            await Anfitrion.Esperar(() => vl.CollectionESE_Pedido.Any(x => x.IdPedido + "" == vb.IdPedido), "mis pedidos");
+            var vl = (VM_ListadoPedidos)(await Entorno.Pagina<CP_ListadoPedidos>()).BindingContext;
+            await Anfitrion.Esperar(() => vl.CollectionESE_Pedido.Any(x => x.IdPedido + "" == vb.IdPedido) && !PopupNavigation.Instance.PopupStack.Any(), "mis pedidos");
             await Anfitrion.EnUI(() => vl.CVerDetalle.Execute(vl.CollectionESE_Pedido.First(x => x.IdPedido + "" == vb.IdPedido)));
             var detalle = await Entorno.Pagina<CP_DetalleEncomienda>();
-            await Anfitrion.Esperar(() => ((VM_DetallePedido)detalle.BindingContext).NuevoPedido?.ClienteDestino == "Rosa Diaz", "detalle");
+            Assert.Equal("Rosa Diaz", ((VM_DetallePedido)detalle.BindingContext).NuevoPedido.ClienteDestino);
+            await Libre();
         }
 
         [Fact]
-        public async Task SinDestinoNoHayTarifaNiEnvio()
+        public async Task SinDestinoOSinDistanciaNoHayTarifaNiEnvio()
         {
             var (pagina, vm) = await Abrir();
             await Direccion(vm.CDireccionOrigen, "Larcomar");
-            Assert.Contains("Larcomar", vm.Pedido.DireccionPartida);
+            Assert.StartsWith("Larcomar", vm.Pedido.DireccionPartida);
             await Anfitrion.EnUI(() => vm.CPagoEfectivo.Execute(null));
             await Entorno.Alerta(Mensajes.NoTieneMontoLiquidacion);
             await Anfitrion.EnUI(() => vm.CEnviarPedido.Execute(null));
             await Entorno.Alerta(Mensajes.NoHaIngresasoDirecciones);
 
-            await Anfitrion.EnUI(() => vm.CDescripcion.Execute(null));
-            var desc = await Entorno.Pagina<CP_DescripcionPedido>();
-            await Anfitrion.EnUI(() => { desc.FindByName<Editor>("txtDescripcionServicio").Text = " ab "; });
-            await Tocar(desc, "Aceptar");
+            var desc = await Descripcion(vm, " ab ");
             await Entorno.Alerta(Mensajes.CantidadMinimaArticulo);
             Assert.Same(desc, Anfitrion.PaginaActual);
             Assert.Equal("", AppConfig.DescripcionServicio);
-            Assert.Empty(ServidorZenlano.Estado["Pedidos"].AsArray().Where(p => (string)p["DireccionPartida"] == vm.Pedido.DireccionPartida));
+            await Descripcion(vm, "Llaves de casa", desc);
+            await Entorno.Pagina<CP_SolicitarNuevo>();
+
+            // el mismo lugar como destino: distancia 0, el servidor no da tarifa y no se puede enviar
+            await Direccion(vm.CDireccionDestino, "Larcomar");
+            await Entorno.Alerta("Distancia no válida.");
+            await Anfitrion.EnUI(() => vm.CEnviarPedido.Execute(null));
+            await Anfitrion.Esperar(() => Anfitrion.Alertas.Count(a => a.Contains(Mensajes.NoTieneMontoLiquidacion)) == 2, "sin tarifa");
+            Assert.DoesNotContain(ServidorZenlano.Estado["Pedidos"]?.AsArray() ?? new System.Text.Json.Nodes.JsonArray(), x => (string)x["DescripcionServicio"] == "Llaves de casa");
         }
     }
 }
