@@ -51,7 +51,7 @@ namespace Zenlano.ViewModel.Home.PopupPages
                return new Command(async (t) =>
                {
                    ESE_GrupoModificadorDetalle campo = (ESE_GrupoModificadorDetalle)t;
-                   var xx = ESE_Articulo.ListGrupoModificador.Where(x => x.ListDetalle.Contains(campo)).First();
+                   var xx = ESE_Articulo.ListGrupoModificador.Where(x => x.IdGrupoModificador == campo.IdGrupoModificador).First();
                    int seleccionados = xx.ListDetalle.Count(x => x.IsSelected);
                    if (campo.IsSelected && seleccionados > xx.CantidadMaximaSeleccionada)
                    {
