@@ -19,9 +19,6 @@ namespace Zenlano.Tests
 {
     public class CarritoTests
     {
-        private static System.Collections.Generic.IEnumerable<T> Todo<T>(Element e) =>
-            ((IElementController)e).LogicalChildren.SelectMany(h => (h is T t ? new[] { t } : new T[0]).Concat(Todo<T>(h)));
-
         private static ViewCell Celda(ListView lista, int i) => Anfitrion.EnUI(() =>
             (ViewCell)((ITemplatedItemsView<Cell>)lista).TemplatedItems[i]);
 
@@ -29,7 +26,7 @@ namespace Zenlano.Tests
 
         private static Task Mas(ListView lista, int fila, int veces) => Anfitrion.EnUI(() =>
         {
-            for (int i = 0; i < veces; i++) Todo<Button>(Celda(lista, fila)).Last().SendClicked();
+            for (int i = 0; i < veces; i++) Entorno.Todos<Button>(Celda(lista, fila)).Last().SendClicked();
         });
 
         private static XF.Material.Forms.UI.MaterialTextField Campo(CV_DatosFactura f, string nombre) => f.FindByName<XF.Material.Forms.UI.MaterialTextField>(nombre);
@@ -37,8 +34,8 @@ namespace Zenlano.Tests
         /// <summary>"¿Desea factura?": espera los datos guardados del cliente en el formulario.</summary>
         private static async Task<CV_DatosFactura> DeseaFactura(CV_DatosEntrega datos)
         {
-            var factura = Todo<CV_DatosFactura>(datos).Single();
-            await Anfitrion.EnUI(() => { Todo<Switch>(factura).Single().IsToggled = true; });
+            var factura = Entorno.Todos<CV_DatosFactura>(datos).Single();
+            await Anfitrion.EnUI(() => { Entorno.Todos<Switch>(factura).Single().IsToggled = true; });
             await Anfitrion.Esperar(() => Campo(factura, "txtEmail").IsVisible && SinCarga(), "datos de factura");
             return factura;
         }
@@ -47,16 +44,16 @@ namespace Zenlano.Tests
         private static Task Facturar(CV_DatosFactura factura, string nombre) => Anfitrion.EnUI(() =>
         {
             Campo(factura, "txtNombreEmpresa").Text = nombre;
-            Todo<Picker>(factura).Single().SelectedItem = App.CollectionTipoDocumento.First(t => t.Descripcion == "RUC");
+            Entorno.Todos<Picker>(factura).Single().SelectedItem = App.CollectionTipoDocumento.First(t => t.Descripcion == "RUC");
             Campo(factura, "txtRucEmpresa").Text = "20123456789";
             Campo(factura, "txtEmail").Text = "compras@empresa.pe";
-            Todo<Button>(factura).Single(b => b.Text == "Aceptar").SendClicked();
+            Entorno.Todos<Button>(factura).Single(b => b.Text == "Aceptar").SendClicked();
         });
 
         private static bool SinCarga() => !PopupNavigation.Instance.PopupStack.Any(p => !(p is PP_PedidosAgregados) && !(p is PP_DescripcionProducto));
 
         /// <summary>Entra, elige la dirección "Casa", agrega un artículo de cada comercio (Pollería, Pizzería) y abre el carrito.</summary>
-        private static async Task<(PP_PedidosAgregados, VM_PedidosAgregados, VM_EtiquetaEmpresa)> CarritoConDosComercios()
+        internal static async Task<(PP_PedidosAgregados, VM_PedidosAgregados, VM_EtiquetaEmpresa)> CarritoConDosComercios()
         {
             await Entorno.IniciarSesion();
             var home = await Entorno.Pagina<CP_Home>();
@@ -80,7 +77,7 @@ namespace Zenlano.Tests
                 await Anfitrion.Esperar(() => vmE.CollectionESE_Articulo.Any() && SinCarga(), "artículos");
                 await Anfitrion.EnUI(() => vmE.CDescipcionProducto.Execute(vmE.CollectionESE_Articulo.First(a => a.IdArticulo == articulo)));
                 var detalle = await Entorno.Pagina<PP_DescripcionProducto>();
-                await Anfitrion.EnUI(() => Todo<Button>(detalle).Last().SendClicked());
+                await Anfitrion.EnUI(() => Entorno.Todos<Button>(detalle).Last().SendClicked());
                 await Anfitrion.Esperar(() => vmE.CantidadCarrito == App.ArticulosAgregadosCarrito.Count && App.ArticulosAgregadosCarrito.Any(a => a.IdArticulo == articulo) && SinCarga(), "agregado");
                 if (empresa == 1) await Anfitrion.EnUI(() => pagina.Navigation.PopAsync());
             }
@@ -94,7 +91,7 @@ namespace Zenlano.Tests
         public async Task CarritoCambiaCantidadQuitaYEdita()
         {
             var (carrito, vm, _) = await CarritoConDosComercios();
-            var lista = Todo<ListView>(carrito).First();
+            var lista = Entorno.Todos<ListView>(carrito).First();
             Assert.Equal("Se generaran 2 Pedidos.", lista.Header);
             double envio = vm.NuevoPedido.PrecioCostoEnvio;
             Assert.Equal(System.Math.Round(18.9 + 7 + envio, 2), vm.NuevoPedido.PrecioTotalConEnvio);
@@ -106,12 +103,12 @@ namespace Zenlano.Tests
             Assert.StartsWith("{4,3,21,", vm.NuevoPedido.ListArticulo[1].ArrayListDet);
 
             var pollo = Celda(lista, 0);
-            await Anfitrion.EnUI(() => Tocar(Todo<Image>(pollo).Last()));
+            await Anfitrion.EnUI(() => Tocar(Entorno.Todos<Image>(pollo).Last()));
             await Anfitrion.Esperar(() => vm.NuevoPedido.ListArticulo.Count == 1 && SinCarga(), "artículo quitado");
             Assert.Equal(4, App.ArticulosAgregadosCarrito.Single().IdArticulo);
             Assert.Equal("S/.21.00", vm.NuevoPedido.PrecioProductoMoneda);
 
-            var foto = Todo<StackLayout>(Celda(lista, 0)).First(l => l.GestureRecognizers.Any());
+            var foto = Entorno.Todos<StackLayout>(Celda(lista, 0)).First(l => l.GestureRecognizers.Any());
             await Anfitrion.EnUI(() => Tocar(foto));
             var detalle = await Entorno.Pagina<PP_DescripcionProducto>();
             await Anfitrion.Esperar(SinCarga, "sin carga");
@@ -122,9 +119,9 @@ namespace Zenlano.Tests
         /// <summary>"Continuar..." del paso 1: espera los días del paso 2.</summary>
         private static async Task<(CollectionView dias, CollectionView horas)> Continuar(PP_PedidosAgregados carrito, VM_PedidosAgregados vm)
         {
-            await Anfitrion.EnUI(() => Todo<Button>(carrito).First(b => b.Text == "Continuar...").SendClicked());
+            await Anfitrion.EnUI(() => Entorno.Todos<Button>(carrito).First(b => b.Text == "Continuar...").SendClicked());
             await Anfitrion.Esperar(() => vm.IsShowView2 && vm.CollectionDias.Any() && SinCarga(), "días");
-            var vistas = Todo<CollectionView>(Todo<CV_FechaProgramada>(carrito).Single()).ToList();
+            var vistas = Entorno.Todos<CollectionView>(Entorno.Todos<CV_FechaProgramada>(carrito).Single()).ToList();
             return (vistas[0], vistas[1]);
         }
 
@@ -143,9 +140,9 @@ namespace Zenlano.Tests
             Assert.Equal($"{dia.NombreDia} 15:00 - 17:00", vm.NuevoPedido.DiaHoraText);
             Assert.Equal(dia.FechaHoriario, vm.NuevoPedido.FechaEntrega);
 
-            await Anfitrion.EnUI(() => Tocar(Todo<Image>(Todo<CV_DatosEntrega>(carrito).Single()).First()));
+            await Anfitrion.EnUI(() => Tocar(Entorno.Todos<Image>(Entorno.Todos<CV_DatosEntrega>(carrito).Single()).First()));
             await Anfitrion.Esperar(() => vm.IsShowView2 && SinCarga(), "paso 2");
-            await Anfitrion.EnUI(() => { Todo<Switch>(Todo<CV_FechaProgramada>(carrito).Single()).Single().IsToggled = true; });
+            await Anfitrion.EnUI(() => { Entorno.Todos<Switch>(Entorno.Todos<CV_FechaProgramada>(carrito).Single()).Single().IsToggled = true; });
             Assert.True(vm.IsShowView3);
             Assert.Equal("Lo Más Rápido Posible", vm.NuevoPedido.DiaHoraText);
         }
@@ -154,12 +151,12 @@ namespace Zenlano.Tests
         private static async Task<CV_DatosEntrega> Paso3(PP_PedidosAgregados carrito, VM_PedidosAgregados vm)
         {
             await Continuar(carrito, vm);
-            await Anfitrion.EnUI(() => { Todo<Switch>(Todo<CV_FechaProgramada>(carrito).Single()).Single().IsToggled = true; });
-            return Todo<CV_DatosEntrega>(carrito).Single();
+            await Anfitrion.EnUI(() => { Entorno.Todos<Switch>(Entorno.Todos<CV_FechaProgramada>(carrito).Single()).Single().IsToggled = true; });
+            return Entorno.Todos<CV_DatosEntrega>(carrito).Single();
         }
 
         private static Task Pagar(CV_DatosEntrega datos, string tipo) =>
-            Anfitrion.EnUI(() => { Todo<Picker>(datos).First().SelectedItem = App.CollectionTipoPago.First(t => t.Descripcion == tipo); });
+            Anfitrion.EnUI(() => { Entorno.Todos<Picker>(datos).First().SelectedItem = App.CollectionTipoPago.First(t => t.Descripcion == tipo); });
 
         private static int Pedidos() => ServidorZenlano.Estado["Pedidos"]?.AsArray().Count ?? 0;
 
@@ -180,10 +177,10 @@ namespace Zenlano.Tests
             Assert.Equal((int)guardada["IdClienteactura"], vm.NuevoPedido.IdClienteFactura);
 
             var antes = vm.DatosFactura;
-            await Anfitrion.EnUI(() => { Todo<Switch>(factura).Single().IsToggled = false; Todo<Switch>(factura).Single().IsToggled = true; });
+            await Anfitrion.EnUI(() => { Entorno.Todos<Switch>(factura).Single().IsToggled = false; Entorno.Todos<Switch>(factura).Single().IsToggled = true; });
             await Anfitrion.Esperar(() => vm.DatosFactura != antes && SinCarga(), "datos cargados");
             Assert.Equal(nombre, Campo(factura, "txtNombreEmpresa").Text);
-            Assert.Equal("RUC", ((eMaestroCatalogo)Todo<Picker>(factura).Single().SelectedItem).Descripcion);
+            Assert.Equal("RUC", ((eMaestroCatalogo)Entorno.Todos<Picker>(factura).Single().SelectedItem).Descripcion);
         }
 
         [Fact]
@@ -194,9 +191,9 @@ namespace Zenlano.Tests
             await Pagar(datos, "Efectivo");
             Assert.True(vm.PropertyIsVisiblePagoEfectivo);
             Assert.Equal(2, vm.NuevoPedido.IdTipoPago);
-            var efectivo = Todo<CV_PagoEfectivo>(datos).Single();
-            var ok = Todo<Button>(efectivo).Single();
-            var monto = Todo<Entry>(efectivo).Single();
+            var efectivo = Entorno.Todos<CV_PagoEfectivo>(datos).Single();
+            var ok = Entorno.Todos<Button>(efectivo).Single();
+            var monto = Entorno.Todos<Entry>(efectivo).Single();
             await Anfitrion.EnUI(() => ok.SendClicked());
             await Entorno.Alerta("Tiene que ingresar el monto con lo que pagara");
             await Anfitrion.EnUI(() => { monto.Text = "10"; ok.SendClicked(); });
@@ -204,10 +201,10 @@ namespace Zenlano.Tests
 
             await Anfitrion.EnUI(() => { monto.Text = "100"; ok.SendClicked(); });
             Assert.Equal(System.Math.Round(100 - vm.NuevoPedido.PrecioTotalConEnvio, 2), vm.NuevoPedido.Vuelto);
-            Assert.Equal("S/." + vm.NuevoPedido.Vuelto.ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture), Todo<Label>(efectivo).Last().Text);
+            Assert.Equal("S/." + vm.NuevoPedido.Vuelto.ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture), Entorno.Todos<Label>(efectivo).Last().Text);
             Assert.False(vm.PropertyIsVisiblePagoEfectivo);
 
-            await Anfitrion.EnUI(() => { Todo<Switch>(efectivo).Single().IsToggled = true; });
+            await Anfitrion.EnUI(() => { Entorno.Todos<Switch>(efectivo).Single().IsToggled = true; });
             Assert.Equal(vm.NuevoPedido.PrecioTotalConEnvio, vm.NuevoPedido.ClientePagaCon);
             Assert.Equal(0, vm.NuevoPedido.Vuelto);
             Assert.False(monto.IsEnabled);
@@ -223,7 +220,7 @@ namespace Zenlano.Tests
             await Entorno.Alerta("No se puede acceder, intente más tarde.");
             await Entorno.Pagina<PP_PedidosAgregados>();
             int antes = Pedidos();
-            await Anfitrion.EnUI(() => Todo<Button>(datos).Last().SendClicked());
+            await Anfitrion.EnUI(() => Entorno.Todos<Button>(datos).Last().SendClicked());
             await Entorno.Alerta("Ingrese o seleccione una tarjeta de credito.");
             Assert.Equal(antes, Pedidos());
         }
@@ -232,14 +229,14 @@ namespace Zenlano.Tests
         public async Task RealizarPedidoGuardaUnPedidoPorComercio()
         {
             var (carrito, vm, vmE) = await CarritoConDosComercios();
-            await Mas(Todo<ListView>(carrito).First(), 1, 2);
+            await Mas(Entorno.Todos<ListView>(carrito).First(), 1, 2);
             var (dias, horas) = await Continuar(carrito, vm);
             var dia = vm.CollectionDias[0];
             await Anfitrion.EnUI(() => { dias.SelectedItem = dia; });
             await Anfitrion.Esperar(() => vm.CollectionHora.Any() && SinCarga(), "horas");
             await Anfitrion.EnUI(() => { horas.SelectedItem = vm.CollectionHora[0]; });
-            var datos = Todo<CV_DatosEntrega>(carrito).Single();
-            var guardar = Todo<Button>(datos).Last();
+            var datos = Entorno.Todos<CV_DatosEntrega>(carrito).Single();
+            var guardar = Entorno.Todos<Button>(datos).Last();
             int antes = Pedidos();
             await Anfitrion.EnUI(() => guardar.SendClicked());
             await Entorno.Alerta("Seleccione Tipo de pago.");
@@ -247,7 +244,7 @@ namespace Zenlano.Tests
             await Facturar(await DeseaFactura(datos), "Comercial Ana SAC");
             await Entorno.Alerta("Datos de facturacion registrado");
             await Pagar(datos, "Efectivo");
-            await Anfitrion.EnUI(() => { Todo<Entry>(Todo<CV_PagoEfectivo>(datos).Single()).Single().Text = "100"; });
+            await Anfitrion.EnUI(() => { Entorno.Todos<Entry>(Entorno.Todos<CV_PagoEfectivo>(datos).Single()).Single().Text = "100"; });
             Anfitrion.Respuestas.Enqueue(false);
             await Anfitrion.EnUI(() => guardar.SendClicked());
             await Entorno.Alerta("El pedido sera realizado por 2 Motorizados");

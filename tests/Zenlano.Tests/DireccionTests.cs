@@ -19,8 +19,7 @@ namespace Zenlano.Tests
     public class DireccionTests
     {
         private static T Buscar<T>(Element raiz, Func<T, bool> condicion = null) where T : Element =>
-            raiz is T t && (condicion == null || condicion(t)) ? t
-            : ((IElementController)raiz).LogicalChildren.Select(h => Buscar(h, condicion)).FirstOrDefault(x => x != null);
+            Entorno.Todos<T>(raiz).FirstOrDefault(condicion ?? (x => true));
 
         private static void Tocar(Vista vista)
         {

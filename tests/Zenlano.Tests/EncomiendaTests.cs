@@ -23,10 +23,7 @@ namespace Zenlano.Tests
 {
     public class EncomiendaTests
     {
-        private static IEnumerable<T> Hijos<T>(Element e) =>
-            ((IElementController)e).LogicalChildren.SelectMany(h => (h is T t ? new[] { t } : new T[0]).Concat(Hijos<T>(h)));
-
-        private static Task Tocar(Page p, string texto) => Anfitrion.EnUI(() => Hijos<Button>(p).First(b => b.Text == texto).SendClicked());
+        private static Task Tocar(Page p, string texto) => Anfitrion.EnUI(() => Entorno.Todos<Button>(p).First(b => b.Text == texto).SendClicked());
 
         private static Task Libre() => Anfitrion.Esperar(() => !PopupNavigation.Instance.PopupStack.Any(), "sin popups");
 
@@ -47,8 +44,8 @@ namespace Zenlano.Tests
         {
             await Anfitrion.EnUI(() => comando.Execute(null));
             var dir = await Entorno.Pagina<CP_DirecctionMap>();
-            await Anfitrion.EnUI(() => { Hijos<Entry>(dir).Single().Text = buscar; });
-            var lista = Hijos<ListView>(dir).Single();
+            await Anfitrion.EnUI(() => { Entorno.Todos<Entry>(dir).Single().Text = buscar; });
+            var lista = Entorno.Todos<ListView>(dir).Single();
             await Anfitrion.Esperar(() => lista.IsVisible, "predicciones de " + buscar);
             await Anfitrion.EnUI(() => { lista.SelectedItem = lista.ItemsSource.Cast<object>().First(); });
             await Tocar(await Entorno.Pagina<CP_Mapa>(), "Listo");

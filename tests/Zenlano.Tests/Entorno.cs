@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -52,6 +53,10 @@ namespace Zenlano.Tests
                 && !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(), "menú de " + correo);
             return (Zenlano.View.MenuPrincipal.MasterDetailPages.GenericMenu)Application.Current.MainPage;
         }
+
+        /// <summary>El elemento y sus descendientes de tipo T, en el orden del árbol.</summary>
+        public static IEnumerable<T> Todos<T>(Element e) =>
+            (e is T t ? new[] { t } : new T[0]).Concat(((IElementController)e).LogicalChildren.SelectMany(Todos<T>));
 
         public static Task<T> Pagina<T>(int segundos = 20) where T : Page => Pagina<T>(p => true, segundos);
 

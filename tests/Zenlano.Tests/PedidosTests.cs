@@ -67,13 +67,11 @@ namespace Zenlano.Tests
             return (pagina, vm, producto, encomienda);
         }
 
-        private static IEnumerable<Element> Todo(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Todo));
-
         private static bool Muestra(Element e, string texto) =>
-            Todo(e).Any(x => (x as Label)?.Text == texto || (x as XF.Material.Forms.UI.MaterialTextField)?.Text == texto);
+            Entorno.Todos<Element>(e).Any(x => (x as Label)?.Text == texto || (x as XF.Material.Forms.UI.MaterialTextField)?.Text == texto);
 
         // La vista de una fila de una lista, como la muestra la plataforma.
-        private static Element Fila(Page pagina, int fila) => Anfitrion.EnUI(() => ((ViewCell)Todo(pagina).OfType<ListView>().Single().TemplatedItems[fila]).View);
+        private static Element Fila(Page pagina, int fila) => Anfitrion.EnUI(() => ((ViewCell)Entorno.Todos<Element>(pagina).OfType<ListView>().Single().TemplatedItems[fila]).View);
 
         private static Element FilaDe(CP_ListadoPedidos pagina, int idPedido) =>
             Fila(pagina, ((VM_ListadoPedidos)pagina.BindingContext).CollectionESE_Pedido.ToList().FindIndex(p => p.IdPedido == idPedido));
@@ -81,7 +79,7 @@ namespace Zenlano.Tests
         // Toca lo que tocaría el usuario: el botón con ese texto o imagen, o sin él la primera vista con un tap.
         private static Task Tocar(Element raiz, string boton = null) => Anfitrion.EnUI(() =>
         {
-            var vistas = Todo(raiz).OfType<Xamarin.Forms.View>().ToList();
+            var vistas = Entorno.Todos<Element>(raiz).OfType<Xamarin.Forms.View>().ToList();
             if (boton != null)
             {
                 vistas.OfType<ImageButton>().FirstOrDefault(b => (b.Source as FileImageSource)?.File == boton)?.SendClicked();
@@ -154,7 +152,7 @@ namespace Zenlano.Tests
             await Anfitrion.Esperar(() => vm.CollectionESE_Pedido.Any(p => p.IdPedido == producto && p.IdEstado == 9 && p.Estado == "Anulado")
                 && !PopupNavigation.Instance.PopupStack.Any(), "pedido anulado en la lista");
             Assert.Equal("Ya no lo necesito", (string)pedido["MotivoCanceladoAnulado"]);
-            var anular = Todo(FilaDe(listado, producto)).OfType<ImageButton>().Single(b => (b.Source as FileImageSource)?.File == "cancel.png");
+            var anular = Entorno.Todos<Element>(FilaDe(listado, producto)).OfType<ImageButton>().Single(b => (b.Source as FileImageSource)?.File == "cancel.png");
             Assert.False(((VisualElement)anular.Parent).IsVisible);
 
             await Anfitrion.EnUI(() => vm.CCancelarPedido.Execute(vm.CollectionESE_Pedido.Single(p => p.IdPedido == producto)));
@@ -171,7 +169,7 @@ namespace Zenlano.Tests
             await Tocar(detalle);
             var pagina = await Entorno.Pagina<CP_SeguimientoPedido>();
             var s = (VM_SeguimientoPedido)pagina.BindingContext;
-            var mapa = Todo(pagina).OfType<Mapa>().Single();
+            var mapa = Entorno.Todos<Element>(pagina).OfType<Mapa>().Single();
             var conductor = ServidorZenlano.Estado["Conductores"].AsArray().Single(c => (int)c["IdPedido"] == encomienda);
             await Anfitrion.Esperar(() => mapa.Pins.Count == 3, "origen, destino y motorizado");
             Assert.Equal(new[] { "Origen", "Destino", "Pedido" }, mapa.Pins.Select(p => p.Label));

@@ -27,9 +27,6 @@ namespace Zenlano.Tests
 {
     public class TarjetaTests
     {
-        private static System.Collections.Generic.IEnumerable<T> Todo<T>(Element e) =>
-            ((IElementController)e).LogicalChildren.SelectMany(h => (h is T t ? new[] { t } : new T[0]).Concat(Todo<T>(h)));
-
         /// <summary>Entra como ana y abre ENCOMIENDA desde el inicio, de donde salen facturación y tarjetas.</summary>
         private static async Task<VM_SolicitarNuevo> Encomienda(string correo = "ana@zenlano.pe", string clave = "ana12345")
         {
@@ -52,46 +49,18 @@ namespace Zenlano.Tests
         /// <summary>Escribe la tarjeta como el usuario (solo dígitos; las máscaras ponen "-" y "/") y devuelve la marca que muestra la vista previa.</summary>
         private static string Llenar(Page pagina, string titular, string numero, string vence, string cvv) => Anfitrion.EnUI(() =>
         {
-            var entradas = Todo<Entry>(pagina).ToList();
+            var entradas = Entorno.Todos<Entry>(pagina).ToList();
             entradas.First(e => e.Placeholder == "Titular").Text = titular;
             entradas.First(e => e.Placeholder == "Numero tarjeta").Text = numero;
             entradas.First(e => e.Placeholder == "Fecha Venc.").Text = vence;
             entradas.First(e => e.Placeholder == "CVV").Text = cvv;
-            return ((FileImageSource)Todo<Image>(Todo<CreditCardDisplayView>(pagina).First()).First().Source).File;
+            return ((FileImageSource)Entorno.Todos<Image>(Entorno.Todos<CreditCardDisplayView>(pagina).First()).First().Source).File;
         });
 
-        private static Task Guardar(Page pagina) => Anfitrion.EnUI(() => Todo<Button>(pagina).First(b => b.Text == "Guardar Tarjeta").SendClicked());
+        private static Task Guardar(Page pagina) => Anfitrion.EnUI(() => Entorno.Todos<Button>(pagina).First(b => b.Text == "Guardar Tarjeta").SendClicked());
 
         private static string[] Marcas(ListView lista) => Anfitrion.EnUI(() => Enumerable.Range(0, ((System.Collections.IList)lista.ItemsSource).Count)
-            .Select(i => ((FileImageSource)Todo<Image>(((ViewCell)((ITemplatedItemsView<Cell>)lista).TemplatedItems[i]).View).First().Source).File).ToArray());
-
-        /// <summary>Entra, elige su primera dirección, agrega el primer artículo del primer comercio y abre el carrito (el pago con tarjeta y Culqi salen de él).</summary>
-        private static async Task<PP_PedidosAgregados> Carrito()
-        {
-            await Entorno.IniciarSesion();
-            App.ArticulosAgregadosCarrito.Clear();
-            var home = await Entorno.Pagina<CP_Home>();
-            await Anfitrion.Esperar(() => home.vm.SelectedCategoria.Any() && !PopupNavigation.Instance.PopupStack.Any(), "categorías");
-            await Anfitrion.EnUI(() => home.vm.CChangedUbication.Execute(null));
-            var vmU = (VM_Ubicacion)(await Entorno.Pagina<PP_Ubicacion>()).BindingContext;
-            await Anfitrion.Esperar(() => vmU.CollectionESE_DireccionCliente.Any(), "direcciones");
-            await Anfitrion.EnUI(() => vmU.CChangedLocation.Execute(vmU.CollectionESE_DireccionCliente.First()));
-            await Anfitrion.Esperar(() => App.DireccionOrigen.IdDireccion > 0 && !PopupNavigation.Instance.PopupStack.Any(), "dirección");
-            await Anfitrion.EnUI(() => home.vm.CSelectedCategoria.Execute(home.vm.SelectedCategoria.First()));
-            var vmL = (VM_ListaEmpresa)(await Entorno.Pagina<CP_ListaEmpresa>()).BindingContext;
-            await Anfitrion.Esperar(() => vmL.CollectionESE_ListaEmpresa.Any() && !PopupNavigation.Instance.PopupStack.Any(), "comercios");
-            await Anfitrion.EnUI(() => vmL.CSelectedEmpresa.Execute(vmL.CollectionESE_ListaEmpresa.First()));
-            var vmE = (VM_EtiquetaEmpresa)(await Entorno.Pagina<CP_EtiquetaEmpresa>()).BindingContext;
-            await Anfitrion.Esperar(() => vmE.CollectionESE_Articulo.Any() && !PopupNavigation.Instance.PopupStack.Any(), "artículos");
-            await Anfitrion.EnUI(() => vmE.CDescipcionProducto.Execute(vmE.CollectionESE_Articulo.First()));
-            var detalle = await Entorno.Pagina<PP_DescripcionProducto>();
-            await Anfitrion.EnUI(() => Todo<Button>(detalle).Last().SendClicked());
-            await Anfitrion.Esperar(() => vmE.CantidadCarrito == 1 && PopupNavigation.Instance.PopupStack.Count == 0, "agregado");
-            await Anfitrion.EnUI(() => vmE.COpenMisArticulos.Execute(null));
-            var carrito = await Entorno.Pagina<PP_PedidosAgregados>();
-            await Anfitrion.Esperar(() => PopupNavigation.Instance.PopupStack.Count == 1, "carrito");
-            return carrito;
-        }
+            .Select(i => ((FileImageSource)Entorno.Todos<Image>(((ViewCell)((ITemplatedItemsView<Cell>)lista).TemplatedItems[i]).View).First().Source).File).ToArray());
 
         [Fact]
         public async Task DatosDeFacturaSeGuardanYSeCarganDeNuevo()
@@ -105,7 +74,7 @@ namespace Zenlano.Tests
             await Anfitrion.EnUI(() =>
             {
                 pagina.FindByName<MaterialTextField>("txtNombreEmpresa").Text = "Zenlano SAC";
-                Todo<Picker>(pagina).First().SelectedItem = App.CollectionTipoDocumento.First(t => t.Descripcion == "RUC");
+                Entorno.Todos<Picker>(pagina).First().SelectedItem = App.CollectionTipoDocumento.First(t => t.Descripcion == "RUC");
                 pagina.FindByName<MaterialTextField>("txtRucEmpresa").Text = "20123456789";
                 pagina.FindByName<MaterialTextField>("txtEmail").Text = "facturas.zenlano.pe";
                 pagina.FindByName<MaterialButton>("BotonRegistro").SendClicked();
@@ -179,11 +148,11 @@ namespace Zenlano.Tests
         [Fact]
         public async Task PopupDelCarritoAgregaYEligeTarjeta()
         {
-            var vm = (VM_PedidosAgregados)(await Carrito()).BindingContext;
+            var vm = (VM_PedidosAgregados)(await CarritoTests.CarritoConDosComercios()).Item1.BindingContext;
             await Anfitrion.EnUI(() => vm.CChangedCard.Execute(null));
             var popup = await Entorno.Pagina<PP_PopupTarjeta>();
             await Anfitrion.Esperar(() => PopupNavigation.Instance.PopupStack.Count == 2, "tarjetas");
-            await Anfitrion.EnUI(() => Todo<Button>(popup).First(b => b.Text == "Agregar Tarjeta").SendClicked());
+            await Anfitrion.EnUI(() => Entorno.Todos<Button>(popup).First(b => b.Text == "Agregar Tarjeta").SendClicked());
             Llenar(popup, "Ana Torres", "5500000000000004", "1130", "321");
             await Guardar(popup);
             await Entorno.Alerta("Tarjeta registrada");
@@ -204,13 +173,13 @@ namespace Zenlano.Tests
         [Fact]
         public async Task CulqiSinPagoTerminaEnErrorYPagadoDevuelveLaTarjeta()
         {
-            var carrito = await Carrito();
+            var (carrito, _, _) = await CarritoTests.CarritoConDosComercios();
             var vm = (VM_PedidosAgregados)carrito.BindingContext;
-            var tipoPago = Anfitrion.EnUI(() => Todo<Zenlano.Assistant.Controls.CustomPicker>(carrito).First(p => p.ItemsSource == App.CollectionTipoPago));
+            var tipoPago = Anfitrion.EnUI(() => Entorno.Todos<Zenlano.Assistant.Controls.CustomPicker>(carrito).First(p => p.ItemsSource == App.CollectionTipoPago));
             var tarjeta = App.CollectionTipoPago.First(t => t.IdCatalogo == "1");
             await Anfitrion.EnUI(() => { tipoPago.SelectedItem = tarjeta; });
             var culqi = await Entorno.Pagina<PP_PagoCulqi>();
-            string url = Anfitrion.EnUI(() => ((UrlWebViewSource)Todo<WebView>(culqi).First().Source).Url);
+            string url = Anfitrion.EnUI(() => ((UrlWebViewSource)Entorno.Todos<WebView>(culqi).First().Source).Url);
             Assert.Matches(@"/PaymentCheck/Pago/VistaPago\?cod=[A-Z]{5}&monto=" + (int)(vm.NuevoPedido.PrecioTotalConEnvio * 100) + "&idcliente=1$", url);
             await Entorno.Alerta("No se puede acceder, intente más tarde.");
             await Entorno.Pagina<PP_PedidosAgregados>();
