@@ -1,0 +1,43 @@
+using System.Threading.Tasks;
+using CynoZa.XamarinForms.Controls;
+using CynoZa.XamarinForms.Enum;
+using CynoZa.XamarinForms.Model;
+using CynoZa.XamarinForms.Services;
+using Xunit;
+using Zenlano.Configuration;
+using Zenlano.Host;
+using Zenlano.Model;
+
+namespace Zenlano.Tests
+{
+    public class LibreriaTests
+    {
+        [Fact]
+        public async Task RestClientConvierteUnaRespuestaNoExitosaEnEMessageWebServices()
+        {
+            Entorno.Iniciar();
+            var error = await Assert.ThrowsAsync<EMessageWebServices>(() => new RestClient<ESE_Usuario>().StarAsync("wsrMovilZenlanoExpress.svc/NoExiste", new ESE_Usuario()));
+            Assert.Equal(404, error.Codigo);
+            error = await Assert.ThrowsAsync<EMessageWebServices>(() => new RestClient<eTransaccion>().StarAsyncRoute(RouteServices.BaseUrlZenlanoApi, "ZenlanoApi/ZenlanoExpress.svc/NoExiste", null));
+            Assert.Equal(404, error.Codigo);
+        }
+
+        [Fact]
+        public async Task DialogEjecutaLaAccionDelBotonPulsadoAntesDeTerminar()
+        {
+            Entorno.Iniciar();
+            await Entorno.Pagina<Zenlano.View.Login.ContentPages.CP_Login>();
+            string pulsado = "";
+            Anfitrion.Respuestas.Enqueue(false);
+            await Anfitrion.EnUI(async () =>
+            {
+                await Dialog.DisplayAlert("t", "dos botones", TypeButton.AceptarCancelar, () => pulsado = "si", () => pulsado = "no");
+                Assert.Equal("no", pulsado);
+                await Dialog.DisplayAlert("t", "dos botones", TypeButton.SiCancelar, onTouchButton2: () => pulsado = "reintentar");
+                Assert.Equal("reintentar", pulsado);
+                await Dialog.DisplayAlert("t", "un botón", TypeButton.Ok, () => pulsado = "ok");
+                Assert.Equal("ok", pulsado);
+            });
+        }
+    }
+}
