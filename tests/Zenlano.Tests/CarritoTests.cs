@@ -22,8 +22,6 @@ namespace Zenlano.Tests
         private static ViewCell Celda(ListView lista, int i) => Anfitrion.EnUI(() =>
             (ViewCell)((ITemplatedItemsView<Cell>)lista).TemplatedItems[i]);
 
-        private static void Tocar(Xamarin.Forms.View v) => ((TapGestureRecognizer)v.GestureRecognizers.First()).SendTapped(v);
-
         private static Task Mas(ListView lista, int fila, int veces) => Anfitrion.EnUI(() =>
         {
             for (int i = 0; i < veces; i++) Entorno.Todos<Button>(Celda(lista, fila)).Last().SendClicked();
@@ -103,13 +101,13 @@ namespace Zenlano.Tests
             Assert.StartsWith("{4,3,21,", vm.NuevoPedido.ListArticulo[1].ArrayListDet);
 
             var pollo = Celda(lista, 0);
-            await Anfitrion.EnUI(() => Tocar(Entorno.Todos<Image>(pollo).Last()));
+            await Anfitrion.EnUI(() => Entorno.Tocar(Entorno.Todos<Image>(pollo).Last()));
             await Anfitrion.Esperar(() => vm.NuevoPedido.ListArticulo.Count == 1 && SinCarga(), "artículo quitado");
             Assert.Equal(4, App.ArticulosAgregadosCarrito.Single().IdArticulo);
             Assert.Equal("S/.21.00", vm.NuevoPedido.PrecioProductoMoneda);
 
             var foto = Entorno.Todos<StackLayout>(Celda(lista, 0)).First(l => l.GestureRecognizers.Any());
-            await Anfitrion.EnUI(() => Tocar(foto));
+            await Anfitrion.EnUI(() => Entorno.Tocar(foto));
             var detalle = await Entorno.Pagina<PP_DescripcionProducto>();
             await Anfitrion.Esperar(SinCarga, "sin carga");
             Assert.Equal(3, ((VM_DescripcionProducto)detalle.BindingContext).ESE_Articulo.Cantidad);
@@ -140,7 +138,7 @@ namespace Zenlano.Tests
             Assert.Equal($"{dia.NombreDia} 15:00 - 17:00", vm.NuevoPedido.DiaHoraText);
             Assert.Equal(dia.FechaHoriario, vm.NuevoPedido.FechaEntrega);
 
-            await Anfitrion.EnUI(() => Tocar(Entorno.Todos<Image>(Entorno.Todos<CV_DatosEntrega>(carrito).Single()).First()));
+            await Anfitrion.EnUI(() => Entorno.Tocar(Entorno.Todos<Image>(Entorno.Todos<CV_DatosEntrega>(carrito).Single()).First()));
             await Anfitrion.Esperar(() => vm.IsShowView2 && SinCarga(), "paso 2");
             await Anfitrion.EnUI(() => { Entorno.Todos<Switch>(Entorno.Todos<CV_FechaProgramada>(carrito).Single()).Single().IsToggled = true; });
             Assert.True(vm.IsShowView3);

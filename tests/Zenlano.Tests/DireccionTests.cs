@@ -21,12 +21,6 @@ namespace Zenlano.Tests
         private static T Buscar<T>(Element raiz, Func<T, bool> condicion = null) where T : Element =>
             Entorno.Todos<T>(raiz).FirstOrDefault(condicion ?? (x => true));
 
-        private static void Tocar(Vista vista)
-        {
-            var v = Buscar<Vista>(vista, x => x.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
-            v.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(v);
-        }
-
         /// <summary>Entra como Ana y abre la lista de direcciones desde el título de Home.</summary>
         private static async Task<(CP_Home, PP_Ubicacion)> AbrirDirecciones()
         {
@@ -39,7 +33,7 @@ namespace Zenlano.Tests
 
         private static async Task<PP_Ubicacion> AbrirLista(CP_Home home)
         {
-            await Anfitrion.EnUI(() => Tocar((Vista)home.FindByName<StackLayout>("ShakeBox").Parent));
+            await Anfitrion.EnUI(() => Entorno.Tocar((Vista)home.FindByName<StackLayout>("ShakeBox").Parent));
             var popup = await Entorno.Pagina<PP_Ubicacion>();
             await Anfitrion.Esperar(() => Lista(popup).Count > 1, "direcciones");
             return popup;
@@ -60,7 +54,7 @@ namespace Zenlano.Tests
         {
             var (home, popup) = await AbrirDirecciones();
             var lista = Buscar<ListView>(popup);
-            await Anfitrion.EnUI(() => Tocar(((ViewCell)((ITemplatedItemsView<Cell>)lista).TemplatedItems[1]).View));
+            await Anfitrion.EnUI(() => Entorno.Tocar(((ViewCell)((ITemplatedItemsView<Cell>)lista).TemplatedItems[1]).View));
             await Anfitrion.Esperar(() => Titulo(home) == "Oficina" && !PopupNavigation.Instance.PopupStack.Any(), "título Oficina");
             Assert.Equal(2, App.DireccionOrigen.IdDireccion);
             Assert.True(ServidorZenlano.Estado["Direcciones"].AsArray().Single(d => (int)d["IdDireccion"] == 2)["IsSelected"].GetValue<bool>());
@@ -71,7 +65,7 @@ namespace Zenlano.Tests
         {
             var (home, popup) = await AbrirDirecciones();
             Geolocation.Posicion = new Location(-12.0727, -77.0705);
-            await Anfitrion.EnUI(() => Tocar((Vista)Buscar<ListView>(popup).Header));
+            await Anfitrion.EnUI(() => Entorno.Tocar((Vista)Buscar<ListView>(popup).Header));
             var mapa = await Entorno.Pagina<PP_MapaGPS>();
             await Anfitrion.Esperar(() => mapa.FindByName<Label>("lblDireccion").Text == "Av. Simón Bolívar 1515,Pueblo Libre,Perú", "dirección del GPS");
             await Listo(mapa, "Museo");
@@ -109,12 +103,12 @@ namespace Zenlano.Tests
         {
             var (_, popup) = await AbrirDirecciones();
             int guardadas = ServidorZenlano.Estado["Direcciones"].AsArray().Count;
-            await Anfitrion.EnUI(() => Tocar((Vista)Buscar<ListView>(popup).Header));
+            await Anfitrion.EnUI(() => Entorno.Tocar((Vista)Buscar<ListView>(popup).Header));
             await Entorno.Alerta(Zenlano.Configuration.Mensajes.ErrorGPSNoConocido);
             Assert.Same(popup, Anfitrion.PaginaActual);
 
             Geolocation.Posicion = new Location(-12.1318, -77.0307);
-            await Anfitrion.EnUI(() => Tocar((Vista)Buscar<ListView>(popup).Header));
+            await Anfitrion.EnUI(() => Entorno.Tocar((Vista)Buscar<ListView>(popup).Header));
             var mapa = await Entorno.Pagina<PP_MapaGPS>();
             await Anfitrion.Esperar(() => mapa.FindByName<Label>("lblDireccion").Text != "Direccion", "dirección del GPS");
             await Listo(mapa, "");

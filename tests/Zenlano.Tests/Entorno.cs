@@ -58,6 +58,13 @@ namespace Zenlano.Tests
         public static IEnumerable<T> Todos<T>(Element e) =>
             (e is T t ? new[] { t } : new T[0]).Concat(((IElementController)e).LogicalChildren.SelectMany(Todos<T>));
 
+        /// <summary>Toca, como el usuario, la primera vista con un tap dentro del elemento (en el hilo de la interfaz).</summary>
+        public static void Tocar(Element e)
+        {
+            var v = Todos<Xamarin.Forms.View>(e).First(x => x.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+            v.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(v);
+        }
+
         public static Task<T> Pagina<T>(int segundos = 20) where T : Page => Pagina<T>(p => true, segundos);
 
         public static async Task<T> Pagina<T>(Func<T, bool> condicion, int segundos = 20) where T : Page

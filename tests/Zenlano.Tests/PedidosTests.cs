@@ -86,8 +86,7 @@ namespace Zenlano.Tests
                 vistas.OfType<Button>().FirstOrDefault(b => b.Text == boton)?.SendClicked();
                 return;
             }
-            var v = vistas.First(x => x.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
-            v.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(v);
+            Entorno.Tocar(raiz);
         });
 
         [Fact]

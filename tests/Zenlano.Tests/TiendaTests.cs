@@ -19,16 +19,9 @@ namespace Zenlano.Tests
 {
     public class TiendaTests
     {
-        static IEnumerable<Vista> Vistas(Element e) => (e is Vista v ? new[] { v } : new Vista[0])
-            .Concat((e is ViewCell c ? new Element[] { c.View } : (IEnumerable<Element>)((IElementController)e).LogicalChildren).SelectMany(Vistas));
+        static T Buscar<T>(Element e, System.Func<T, bool> cond = null) => Anfitrion.EnUI(() => Entorno.Todos<T>(e).Single(x => cond == null || cond(x)));
 
-        static T Buscar<T>(Element e, System.Func<T, bool> cond = null) => Anfitrion.EnUI(() => Vistas(e).OfType<T>().Single(x => cond == null || cond(x)));
-
-        static Task Tocar(Element e) => Anfitrion.EnUI(() =>
-        {
-            var v = Vistas(e).First(x => x.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
-            v.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(v);
-        });
+        static Task Tocar(Element e) => Anfitrion.EnUI(() => Entorno.Tocar(e));
 
         static Cell Celda(ListView l, int i, int grupo = -1) => Anfitrion.EnUI(() =>
             grupo < 0 ? ((ITemplatedItemsView<Cell>)l).TemplatedItems[i] : ((ITemplatedItemsView<Cell>)l).TemplatedItems.GetGroup(grupo)[i]);
@@ -83,7 +76,7 @@ namespace Zenlano.Tests
             Assert.Equal("Farmacias", vm.SelectedCategoria.Single().Categoria);
             Assert.Equal(new[] { Color.White, Color.FromHex("#8F9ABA"), Color.White }, menus.Select(m => m.BackgroundColor));
 
-            await Tocar(Anfitrion.EnUI(() => Vistas(home).OfType<PanCardView.CarouselView>().First()));
+            await Tocar(Anfitrion.EnUI(() => Entorno.Todos<PanCardView.CarouselView>(home).First()));
             Assert.Contains("https://promos.zenlano.example/envio", Anfitrion.UrisAbiertas);
 
             await Tocar(menus[2]);
