@@ -187,8 +187,8 @@ namespace Zenlano
                     // 1:00 and 1:30.
                     if (t.Seconds % 30 == 0 || t.Seconds == 0)
                     {
-                        // The tick does not wait for this check. Verifica set to false here stops
-                        // the timer on a later tick.
+                        // The tick does not wait for this check. Once it shows the driver
+                        // (PedidoAceptadoShow), the next tick stops the timer at its top.
                         Device.BeginInvokeOnMainThread(async () =>
                         {
                             try

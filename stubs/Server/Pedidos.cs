@@ -153,6 +153,8 @@ namespace Zenlano.Server
                 var r = C(p);
                 var f = B(p, "RequiereFactura") ? Items("Facturas").FirstOrDefault(x => I(x, "IdClienteactura") == I(p, "IdClienteFactura")) : null;
                 if (f != null) r["DatosFactura"] = C(f);
+                var c = Chofer(p);
+                if (c != null) Put(r, new { LatitudMoto = D(c, "LatitudMoto"), LongitudMoto = D(c, "LongitudMoto") });
                 return r;
             }));
 
@@ -170,10 +172,13 @@ namespace Zenlano.Server
             return Put(C(q), new { Status = err == "", Mensaje = err == "" ? "Pedido " + S(p, "NumeroPedido") + " anulado." : err, ParameterId = I(p, "IdPedido") });
         }
 
+        /// <summary>El motorizado que lleva ahora el pedido, con su posición de este momento (ninguno si está anulado).</summary>
+        static JsonObject Chofer(JsonObject p) => I(p, "IdEstado") == 9 ? null : Items("Conductores").FirstOrDefault(x => I(x, "IdPedido") == I(p, "IdPedido") && I(p, "IdPedido") > 0);
+
         static JsonNode GetSeguimientoPedido(JsonObject q)
         {
             var p = Find("Pedidos", "IdPedido", I(q, "IdPedido"));
-            var c = I(p, "IdEstado") == 9 ? null : Items("Conductores").FirstOrDefault(x => I(x, "IdPedido") == I(p, "IdPedido") && I(p, "IdPedido") > 0);
+            var c = Chofer(p);
             var r = Put(new JsonObject(), new { IdPedido = I(q, "IdPedido"), Tipo = First(S(p, "Tipo"), S(q, "Tipo")), ChoferLatitud = D(c, "LatitudMoto"), ChoferLongitud = D(c, "LongitudMoto"), ChoferNombres = S(c, "Conductor"), ChoferFoto = S(c, "FotoConductor"), ChoferPlaca = S(c, "NumeroPlaca") });
             r["EstadoPedido"] = p?["ESE_EstadoPedido"]?.DeepClone() ?? new JsonArray();
             return r;

@@ -114,6 +114,23 @@ namespace Zenlano.Tests
             Assert.DoesNotContain(carrito, PopupNavigation.Instance.PopupStack);
         }
 
+        [Fact]
+        public async Task EditarDesdeOtroComercioConservaElComercioDelArticulo()
+        {
+            var (carrito, _, vmE) = await CarritoConDosComercios();
+            var pollo = App.ArticulosAgregadosCarrito.Single(a => a.IdArticulo == 1);
+            var foto = Entorno.Todos<StackLayout>(Celda(Entorno.Todos<ListView>(carrito).First(), 0)).First(l => l.GestureRecognizers.Any());
+            await Anfitrion.EnUI(() => Entorno.Tocar(foto));
+            var detalle = await Entorno.Pagina<PP_DescripcionProducto>();
+            await Anfitrion.Esperar(SinCarga, "sin carga");
+            await Anfitrion.EnUI(() => Entorno.Todos<Button>(detalle).Last().SendClicked());
+            await Anfitrion.Esperar(() => !PopupNavigation.Instance.PopupStack.Any(), "artículo editado");
+            Assert.Equal((1, 1), (pollo.IdEmpresa, pollo.Empresa.IdEmpresa));
+            await Anfitrion.EnUI(() => vmE.COpenMisArticulos.Execute(null));
+            carrito = await Entorno.Pagina<PP_PedidosAgregados>(p => p != carrito);
+            Assert.Equal("Se generaran 2 Pedidos.", Entorno.Todos<ListView>(carrito).First().Header);
+        }
+
         /// <summary>"Continuar..." del paso 1: espera los días del paso 2.</summary>
         private static async Task<(CollectionView dias, CollectionView horas)> Continuar(PP_PedidosAgregados carrito, VM_PedidosAgregados vm)
         {

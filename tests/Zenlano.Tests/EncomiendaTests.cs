@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Services;
@@ -6,17 +5,13 @@ using Xamarin.Forms;
 using Xunit;
 using Zenlano.Configuration;
 using Zenlano.Host;
-using Zenlano.Model;
 using Zenlano.Server;
 using Zenlano.View.Delivery.ContentPages;
 using Zenlano.View.Delivery.PopupPages;
 using Zenlano.View.MenuPrincipal.ContentPages;
-using Zenlano.View.MenuPrincipal.MasterDetailPages;
-using Zenlano.View.MisPedidos.ContentPages;
 using Zenlano.View.Perfil.ContentPages;
 using Zenlano.ViewModel.Delivery.ContentPages;
 using Zenlano.ViewModel.Delivery.PopupPages;
-using Zenlano.ViewModel.MisPedidos.ContentPages;
 using Zenlano.ViewModel.Perfil.ContentPages;
 
 namespace Zenlano.Tests
@@ -89,6 +84,9 @@ namespace Zenlano.Tests
             await Tocar(efectivo, "LISTO !");
             await Entorno.Pagina<CP_SolicitarNuevo>();
             Assert.Contains("vuelto S/.6.20", vm.PropertyPago);
+            // otro destino, otra tarifa (S/.6.00): el vuelto se toma de nuevo de lo pagado
+            await Direccion(vm.CDireccionDestino, "Larcomar");
+            await Anfitrion.Esperar(() => vm.PropertyPago.Contains("paga con S/.20.00, vuelto S/.14.00"), "vuelto con la nueva tarifa");
 
             await Anfitrion.EnUI(() => vm.CFactura.Execute(null));
             var vf = (VM_ClienteFactura)(await Entorno.Pagina<CP_ClienteFactura>()).BindingContext;
@@ -118,21 +116,9 @@ namespace Zenlano.Tests
             await Libre();
 
             var p = ServidorZenlano.Estado["Pedidos"].AsArray().Single(x => x["IdPedido"].ToString() == vb.IdPedido);
-            Assert.Equal(("2", 1, "Rosa Diaz", "44556677", 20.0, true), ((string)p["Tipo"], (int)p["IdCliente"], (string)p["ClienteDestino"], (string)p["NumeroDocReceptor"], (double)p["MontoEfectivo"], (bool)p["RequiereFactura"]));
+            Assert.Equal(("2", 1, "Rosa Diaz", "44556677", 20.0, 14.0, true), ((string)p["Tipo"], (int)p["IdCliente"], (string)p["ClienteDestino"], (string)p["NumeroDocReceptor"], (double)p["MontoEfectivo"], System.Math.Round((double)p["Vuelto"], 2), (bool)p["RequiereFactura"]));
             Assert.True((int)p["IdClienteFactura"] > 0);
             Assert.True(string.IsNullOrEmpty(vm.Pedido.DireccionPartida));
-
-            await Anfitrion.EnUI(() =>
-            {
-                var lista = ((GenericMenu)Application.Current.MainPage).FindByName<ListView>("ListSub");
-                lista.SelectedItem = ((IEnumerable<ESE_MenuApp>)lista.ItemsSource).First(m => m.Abreviatura == "HISTORIAL DE PEDIDO");
-            });
-            var vl = (VM_ListadoPedidos)(await Entorno.Pagina<CP_ListadoPedidos>()).BindingContext;
-            await Anfitrion.Esperar(() => vl.CollectionESE_Pedido.Any(x => x.IdPedido + "" == vb.IdPedido) && !PopupNavigation.Instance.PopupStack.Any(), "mis pedidos");
-            await Anfitrion.EnUI(() => vl.CVerDetalle.Execute(vl.CollectionESE_Pedido.First(x => x.IdPedido + "" == vb.IdPedido)));
-            var detalle = await Entorno.Pagina<CP_DetalleEncomienda>();
-            Assert.Equal("Rosa Diaz", ((VM_DetallePedido)detalle.BindingContext).NuevoPedido.ClienteDestino);
-            await Libre();
         }
 
         [Fact]

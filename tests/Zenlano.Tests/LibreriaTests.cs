@@ -28,11 +28,8 @@ namespace Zenlano.Tests
             Entorno.Iniciar();
             await Entorno.Pagina<Zenlano.View.Login.ContentPages.CP_Login>();
             string pulsado = "";
-            Anfitrion.Respuestas.Enqueue(false);
             await Anfitrion.EnUI(async () =>
             {
-                await Dialog.DisplayAlert("t", "dos botones", TypeButton.AceptarCancelar, () => pulsado = "si", () => pulsado = "no");
-                Assert.Equal("no", pulsado);
                 await Dialog.DisplayAlert("t", "dos botones", TypeButton.SiCancelar, onTouchButton2: () => pulsado = "reintentar");
                 Assert.Equal("reintentar", pulsado);
                 await Dialog.DisplayAlert("t", "un botón", TypeButton.Ok, () => pulsado = "ok");

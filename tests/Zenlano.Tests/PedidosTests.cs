@@ -190,6 +190,9 @@ namespace Zenlano.Tests
         public async Task PopupDeSeguimientoConPuntosEstadosYRuta()
         {
             var (listado, vm, _, encomienda) = await AbrirListado();
+            ServidorZenlano.Estado["Conductores"].AsArray().Single(c => (int)c["IdPedido"] == encomienda)["LatitudMoto"] = -12.0702;
+            await Anfitrion.EnUI(() => vm.CRefresh.Execute(null));
+            await Anfitrion.Esperar(() => vm.CollectionESE_Pedido.Any(p => p.IdPedido == encomienda && p.LatitudMoto == -12.0702) && !PopupNavigation.Instance.PopupStack.Any(), "posición actual del motorizado");
             var item = vm.CollectionESE_Pedido.Single(p => p.IdPedido == encomienda);
             await Tocar(FilaDe(listado, encomienda), "Seguimiento");
             var popup = await Entorno.Pagina<PP_TrackingPedido>();

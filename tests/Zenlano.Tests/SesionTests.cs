@@ -114,6 +114,7 @@ namespace Zenlano.Tests
 
                 await Anfitrion.EnUI(() => login.FindByName<Button>("BotonLoginFacebook").SendClicked());
                 await Entorno.Alerta(Zenlano.Configuration.Mensajes.FacebookNoRegistrado);
+                await Anfitrion.Esperar(() => Anfitrion.PaginaActual == login, "CP_Login sin la carga");
 
                 CrossFacebookClient.PerfilConfigurado = "{\"id\":\"10001\",\"email\":\"ana@zenlano.pe\",\"first_name\":\"Ana\",\"last_name\":\"Torres\"}";
                 await Anfitrion.EnUI(() => login.FindByName<Button>("BotonLoginFacebook").SendClicked());
@@ -122,9 +123,14 @@ namespace Zenlano.Tests
             finally { CrossFacebookClient.PerfilConfigurado = null; }
 
             App.User = null;
+            App.CollectionTipoPago = new System.Collections.ObjectModel.ObservableCollection<Zenlano.Model.eMaestroCatalogo>();
+            App.CollectionTipoDocumento = new System.Collections.ObjectModel.ObservableCollection<Zenlano.Model.eMaestroCatalogo>();
             Entorno.Iniciar(conservarDatos: true);
             await Anfitrion.Esperar(() => Application.Current.MainPage is GenericMenu && App.User?.NumRel == 1, "sesión de Facebook recordada");
             Assert.Equal("1", Preferences.Get("pconfb", "0"));
+            var menu = (GenericMenu)Application.Current.MainPage;
+            await Anfitrion.Esperar(() => (string)menu.FindByName<ListView>("ListSub").Header == "Ana"
+                && App.CollectionTipoPago.Any() && App.CollectionTipoDocumento.Any(), "saludo y catálogos");
         }
 
         [Fact]

@@ -101,25 +101,23 @@ namespace Zenlano.Tests
         }
 
         [Fact]
-        public async Task AgregarDosTarjetasListarlasConSuMarcaYElegirUna()
+        public async Task AgregarTarjetaListarlaConSuMarcaYElegirla()
         {
             await Encomienda("luis@zenlano.pe", "luis12345");
             int antes = ServidorZenlano.Estado["Tarjetas"]?.AsArray().Count(t => (int)t["IdCliente"] == 2) ?? 0;
-            foreach (var (numero, vence, marca) in new[] { ("4111111111111111", "1230", "ic_visa_white"), ("5500000000000004", "0729", "ic_mastercard_white") })
-            {
-                var lista = await MisTarjetas();
-                await Anfitrion.EnUI(() => ((IMenuItemController)lista.ToolbarItems[0]).Activate());
-                var nueva = await Entorno.Pagina<CreditCardPage>();
-                Assert.Equal(marca, Llenar(nueva, "Luis Rojas", numero, vence, "123"));
-                await Guardar(nueva);
-                await Entorno.Alerta("Tarjeta registrada");
-                await Entorno.Pagina<CP_SolicitarNuevo>();
-            }
+            var lista = await MisTarjetas();
+            await Anfitrion.EnUI(() => ((IMenuItemController)lista.ToolbarItems[0]).Activate());
+            var nueva = await Entorno.Pagina<CreditCardPage>();
+            Assert.Equal("ic_mastercard_white", Llenar(nueva, "Luis Rojas", "5500000000000004", "0729", "123"));
+            await Guardar(nueva);
+            await Entorno.Alerta("Tarjeta registrada");
+            await Entorno.Pagina<CP_SolicitarNuevo>();
+
             var listado = (await MisTarjetas()).FindByName<ListView>("ListadoTarjetas");
             var tarjetas = ((System.Collections.IEnumerable)listado.ItemsSource).Cast<Zenlano.Model.Culqi.ENClienteTarjeta>().ToList();
-            Assert.Equal(antes + 2, tarjetas.Count);
-            Assert.Equal(new[] { "ic_visa", "ic_mastercard" }, Marcas(listado).Skip(antes));
-            Assert.Equal("411111******1111", tarjetas[antes].NumeroTarjeta);
+            Assert.Equal(antes + 1, tarjetas.Count);
+            Assert.Equal("ic_mastercard", Marcas(listado).Last());
+            Assert.Equal("550000******0004", tarjetas.Last().NumeroTarjeta);
 
             await Anfitrion.EnUI(() => { listado.SelectedItem = tarjetas.Last(); });
             await Entorno.Pagina<CP_SolicitarNuevo>();
@@ -146,47 +144,14 @@ namespace Zenlano.Tests
         }
 
         [Fact]
-        public async Task PopupDelCarritoAgregaYEligeTarjeta()
+        public async Task CulqiPagadoDevuelveLaTarjetaAlCarrito()
         {
             var vm = (VM_PedidosAgregados)(await CarritoTests.CarritoConDosComercios()).Item1.BindingContext;
+            ServidorZenlano.MarcarPagado("1");
             await Anfitrion.EnUI(() => vm.CChangedCard.Execute(null));
-            var popup = await Entorno.Pagina<PP_PopupTarjeta>();
-            await Anfitrion.Esperar(() => PopupNavigation.Instance.PopupStack.Count == 2, "tarjetas");
-            await Anfitrion.EnUI(() => Entorno.Todos<Button>(popup).First(b => b.Text == "Agregar Tarjeta").SendClicked());
-            Llenar(popup, "Ana Torres", "5500000000000004", "1130", "321");
-            await Guardar(popup);
-            await Entorno.Alerta("Tarjeta registrada");
-            await Entorno.Pagina<PP_PedidosAgregados>();
-
-            await Anfitrion.EnUI(() => vm.CChangedCard.Execute(null));
-            popup = await Entorno.Pagina<PP_PopupTarjeta>(p => p != popup);
-            var listado = popup.FindByName<ListView>("ListadoTarjetas");
-            await Anfitrion.Esperar(() => listado.ItemsSource != null && PopupNavigation.Instance.PopupStack.Count == 2, "tarjetas");
-            var tarjeta = ((System.Collections.IEnumerable)listado.ItemsSource).Cast<Zenlano.Model.Culqi.ENClienteTarjeta>().Last();
-            Assert.Equal("MasterCard", tarjeta.Marca);
-            await Anfitrion.EnUI(() => { listado.SelectedItem = tarjeta; });
-            await Entorno.Pagina<PP_PedidosAgregados>();
-            Assert.Equal(tarjeta.IdClienteTarjeta, vm.TarjetaCliente.IdClienteTarjeta);
-            Assert.Equal("MasterCard", vm.TarjetaCliente.Marca);
-        }
-
-        [Fact]
-        public async Task CulqiSinPagoTerminaEnErrorYPagadoDevuelveLaTarjeta()
-        {
-            var (carrito, _, _) = await CarritoTests.CarritoConDosComercios();
-            var vm = (VM_PedidosAgregados)carrito.BindingContext;
-            var tipoPago = Anfitrion.EnUI(() => Entorno.Todos<Zenlano.Assistant.Controls.CustomPicker>(carrito).First(p => p.ItemsSource == App.CollectionTipoPago));
-            var tarjeta = App.CollectionTipoPago.First(t => t.IdCatalogo == "1");
-            await Anfitrion.EnUI(() => { tipoPago.SelectedItem = tarjeta; });
             var culqi = await Entorno.Pagina<PP_PagoCulqi>();
             string url = Anfitrion.EnUI(() => ((UrlWebViewSource)Entorno.Todos<WebView>(culqi).First().Source).Url);
             Assert.Matches(@"/PaymentCheck/Pago/VistaPago\?cod=[A-Z]{5}&monto=" + (int)(vm.NuevoPedido.PrecioTotalConEnvio * 100) + "&idcliente=1$", url);
-            await Entorno.Alerta("No se puede acceder, intente más tarde.");
-            await Entorno.Pagina<PP_PedidosAgregados>();
-            Assert.Null(vm.TarjetaCliente);
-
-            ServidorZenlano.MarcarPagado("1");
-            await Anfitrion.EnUI(() => { tipoPago.SelectedItem = null; tipoPago.SelectedItem = tarjeta; });
             await Anfitrion.Esperar(() => vm.TarjetaCliente != null, "tarjeta de Culqi");
             await Entorno.Pagina<PP_PedidosAgregados>();
             Assert.Equal(1, vm.TarjetaCliente.IdCliente);

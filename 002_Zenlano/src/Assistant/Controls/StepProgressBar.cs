@@ -9,7 +9,7 @@ namespace Zenlano.Assistant.Controls
         public static readonly BindableProperty StepSelectedProperty = BindableProperty.Create(nameof(StepSelected), typeof(int), typeof(StepProgressBar), 0, BindingMode.TwoWay, propertyChanged: Dibujar);
         public static readonly BindableProperty StepColorProperty = BindableProperty.Create(nameof(StepColor), typeof(Color), typeof(StepProgressBar), Color.Black, propertyChanged: Dibujar);
         public static readonly BindableProperty IsCircleProperty = BindableProperty.Create(nameof(IsCircle), typeof(bool), typeof(StepProgressBar), false, propertyChanged: Dibujar);
-        public static readonly BindableProperty StepCanTouchProperty = BindableProperty.Create(nameof(StepCanTouch), typeof(bool), typeof(StepProgressBar), false, propertyChanged: Dibujar);
+        public static readonly BindableProperty StepCanTouchProperty = BindableProperty.Create(nameof(StepCanTouch), typeof(bool), typeof(StepProgressBar), false);
 
         public StepProgressBar()
         {
@@ -29,15 +29,13 @@ namespace Zenlano.Assistant.Controls
             barra.Children.Clear();
             for (int i = 1; i <= barra.Steps; i++)
             {
-                int paso = i;
-                bool hecho = paso <= barra.StepSelected;
-                if (paso > 1)
+                bool hecho = i <= barra.StepSelected;
+                if (i > 1)
                     barra.Children.Add(new BoxView { Color = barra.StepColor, HeightRequest = 2, HorizontalOptions = LayoutOptions.FillAndExpand, VerticalOptions = LayoutOptions.Center });
                 barra.Children.Add(new Button
                 {
-                    Text = paso.ToString(), WidthRequest = 36, HeightRequest = 36, Padding = 0, CornerRadius = barra.IsCircle ? 18 : 0,
-                    BorderWidth = 2, BorderColor = barra.StepColor, BackgroundColor = hecho ? barra.StepColor : Color.White, TextColor = hecho ? Color.White : barra.StepColor,
-                    InputTransparent = !barra.StepCanTouch, Command = new Command(() => barra.StepSelected = paso)
+                    Text = i.ToString(), WidthRequest = 36, HeightRequest = 36, Padding = 0, CornerRadius = barra.IsCircle ? 18 : 0,
+                    BorderWidth = 2, BorderColor = barra.StepColor, BackgroundColor = hecho ? barra.StepColor : Color.White, TextColor = hecho ? Color.White : barra.StepColor
                 });
             }
         }

@@ -4,14 +4,14 @@ using Xamarin.Forms;
 
 namespace Zenlano.Assistant.Converters
 {
-    /// <summary>Base de los convertidores de la app: solo de ida.</summary>
+    /// <summary>Base de los convertidores de la app: solo de ida (la vuelta deja el origen como está).</summary>
     public abstract class Convertidor : IValueConverter
     {
         protected abstract object Convertir(object valor);
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture) => Convertir(value);
 
-        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => throw new NotSupportedException();
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => Binding.DoNothing;
 
         protected static Color ColorPrimario => (Color)Application.Current.Resources["ColorPrimary"];
     }

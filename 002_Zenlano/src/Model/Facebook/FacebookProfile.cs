@@ -77,7 +77,7 @@ namespace Zenlano.Model.Facebook
         /// <summary>
         /// Check this alongside the lowercase email above; either one may be the one that is set.
         /// </summary>
-        public string Email { get => email; set => email = value; }
+        public string Email { get; set; }
     }
 
     /// <summary>

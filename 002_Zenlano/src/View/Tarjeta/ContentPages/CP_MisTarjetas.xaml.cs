@@ -99,9 +99,9 @@ namespace Zenlano.View.Tarjeta.ContentPages
         protected override async void OnAppearing()
         {
             base.OnAppearing();
-            // In a select mode, once a card has been chosen for payment, returning to this page
-            // (for example after the add-card page) pops it instead of reloading.
-            if (!AppConfig.MetodoaPagoRealizado || TipoView == TypeListTarjeta.Listado)
+            // Once a card has been chosen for payment, returning to this page (for example after
+            // the add-card page) pops it instead of reloading.
+            if (!AppConfig.MetodoaPagoRealizado)
             {
                 this.LoadTarjetas();
             }

@@ -48,7 +48,6 @@ namespace Zenlano.View.Tarjeta.PopupPages
             conector = null;
             conector = conectorInterfaz;
             TipoView = parameterType;
-            BindingContext = new CreditCardPageViewModel(this, parameterType);
             if (parameterType != TypeListTarjeta.RegistroTarjeta)
             {
                 ListadoTarjetas.SelectionMode = ListViewSelectionMode.Single;

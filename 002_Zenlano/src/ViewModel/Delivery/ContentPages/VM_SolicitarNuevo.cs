@@ -159,9 +159,7 @@ namespace Zenlano.ViewModel.Delivery.ContentPages
             Pedido.DescripcionLlegada = AppConfig.DireccionDestino.Name;
             Pedido.DescripcionServicio = AppConfig.DescripcionServicio;
             Pedido.RequiereFactura = AppConfig.IndicaGeneraFactura;
-            PropertyPago = !AppConfig.MetodoaPagoRealizado ? Mensajes.pago
-                : IdTipoPago == 1 ? "Tarjeta de crédito"
-                : $"Efectivo: paga con {Pedido.SimboloMoneda}{Pedido.MontoPago.ToString("#,0.00", CultureInfo.InvariantCulture)}, vuelto {Pedido.SimboloMoneda}{Pedido.Vuelto.ToString("#,0.00", CultureInfo.InvariantCulture)}";
+            MostrarPago();
 
             if (!AppConfig.IndicaCalculaDistancia) return;
             AppConfig.IndicaCalculaDistancia = false;
@@ -184,12 +182,27 @@ namespace Zenlano.ViewModel.Delivery.ContentPages
                 Pedido.CostoTarifa = Tarifa.CostoTarifa;
                 Pedido.SimboloMoneda = Tarifa.SimboloMoneda;
                 Pedido.CostoMoneda = Tarifa.MonedaCosto;
+                if (IdTipoPago == 2 && AppConfig.MetodoaPagoRealizado)
+                {
+                    // A new tariff takes the change again from the cash paid, as CP_PagoEfectivo does;
+                    // cash that no longer covers it is asked for again.
+                    AppConfig.MetodoaPagoRealizado = Math.Round(Pedido.MontoPago, 2) >= Math.Round(Pedido.CostoTarifa, 2);
+                    Pedido.Vuelto = AppConfig.MetodoaPagoRealizado ? Pedido.MontoPago - Pedido.CostoTarifa : 0;
+                    MostrarPago();
+                }
             }
             catch (Exception ex)
             {
                 await Dialog.DisplayAlert(Mensajes.AppTitle, Mensajes.ErrorException((ex as EMessageWebServices)?.Codigo ?? 0), TypeButton.Aceptar);
             }
         }
+
+        /// <summary>
+        /// The payment step's text: still to choose, card, or the cash paid and its change.
+        /// </summary>
+        private void MostrarPago() => PropertyPago = !AppConfig.MetodoaPagoRealizado ? Mensajes.pago
+            : IdTipoPago == 1 ? "Tarjeta de crédito"
+            : $"Efectivo: paga con {Pedido.SimboloMoneda}{Pedido.MontoPago.ToString("#,0.00", CultureInfo.InvariantCulture)}, vuelto {Pedido.SimboloMoneda}{Pedido.Vuelto.ToString("#,0.00", CultureInfo.InvariantCulture)}";
 
         /// <summary>
         /// Forgets the whole request: every AppConfig value the steps write, and the form.

@@ -161,7 +161,6 @@ namespace Zenlano.ViewModel.Home.ContentPages
                     else
                     {
                         ESE_Articulo ItemSelected = (ESE_Articulo)t;
-                        ItemSelected.IdEmpresa = _EmpresaSelected.IdEmpresa;
                         await PopupNavigation.Instance.PushAsync(new PP_DescripcionProducto(this, ItemSelected));
                     }
                 });
@@ -338,7 +337,9 @@ namespace Zenlano.ViewModel.Home.ContentPages
 
                 // QUARDAR LOS ARTICULOS AGREGADOS AL CARRITO DE COMPRA
                 ObservableCollection<ESE_Articulo> ArticulosAgregados = App.ArticulosAgregadosCarrito;
-                articulo.Empresa = _EmpresaSelected;
+                // An article already in the cart (edited from another business's page) keeps its business.
+                if (!ArticulosAgregados.Contains(articulo))
+                    articulo.Empresa = _EmpresaSelected;
                 //ATUALIZAR QUE ARTICULO PEDIR A UN COMERCIO
                 if (ArticulosAgregados.ToList().Exists((ESE_Articulo x) => x.IdArticulo == (articulo).IdArticulo))
                 {

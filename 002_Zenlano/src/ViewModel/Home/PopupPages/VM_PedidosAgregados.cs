@@ -925,8 +925,8 @@ namespace Zenlano.ViewModel.Home.PopupPages
         }
 
         /// <summary>
-        /// Opens the card popup to choose or add a card. This view model is passed in so the popup
-        /// can call back RefreshData with the chosen card.
+        /// Opens the card payment popup for the total with shipping. This view model is passed in
+        /// so the popup can call back RefreshData with the chosen card.
         /// </summary>
         public Command CChangedCard
         {
@@ -934,7 +934,7 @@ namespace Zenlano.ViewModel.Home.PopupPages
             {
                 return new Command(async () =>
                 {
-                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new PP_PopupTarjeta(TypeListTarjeta.SelectedCompraProducto, this), true);
+                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(new PP_PagoCulqi(this, NuevoPedido.PrecioTotalConEnvio, TipoPasarella.Producto), true);
                 });
             }
         }

@@ -656,13 +656,14 @@ namespace Zenlano.ViewModel.Login.ContentPages
             await App.LoadingPage(true, "Cargando..");
             try
             {
-                ESE_Usuario data = new ESE_Usuario { TokenFacebook = FacebookProfile.Id, Email = FacebookProfile.Email };
+                ESE_Usuario data = new ESE_Usuario { TokenFacebook = FacebookProfile.Id, Email = FacebookProfile.email };
                 ESE_Usuario dataServicio = await new Zenlano.Services.Seguridad().ValidaExisteFacebook(data);
 
                 if (dataServicio != null)
                 {
                     if (dataServicio.Mensaje.Equals("0"))
                     {
+                        await App.LoadingPage(false, "Cargando..");
                         await Dialog.DisplayAlert(Mensajes.AppTitle, Mensajes.FacebookNoRegistrado, TypeButton.Cancel);
                         await Application.Current.MainPage.Navigation.PopAsync();
                     }
@@ -699,6 +700,10 @@ namespace Zenlano.ViewModel.Login.ContentPages
                             await App.LoadingPage(false, "Cargando..");
                         }
                     }
+                }
+                else
+                {
+                    await App.LoadingPage(false, "Cargando..");
                 }
             }
             catch (Exception ex)

@@ -372,12 +372,14 @@ namespace Zenlano.ViewModel.MenuPrincipal.MasterDetailPages
                                 Result = ResultService;
                                 Result.Nombre = Result.Nombres;
                                 App.User = Result;
+                                Usuario = Result;
                                 int valor = ResultService.NumRel;
                                 // App.User must be assigned first because Notificacion reads
                                 // App.User.NumRel. It is not awaited.
                                 Notificacion(valor.ToString());
                                 Preferences.Set("precuerda", "1");
                                 Preferences.Set("pconfb", "1");
+                                await LoadDataApp();
                             }
                             else
                             {
@@ -409,7 +411,6 @@ namespace Zenlano.ViewModel.MenuPrincipal.MasterDetailPages
                             Preferences.Set("precuerda", "1");
                             Preferences.Set("pconfb", "0");
 
-                            // Runs only after a successful password login.
                             await LoadDataApp();
                         }
                         else
