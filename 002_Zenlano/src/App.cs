@@ -145,14 +145,17 @@ namespace Zenlano
                 DateTime Tiempo = DateTime.Now;
                 TimeSpan MiTiempo = TimeSpan.FromMinutes(5);
                 ModalBuscandoConductor = new PP_BusandoConductor();
+                PP_BusandoConductor Modal = ModalBuscandoConductor;
 
                 if (!IsOpenBuscadorConductor)
                     await PopupNavigation.Instance.PushAsync(ModalBuscandoConductor);
 
                 Device.StartTimer(TimeSpan.FromSeconds(1), () =>
                 {
-                    // Reads the static ModalBuscandoConductor on every tick. A later call that
-                    // replaces it also moves this timer onto the new popup.
+                    // A later search replaces ModalBuscandoConductor; this timer then stops and leaves
+                    // the new popup to the new search's timer.
+                    if (Modal != ModalBuscandoConductor)
+                        return false;
                     VM_BusandoConductor vm = (VM_BusandoConductor)ModalBuscandoConductor.BindingContext;
                     if (vm.PedidoAceptadoShow)
                         return false;

@@ -66,7 +66,7 @@ namespace Zenlano.Server
         {
             var t = I(p, "IdTipoPago") == 1 ? Find("Tarjetas", "IdClienteTarjeta", I(p, "IdClienteTarjeta")) : null;
             Put(p, new { TipoPago = S(Cat("tipopago", I(p, "IdTipoPago")), "Descripcion"), MarcaTarjeta = S(t, "Marca"), NumeroTarjeta = S(t, "NumeroTarjeta"),
-                PrecioTotal = total, PrecioTotalMoneda = M(total), MonedaMontoEfectivo = M(D(p, "MontoEfectivo")), VueltoMoneda = M(D(p, "Vuelto")), TotalKmText = D(p, "TotalKm").ToString("0.00", Inv) + " km", Conductor = "", Pagado = false, FechaPedido = Ahora() });
+                PrecioTotal = total, PrecioTotalMoneda = M(total), MonedaMontoEfectivo = M(D(p, "MontoEfectivo")), VueltoMoneda = M(D(p, "Vuelto")), TotalKmText = D(p, "TotalKm").ToString("0.00", Inv) + " km", Conductor = (string)null, Pagado = false, FechaPedido = Ahora() });
             if (S(p, "FechaProgramada").Trim() == "") p["FechaProgramada"] = "Lo más rápido posible";
             CambiaEstado(p, 1);
             Arr("Pedidos").Add(p);

@@ -24,7 +24,7 @@ namespace Zenlano.Tests
         /// <summary>Entra como Ana y abre la lista de direcciones desde el título de Home.</summary>
         private static async Task<(CP_Home, PP_Ubicacion)> AbrirDirecciones()
         {
-            Geolocation.Posicion = null;
+            Geolocation.Posicion = Geolocation.UltimaConocida = null;
             App.DireccionOrigen = new ESE_DireccionCliente();
             await Entorno.IniciarSesion();
             var home = await Entorno.Pagina<CP_Home>();
@@ -64,6 +64,7 @@ namespace Zenlano.Tests
         public async Task GuardarLaUbicacionActualConEtiqueta()
         {
             var (home, popup) = await AbrirDirecciones();
+            // el dispositivo no guarda aún una posición: la app le pide una
             Geolocation.Posicion = new Location(-12.0727, -77.0705);
             await Anfitrion.EnUI(() => Entorno.Tocar((Vista)Buscar<ListView>(popup).Header));
             var mapa = await Entorno.Pagina<PP_MapaGPS>();

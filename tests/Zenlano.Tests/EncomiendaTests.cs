@@ -77,6 +77,9 @@ namespace Zenlano.Tests
 
             await Anfitrion.EnUI(() => vm.CPagoEfectivo.Execute(null));
             var efectivo = await Entorno.Pagina<CP_PagoEfectivo>();
+            await Anfitrion.EnUI(() => { efectivo.FindByName<Entry>("txtMonto").Text = "1.2.3"; });
+            await Tocar(efectivo, "LISTO !");
+            await Entorno.Alerta("Tiene que ingresar el monto con lo que pagara");
             await Anfitrion.EnUI(() => { efectivo.FindByName<Entry>("txtMonto").Text = "10"; });
             await Tocar(efectivo, "LISTO !");
             await Entorno.Alerta("El monto tiene que ser mayor a S/.13.80");

@@ -32,7 +32,7 @@ namespace Zenlano.Tests
                 servidor = ServidorZenlano.Crear(Url);
                 servidor.StartAsync().GetAwaiter().GetResult();
             }
-            if (!conservarDatos) Preferences.Clear();
+            if (!conservarDatos) { Preferences.Clear(); SecureStorage.RemoveAll(); }
             if (recordarSesion) Preferences.Set("precuerda", "1");
             return Anfitrion.Iniciar(Url);
         }

@@ -2,6 +2,7 @@ using System.Threading.Tasks;
 using CynoZa.XamarinForms.Controls;
 using CynoZa.XamarinForms.Enum;
 using CynoZa.XamarinForms.Model;
+using CynoZa.XamarinForms.Navigation;
 using CynoZa.XamarinForms.Services;
 using Xunit;
 using Zenlano.Configuration;
@@ -35,6 +36,18 @@ namespace Zenlano.Tests
                 await Dialog.DisplayAlert("t", "un botón", TypeButton.Ok, () => pulsado = "ok");
                 Assert.Equal("ok", pulsado);
             });
+        }
+
+        [Fact]
+        public async Task GoConDatosAUnaPaginaQueNoLosRecibe()
+        {
+            await Entorno.IniciarSesion();
+            int errores = Anfitrion.Errores.Count;
+            var pagina = new Xamarin.Forms.ContentPage();
+            await Anfitrion.EnUI(() => new QuadatroNavigation().Go(pagina, "datos"));
+            await Entorno.Pagina<Xamarin.Forms.ContentPage>(p => p == pagina);
+            await Anfitrion.EnUI(() => { });
+            Assert.Equal(errores, Anfitrion.Errores.Count);
         }
     }
 }

@@ -124,6 +124,15 @@ namespace Zenlano.Tests
             await Tocar(Fila(detalle, 1));
             await Entorno.Alerta("No tiene detalle");
 
+            // seguimiento de un pedido aún sin motorizado: solo el destino, sin conductor
+            await Anfitrion.EnUI(() => d.CSeguimientoPedido.Execute(null));
+            var seguimiento = await Entorno.Pagina<CP_SeguimientoPedido>();
+            var mapa = Entorno.Todos<Element>(seguimiento).OfType<Mapa>().Single();
+            await Anfitrion.Esperar(() => mapa.Pins.Select(p => p.Label).SequenceEqual(new[] { "Destino" }), "destino del pedido");
+            Assert.False(((VM_SeguimientoPedido)seguimiento.BindingContext).PropertyIsVisibleConductor);
+            await Anfitrion.EnUI(() => seguimiento.Navigation.PopAsync());
+            await Entorno.Pagina<CP_DetallePedido>();
+
             await Anfitrion.EnUI(() => detalle.Navigation.PopAsync());
             await Entorno.Pagina<CP_ListadoPedidos>();
             await Tocar(FilaDe(listado, encomienda));

@@ -51,7 +51,8 @@ namespace Zenlano.Tests
             var menu = await Entorno.IniciarSesion("luis@zenlano.pe", "luis12345");
             await Anfitrion.Esperar(() => (string)menu.FindByName<ListView>("ListSub").Header == "Luis", "saludo");
             Assert.Equal("1", Preferences.Get("precuerda", "0"));
-            Assert.Contains("luis@zenlano.pe", Preferences.Get("psecuredata", ""));
+            Assert.Contains("luis@zenlano.pe", await SecureStorage.GetAsync("psecuredata"));
+            Assert.Null(Preferences.Get("psecuredata", null));
         }
 
         [Fact]
@@ -111,6 +112,13 @@ namespace Zenlano.Tests
                 await Anfitrion.EnUI(() => vm.CLogeoFacebook.Execute("R"));
                 await Anfitrion.Esperar(() => vm.RegistroESE_Usuario?.Email == "carla@zenlano.pe", "registro con Facebook");
                 Assert.Equal("Carla", vm.RegistroESE_Usuario.Nombres);
+                Assert.NotEqual("10002", vm.RegistroESE_Usuario.Clave);
+                Assert.NotEmpty(vm.RegistroESE_Usuario.Clave);
+
+                // un perfil sin correo ni foto (no se pidieron permisos)
+                CrossFacebookClient.PerfilConfigurado = "{\"id\":\"10003\",\"name\":\"Eva Paz\",\"last_name\":\"Paz\"}";
+                await Anfitrion.EnUI(() => vm.LoadData());
+                Assert.Equal(("Eva Paz", null), (vm.Profile.Name, vm.Profile.Email));
 
                 await Anfitrion.EnUI(() => login.FindByName<Button>("BotonLoginFacebook").SendClicked());
                 await Entorno.Alerta(Zenlano.Configuration.Mensajes.FacebookNoRegistrado);
@@ -158,7 +166,7 @@ namespace Zenlano.Tests
             await Anfitrion.EnUI(() => { lista.SelectedItem = new ESE_MenuApp { Layout = "NoExiste.Pagina" }; });
             await Entorno.Alerta("No se encuentra esta pagina");
 
-            await Anfitrion.Esperar(() => ServidorZenlano.Estado["Notificaciones"]?.AsArray().Any(n => n["CodUsuario"]?.ToString() == "1") == true, "registro del push");
+            await Anfitrion.Esperar(() => ServidorZenlano.Estado["Notificaciones"]?.AsArray().Any(n => n["CodUsuario"]?.ToString() == "1" && n["Token"]?.ToString() != "") == true, "registro del push con su id");
         }
 
         [Fact]
@@ -173,7 +181,7 @@ namespace Zenlano.Tests
 
             await Anfitrion.EnUI(() => vm.CCloseapp.Execute(null));
             await Entorno.Pagina<CP_Login>();
-            Assert.Null(Preferences.Get("psecuredata", null));
+            Assert.Null(await SecureStorage.GetAsync("psecuredata"));
             Assert.Equal("0", Preferences.Get("precuerda", "0"));
         }
     }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Services;
@@ -82,6 +83,11 @@ namespace Zenlano.Tests
             await Tocar(menus[2]);
             await Entorno.Pagina<Zenlano.View.Delivery.ContentPages.CP_SolicitarNuevo>();
             await SinPopups();
+
+            // sin publicidad (Firebase no responde) el inicio carga igual sus menús y categorías
+            RouteServices.UrlFirebase = "http://127.0.0.1:1/";
+            var sinFirebase = Anfitrion.EnUI(() => new Zenlano.ViewModel.MenuPrincipal.ContentPages.VM_Home());
+            await Anfitrion.Esperar(() => sinFirebase.SelectedCategoria.Any(), "menús sin publicidad");
         }
 
         [Fact]
@@ -143,9 +149,19 @@ namespace Zenlano.Tests
             await Tocar(Celda(mods, 1, 1));
             var mas = Buscar<Button>(detalle, b => b.Text == "+");
             await Anfitrion.EnUI(() => { mas.SendClicked(); mas.SendClicked(); });
-            Assert.Equal("Agregar S/.56.70", Buscar<Button>(detalle, b => b.Text.StartsWith("Agregar")).Text);
-            await Agregar(detalle);
+            var agregar = Buscar<Button>(detalle, b => b.Text.StartsWith("Agregar"));
+            Assert.Equal("Agregar S/.56.70", agregar.Text);
+            int errores = Anfitrion.Errores.Count;
+            // un teléfono en español (coma decimal) y dos toques seguidos en Agregar
+            await Anfitrion.EnUI(() =>
+            {
+                var cultura = CultureInfo.CurrentCulture;
+                CultureInfo.CurrentCulture = new CultureInfo("es-ES");
+                try { agregar.SendClicked(); agregar.SendClicked(); }
+                finally { CultureInfo.CurrentCulture = cultura; }
+            });
             await Entorno.Pagina<CP_EtiquetaEmpresa>();
+            Assert.Equal(errores, Anfitrion.Errores.Count);
             var pollo = App.ArticulosAgregadosCarrito.Single();
             Assert.Equal(("{1,3,56.7,Pollo a la brasa 1/4,\"1,4\"}", 2.78), (pollo.ArrayListDet, pollo.Empresa.Distancia));
 

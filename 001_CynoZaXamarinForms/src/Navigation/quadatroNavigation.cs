@@ -66,9 +66,10 @@ namespace CynoZa.XamarinForms.Navigation
                 await QuadatroNavigation.QuadatroINavigation.PushModalAsync(page, animate);
             }            
 
-            // Parámetro enviado por JaappNavigation.Go
-            if (parameterObject != null)
-                ((page.BindingContext) as INavigationServices).Parameter = parameterObject;
+            // Parámetro enviado por JaappNavigation.Go; a page whose BindingContext is not
+            // INavigationServices takes none.
+            if (parameterObject != null && page.BindingContext is INavigationServices servicio)
+                servicio.Parameter = parameterObject;
 
         }
 

@@ -1,5 +1,6 @@
-// Stand-in for the Com.OneSignal package (not served here): push setup that answers the player id from a setting (ZENLANO_ONESIGNAL_ID) or one made for the process.
+// Stand-in for the Com.OneSignal package (not served here): push setup that answers the player id from a setting (ZENLANO_ONESIGNAL_ID) or one made for the process, a moment later, as a device does.
 using System;
+using System.Threading.Tasks;
 
 namespace Com.OneSignal
 {
@@ -22,7 +23,8 @@ namespace Com.OneSignal
         {
             var aviso = pendiente;
             pendiente = null;
-            aviso?.Invoke(Environment.GetEnvironmentVariable("ZENLANO_ONESIGNAL_ID") ?? idGenerado, null);
+            if (aviso != null)
+                Task.Delay(100).ContinueWith(_ => aviso(Environment.GetEnvironmentVariable("ZENLANO_ONESIGNAL_ID") ?? idGenerado, null));
         }
 
         public class Builder

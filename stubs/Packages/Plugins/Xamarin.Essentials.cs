@@ -24,6 +24,7 @@ namespace Xamarin.Essentials
         static readonly ConcurrentDictionary<string, string> valores = new ConcurrentDictionary<string, string>();
         public static Task<string> GetAsync(string key) => Task.FromResult(valores.TryGetValue(key, out var v) ? v : null);
         public static Task SetAsync(string key, string value) { valores[key] = value; return Task.CompletedTask; }
+        public static bool Remove(string key) => valores.TryRemove(key, out _);
         public static void RemoveAll() => valores.Clear();
     }
 
@@ -37,12 +38,19 @@ namespace Xamarin.Essentials
 
     public static class Geolocation
     {
+        /// <summary>The fix the device gets now; without it, ZENLANO_GPS.</summary>
         public static Location Posicion { get; set; }
+        /// <summary>The cached fix: the last one GetLocationAsync got, null until then.</summary>
+        public static Location UltimaConocida { get; set; }
 
-        public static Task<Location> GetLastKnownLocationAsync()
+        public static Task<Location> GetLastKnownLocationAsync() => Task.FromResult(UltimaConocida);
+
+        public static Task<Location> GetLocationAsync()
         {
             var gps = Environment.GetEnvironmentVariable("ZENLANO_GPS")?.Split(',');
-            return Task.FromResult(Posicion ?? (gps?.Length == 2 ? new Location(double.Parse(gps[0], CultureInfo.InvariantCulture), double.Parse(gps[1], CultureInfo.InvariantCulture)) : null));
+            var fix = Posicion ?? (gps?.Length == 2 ? new Location(double.Parse(gps[0], CultureInfo.InvariantCulture), double.Parse(gps[1], CultureInfo.InvariantCulture)) : null);
+            UltimaConocida = fix ?? UltimaConocida;
+            return Task.FromResult(fix);
         }
     }
 

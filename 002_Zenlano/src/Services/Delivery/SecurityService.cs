@@ -10,8 +10,8 @@ using Xamarin.Essentials;
 namespace Zenlano.Services.Delivery {
     /// <summary>
     /// Client for the customer login and registration endpoints. Both calls report failure by
-    /// returning null and, for the recognised cases, by setting the shared Parametro.error and
-    /// Parametro.mensaje fields that callers read afterwards.
+    /// returning null and by setting the shared Parametro.error and Parametro.mensaje fields that
+    /// callers read afterwards.
     /// </summary>
     public class SecurityService : BaseServices {
         private readonly string Url = url + "/WsTransporte/wsrMovilZenlanoExpress.svc";
@@ -32,9 +32,11 @@ namespace Zenlano.Services.Delivery {
                 return null;
             }
             catch( Exception e) {
-                // Only socket error codes 10051 and 10065, found two InnerException levels down,
-                // set the connectivity message; any other exception returns null and leaves
-                // Parametro untouched.
+                // Any other failure (a timeout, an unreadable reply) is a server error; socket
+                // error codes 10051 and 10065, found two InnerException levels down, set the
+                // connectivity message.
+                Parametro.error = 1;
+                Parametro.mensaje = "Error de servidor";
                 if ((e?.InnerException?.InnerException as System.ComponentModel.Win32Exception)?.ErrorCode == 10051 || (e?.InnerException?.InnerException as System.ComponentModel.Win32Exception)?.ErrorCode == 10065) {
                     Parametro.error = 1;
                     Parametro.mensaje = "Verificar conexion a internet";
@@ -59,8 +61,9 @@ namespace Zenlano.Services.Delivery {
                 return null;
             }
             catch( Exception e) {
-                // Same socket-code check as in Login; any other failure returns null without
-                // setting an error.
+                // Same as in Login: any other failure is a server error.
+                Parametro.error = 1;
+                Parametro.mensaje = "Error de servidor";
                 if ((e?.InnerException?.InnerException as System.ComponentModel.Win32Exception)?.ErrorCode == 10051 || (e?.InnerException?.InnerException as System.ComponentModel.Win32Exception)?.ErrorCode == 10065) {
                     Parametro.error = 1;
                     Parametro.mensaje = "Verificar conexion a internet";

@@ -40,21 +40,21 @@ namespace Zenlano.View.Delivery.ContentPages
 
         private void MaterialButton_Clicked(object sender, EventArgs e)
         {
-            if (string.IsNullOrWhiteSpace(txtMonto.Text))
+            if (string.IsNullOrWhiteSpace(txtMonto.Text) || !double.TryParse(txtMonto.Text, out double monto))
             {
                 DisplayAlert("ADVERTENCIA", "Tiene que ingresar el monto con lo que pagara", "Aceptar");
                 return;
             }
 
-            if (Math.Round(Convert.ToDouble(txtMonto.Text),2) < Math.Round(Pedido.CostoTarifa,2))
+            if (Math.Round(monto,2) < Math.Round(Pedido.CostoTarifa,2))
             {
                 DisplayAlert("ADVERTENCIA", "El monto tiene que ser mayor a " + Pedido.CostoMoneda, "Aceptar");
                 return;
             }
-            AppConfig.ESE_PedidoNoti.MontoPago = Convert.ToDouble(txtMonto.Text);
+            AppConfig.ESE_PedidoNoti.MontoPago = monto;
             // The change is taken from unrounded values, unlike the display at line 148. For
             // example, 20 − 12.345 stores 7.655.
-            AppConfig.ESE_PedidoNoti.Vuelto = Convert.ToDouble(txtMonto.Text) - Pedido.CostoTarifa;
+            AppConfig.ESE_PedidoNoti.Vuelto = monto - Pedido.CostoTarifa;
             AppConfig.MetodoaPagoRealizado = true;
             Navigation.PopAsync();
         }

@@ -44,11 +44,11 @@ namespace Zenlano.View.Home.PopupPages
             // The add button is also disabled at zero through the numberToBool binding; this check
             // covers a click that arrives before the binding updates, so a zero quantity is never
             // handed to the caller.
-            if(a.Cantidad>0)
+            if(a.Cantidad>0 && IConector != null)
             {    
                 IConector.AddProduct(a);
-                // Cleared before the await so a second tap during the close animation throws on
-                // null instead of adding the product twice.
+                // Cleared before the await so a second tap during the close animation finds it
+                // null and does not add the product twice.
                 IConector = null;
                 await PopupNavigation.Instance.RemovePageAsync(this, true);
             }

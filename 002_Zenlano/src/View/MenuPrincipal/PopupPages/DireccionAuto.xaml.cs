@@ -92,7 +92,7 @@ namespace Zenlano.View.MenuPrincipal.PopupPages
                     try
                     {
                         // Any IPlaceResult that is not a GmsPlacePrediction throws here. The catch
-                        // below still dismisses the loading dialog.
+                        // below still dismisses the loading dialog and shows the error.
                         var PlaceResultado = (GmsPlacePrediction)p;
 
                         var item = await Assistant.Controls.Maps.GmsPlace.Instance.GetDetails(PlaceResultado.PlaceId);
@@ -116,6 +116,7 @@ namespace Zenlano.View.MenuPrincipal.PopupPages
                     catch (Exception)
                     {
                         await loadingDialog.DismissAsync();
+                        await CynoZa.XamarinForms.Controls.Dialog.DisplayAlert(Mensajes.AppTitle, Mensajes.ErrorException(), CynoZa.XamarinForms.Enum.TypeButton.Aceptar);
                     }
 
 

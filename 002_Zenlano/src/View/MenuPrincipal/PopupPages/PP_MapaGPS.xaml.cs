@@ -179,7 +179,7 @@ namespace Zenlano.View.MenuPrincipal.PopupPages
             if (String.IsNullOrEmpty(ubicacion.Description))
                 Error = "Tiene que seleccionar una ubicacion en el mapa";
             if (String.IsNullOrEmpty(txtNombreEtiqueta.Text))
-                Error = "\nIngrese nombre de etiqueta.";
+                Error += "\nIngrese nombre de etiqueta.";
             return Error;
         }
 

@@ -36,7 +36,7 @@ namespace Zenlano.ViewModel.Delivery.ContentPages
                     try
                     {
                         // The command expects the prediction type from the Google place search;
-                        // any other IPlaceResult fails the cast and only closes the dialog.
+                        // any other IPlaceResult fails the cast and ends in the error below.
                         var PlaceResultado = (GmsPlacePrediction)p;
                         GmsDetailsResult result = await Assistant.Controls.Maps.GmsPlace.Instance.GetDetails(PlaceResultado.PlaceId);
                         _GmsDetailsResult = result;
@@ -48,9 +48,10 @@ namespace Zenlano.ViewModel.Delivery.ContentPages
                     }
                     catch (Exception)
                     {
-                        // Any failure, such as the details request, closes the dialog and shows no
-                        // message.
+                        // Any failure, such as the details request, closes the dialog and shows the
+                        // error.
                         await loadingDialog.DismissAsync();
+                        await CynoZa.XamarinForms.Controls.Dialog.DisplayAlert(Zenlano.Configuration.Mensajes.AppTitle, Zenlano.Configuration.Mensajes.ErrorException(), CynoZa.XamarinForms.Enum.TypeButton.Aceptar);
                     }
                 });
             }

@@ -324,9 +324,9 @@ namespace Zenlano.ViewModel.Home.ContentPages
                 // groups are trimmed, but empty middle groups still leave ",,".
                 string strDat = string.IsNullOrEmpty(data) ? "-" : data;
                 // Example: id 7, quantity 2, price 12.345, name "Pan", modifiers 3 and 5 give
-                // {7,2,12.35,Pan,"3,5"}. The price uses the current culture's decimal separator,
-                // and the name is not quoted, so a comma in it adds another field.
-                articulo.ArrayListDet = "{" + articulo.IdArticulo + "," + articulo.Cantidad + "," + System.Math.Round(articulo.PrecioTotal,2) + "," + (string.IsNullOrEmpty(articulo.Nombre) ? "-" : articulo.Nombre) + ",\"" + strDat.TrimEnd(',') + "\"}";
+                // {7,2,12.35,Pan,"3,5"}. The price is written with a point whatever the device
+                // language, and the name is not quoted, so a comma in it adds another field.
+                articulo.ArrayListDet = "{" + articulo.IdArticulo + "," + articulo.Cantidad + "," + System.Math.Round(articulo.PrecioTotal,2).ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + (string.IsNullOrEmpty(articulo.Nombre) ? "-" : articulo.Nombre) + ",\"" + strDat.TrimEnd(',') + "\"}";
                 var UpdateShow = CollectionESE_Articulo.Where(x => x.IdArticulo == articulo.IdArticulo).FirstOrDefault();
                 if (UpdateShow != null)
                 {

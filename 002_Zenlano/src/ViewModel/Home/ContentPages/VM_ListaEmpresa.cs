@@ -164,8 +164,8 @@ namespace Zenlano.ViewModel.Home.ContentPages
 
         /// <summary>
         /// Returns the driving distance in km from the user's origin to the destination. It returns
-        /// 0 when the service gives no result, a status other than "OK", or an error, so callers
-        /// cannot tell a failure from a zero distance.
+        /// 0 when the service gives no result or a status other than "OK"; an error goes to the
+        /// caller, which shows it with a retry.
         /// </summary>
         private async Task<double> CalcularDistancia(CoffeeShop Destino)
         {
@@ -186,7 +186,7 @@ namespace Zenlano.ViewModel.Home.ContentPages
             }
             catch (Exception)
             {
-                return Distancia;
+                throw;
             }
         }
     }

@@ -669,7 +669,7 @@ namespace Zenlano.ViewModel.Home.PopupPages
                     String moneda = NuevoPedido.ListArticulo.FirstOrDefault().Moneda ?? "S/.";
                     Convert.ToInt32(t);
                     ESE_NuevoPedido pedido = NuevoPedido;
-                    pedido.ListArticulo.ForEach(x => x.ArrayListDet = "{" + x.IdArticulo + "," + x.Cantidad + "," + Math.Round(x.PrecioTotal, 2) + "," + x.ArrayListDet.Split(new[] { ',' }, 4)[3]);
+                    pedido.ListArticulo.ForEach(x => x.ArrayListDet = "{" + x.IdArticulo + "," + x.Cantidad + "," + Math.Round(x.PrecioTotal, 2).ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + x.ArrayListDet.Split(new[] { ',' }, 4)[3]);
                     // Subtotal example: items of 12.50 and 7.255 sum to 19.755, which rounds to
                     // 19.76. With shipping 5, the order total is 24.76.
                     double total = Math.Round(pedido.ListArticulo.Sum(x => x.PrecioTotal), 2);
@@ -748,10 +748,8 @@ namespace Zenlano.ViewModel.Home.PopupPages
                     {
                         if (t.ToString() == "1")
                         {
-                            // The check uses <=, so StepSelected can reach Steps + 1. ChangedView
-                            // ignores that value through its default branch, which leaves no view
-                            // visible.
-                            if (StepSelected <= Steps)
+                            // StepSelected stops at the last step, Steps.
+                            if (StepSelected < Steps)
                             { StepSelected += 1; ChangedView(StepSelected); }
                         }
                         else
@@ -871,10 +869,10 @@ namespace Zenlano.ViewModel.Home.PopupPages
                         {
                             List<eTransaccion> ResultService = await new Zenlano.Services.Home().SetPedidoClienteApp(resultadoValida);
                             // Success requires every returned transaction to have Status true. If
-                            // any one fails, the message of the first result is shown. That
-                            // message may not be the one that failed.
+                            // any one fails, the message of the first failed one is shown.
                             if (ResultService.Where(x => !x.Status).Count() == 0)
                             {
+                                await loadingDialog.DismissAsync();
                                 await Dialog.DisplayAlert(Mensajes.AppTitle, $"Pedido Realizado..!", TypeButton.AceptarSimple);
                                 // On success the shared cart is emptied, the cart badge is reset
                                 // and every popup and page is closed down to the root.
@@ -886,7 +884,7 @@ namespace Zenlano.ViewModel.Home.PopupPages
                             else
                             {
                                 await loadingDialog.DismissAsync();
-                                await Dialog.DisplayAlert(Mensajes.AppTitle, $"{ResultService.FirstOrDefault().Mensaje}", TypeButton.AceptarSimple);
+                                await Dialog.DisplayAlert(Mensajes.AppTitle, $"{ResultService.FirstOrDefault(x => !x.Status).Mensaje}", TypeButton.AceptarSimple);
                             }
 
                         }

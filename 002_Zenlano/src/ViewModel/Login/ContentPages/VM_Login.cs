@@ -154,8 +154,8 @@ namespace Zenlano.ViewModel.Login.ContentPages
                                     await SecureStorage.GetAsync("scclave");
                                     await SecureStorage.SetAsync("screcordar", "1");
 
-                                    string sUserCollection = Newtonsoft.Json.JsonConvert.SerializeObject(new ESecureData() { Clave = Usuario.Clave, CodUsuario = Usuario.CodUsuario, NumRel = Usuario.NumRel.ToString(), TokenFacebook = Usuario.TokenFacebook });
-                                    Preferences.Set("psecuredata", sUserCollection);
+                                    string sUserCollection = Newtonsoft.Json.JsonConvert.SerializeObject(new ESecureData() { Clave = Usuario.Clave, CodUsuario = Usuario.CodUsuario, NumRel = dataServicio.NumRel.ToString(), TokenFacebook = Usuario.TokenFacebook });
+                                    await SecureStorage.SetAsync("psecuredata", sUserCollection);
                                     Preferences.Set("precuerda", "1");
                                     Preferences.Set("pconfb", "0");
                                     Application.Current.MainPage = new View.MenuPrincipal.MasterDetailPages.GenericMenu();
@@ -373,10 +373,13 @@ namespace Zenlano.ViewModel.Login.ContentPages
                 }
 
                 OneSignal.Current.StartInit(sTokenid).EndInit();
+                TaskCompletionSource<string> idPush = new TaskCompletionSource<string>();
                 OneSignal.Current.IdsAvailable((playerID, pushToken) =>
                 {
-                    sTokenPush = playerID;
+                    idPush.TrySetResult(playerID);
                 });
+                // The id arrives later through the callback, so the registration waits for it.
+                sTokenPush = await idPush.Task;
 
                 eNotificacion obj = new eNotificacion { DNI = App.User.NumRel.ToString(), Token = sTokenPush, Plataforma = sPlataforma, CodSistema = AppConfig.CodSistema, CodUsuario = App.User.NumRel.ToString(), Tipo = 3 };
 
@@ -490,7 +493,7 @@ namespace Zenlano.ViewModel.Login.ContentPages
                     ApellidoPaterno = FacebookProfile.LastName,
                     ApellidoMaterno = "",
                     Telefono = "",
-                    Clave = FacebookProfile.Id,
+                    Clave = ClaveAleatoria(),
                     CodUsuario = FacebookProfile.email,
                     TokenFacebook = FacebookProfile.Id,
                     FotoFacebook = FacebookProfile.Picture.Data.Url == null ? "" : FacebookProfile.Picture.Data.Url,
@@ -581,7 +584,7 @@ namespace Zenlano.ViewModel.Login.ContentPages
                                     ApellidoPaterno = FacebookProfile.LastName,
                                     ApellidoMaterno = "",
                                     Telefono = "",
-                                    Clave = FacebookProfile.Id,
+                                    Clave = ClaveAleatoria(),
                                     CodUsuario = FacebookProfile.email,
                                     TokenFacebook = FacebookProfile.Id,
                                     FotoFacebook = "",
@@ -630,16 +633,16 @@ namespace Zenlano.ViewModel.Login.ContentPages
             var responseObject = JObject.Parse(responseData.Data);
             this.Profile = new FacebookProfile()
             {
-                Name = responseObject["name"].ToString(),
-                LastName = responseObject["last_name"].ToString(),
+                Name = responseObject["name"]?.ToString(),
+                LastName = responseObject["last_name"]?.ToString(),
                 Picture = new Picture()
                 {
                     Data = new Data()
                     {
-                        Url = responseObject["picture"]["data"]["url"].ToString(),
+                        Url = responseObject["picture"]?["data"]?["url"]?.ToString(),
                     }
                 },
-                Email = responseObject["email"].ToString()
+                Email = responseObject["email"]?.ToString()
             };
 
 
@@ -649,6 +652,18 @@ namespace Zenlano.ViewModel.Login.ContentPages
                 CrossFacebookClient.Current.Logout();
                 IsLoggedIn = false;
             }
+        }
+
+        /// <summary>
+        /// Password of an account registered through Facebook: random, since that account signs in
+        /// with its Facebook token and its password field is hidden.
+        /// </summary>
+        private static string ClaveAleatoria()
+        {
+            byte[] bytes = new byte[15];
+            using (var rng = System.Security.Cryptography.RandomNumberGenerator.Create())
+                rng.GetBytes(bytes);
+            return Convert.ToBase64String(bytes);
         }
 
         private async void LogeoUser()
@@ -684,7 +699,7 @@ namespace Zenlano.ViewModel.Login.ContentPages
                                 Notificacion(dataServicio2.NumRel.ToString());
 
                                 string sUserCollection = Newtonsoft.Json.JsonConvert.SerializeObject(new ESecureData() { Clave = Usuario.Clave, CodUsuario = dataenviar.CodUsuario, NumRel = dataenviar.NumRel.ToString(), TokenFacebook = dataenviar.TokenFacebook });
-                                Preferences.Set("psecuredata", sUserCollection);
+                                await SecureStorage.SetAsync("psecuredata", sUserCollection);
                                 Preferences.Set("precuerda", "1");
                                 Preferences.Set("pconfb", "1");
                                 Application.Current.MainPage = new View.MenuPrincipal.MasterDetailPages.GenericMenu();

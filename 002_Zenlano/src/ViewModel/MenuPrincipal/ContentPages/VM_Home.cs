@@ -309,8 +309,9 @@ namespace Zenlano.ViewModel.MenuPrincipal.ContentPages
         }
 
         /// <summary>
-        /// Order matters: ads, then offers, then the menu. The first failure, including a null list
-        /// passed to ObservableCollection, skips everything after it with no message.
+        /// Order matters: ads, then offers, then the menu. A failure of the ads or offers, including
+        /// a null list passed to ObservableCollection, still loads the menu, which shows its own
+        /// errors.
         /// </summary>
         private async void ConsultarDatos()
         {
@@ -327,6 +328,7 @@ namespace Zenlano.ViewModel.MenuPrincipal.ContentPages
             }
             catch (Exception)
             {
+                await LoadMenu();
             }
         }
 

@@ -97,7 +97,7 @@ namespace Zenlano.ViewModel.MenuPrincipal.MasterDetailPages
                         App.IsCloseApp = true;
                         // With psecuredata and pconfb gone, ValidaLogeo falls back to an empty
                         // ESecureData and takes the password path.
-                        Preferences.Remove("psecuredata");
+                        SecureStorage.Remove("psecuredata");
                         Preferences.Remove("precuerda");
                         Preferences.Remove("pconfb");
                         // Replacing MainPage discards the whole navigation stack, so Back cannot
@@ -315,7 +315,7 @@ namespace Zenlano.ViewModel.MenuPrincipal.MasterDetailPages
                 }
                 catch (Exception castError)
                 {
-                    await Dialog.DisplayAlert(Mensajes.AppTitle, castError.Message, TypeButton.Yes, async () =>
+                    await Dialog.DisplayAlert(Mensajes.AppTitle, ex.Message, TypeButton.Yes, async () =>
                     {
                         await LoadDataApp();
                     });
@@ -334,7 +334,7 @@ namespace Zenlano.ViewModel.MenuPrincipal.MasterDetailPages
             {
                 string TipoLogeo = Preferences.Get("pconfb", "0");
                 ESecureData ClassS = new ESecureData();
-                ESecureData ClassESecure = JsonConvert.DeserializeObject<ESecureData>(Preferences.Get("psecuredata", JsonConvert.SerializeObject(ClassS)));
+                ESecureData ClassESecure = JsonConvert.DeserializeObject<ESecureData>(await SecureStorage.GetAsync("psecuredata") ?? JsonConvert.SerializeObject(ClassS));
 
                 ESE_Usuario USuario = new ESE_Usuario()
                 {
@@ -452,10 +452,13 @@ namespace Zenlano.ViewModel.MenuPrincipal.MasterDetailPages
                     plataforma = "ANDROID";
                 }
                 OneSignal.Current.StartInit(appid).EndInit();
+                TaskCompletionSource<string> idPush = new TaskCompletionSource<string>();
                 OneSignal.Current.IdsAvailable(((playerID, pushToken) =>
                 {
-                    token = playerID;
+                    idPush.TrySetResult(playerID);
                 }));
+                // The id arrives later through the callback, so the registration waits for it.
+                token = await idPush.Task;
                 // DNI and CodUsuario both come from App.User.NumRel, so App.User must be non-null
                 // here.
                 eNotificacion ClassService = new eNotificacion()

@@ -69,10 +69,10 @@ namespace Zenlano.ViewModel.MenuPrincipal.PopupPages
         {
             try
             {
-                // GetLastKnownLocationAsync returns null when no cached fix exists. The null check
-                // comes after location is dereferenced, so that case ends in the generic Exception
-                // branch with ErrorGPSNoConocido.
-                var location = await Geolocation.GetLastKnownLocationAsync();
+                // GetLastKnownLocationAsync returns null when no cached fix exists; the device is then
+                // asked for a new one. Without any fix the dereference below ends in the generic
+                // Exception branch with ErrorGPSNoConocido.
+                var location = await Geolocation.GetLastKnownLocationAsync() ?? await Geolocation.GetLocationAsync();
                 var Punto = new CoffeeShop { Latitude = location.Latitude, Longitude = location.Longitude };
                 // The popup receives this view model so the chosen point can be returned through
                 // the IGeneric RefreshData overloads.

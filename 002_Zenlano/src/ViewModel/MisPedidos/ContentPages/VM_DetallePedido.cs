@@ -264,10 +264,9 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
 
                 List<ESE_ClienteFactura> ResultFactura = await new Services.Perfil().GetDatosFacturaMovil(_ESE_ClienteFactura);
 
-                if (ResultFactura != null)
+                // An empty result list leaves the invoice block empty.
+                if (ResultFactura?.Count > 0)
                 {
-                    // An empty result list gives null here, and reading tipo_doc below then throws
-                    // and is handled by the catch as an error.
                     var DatosFacturacion = ResultFactura.FirstOrDefault();
 
                     var TipoDocumento = App.CollectionTipoDocumento.Where(x => x.IdCatalogo == DatosFacturacion.tipo_doc + "");

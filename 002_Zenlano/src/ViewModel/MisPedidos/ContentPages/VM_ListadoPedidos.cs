@@ -216,7 +216,7 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
                     }
                     catch (Exception e)
                     {
-
+                        await Dialog.DisplayAlert(Mensajes.AppTitle, Mensajes.ErrorException(), CynoZa.XamarinForms.Enum.TypeButton.Aceptar);
                     }
                 });
             }

@@ -41,9 +41,8 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
             set
             {
                 this.NuevoPedido = (ESE_Pedido)value;
-                // Trim is called on Conductor before the empty check, so a null driver name throws
-                // here and does not just hide the driver.
-                PropertyIsVisibleConductor = !string.IsNullOrEmpty(this.NuevoPedido.Conductor.Trim()) ? true : false;
+                // An order with no driver yet (null or blank name) hides the driver.
+                PropertyIsVisibleConductor = !string.IsNullOrEmpty(this.NuevoPedido.Conductor?.Trim()) ? true : false;
                 Interval = TimeSpan.FromSeconds(App.User.Tiempo);
                 EstadoPedido = this.NuevoPedido.ESE_EstadoPedido;
                 var Lstubicaciones = new List<CoffeeShop>();
@@ -125,6 +124,8 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
                     else
                         IsLoadingLocation = false;
                 }
+                else
+                    IsLoadingLocation = false;
             }
             catch (Exception)
             {

@@ -302,10 +302,9 @@ namespace Zenlano.ViewModel.Perfil.ContentPages
                 };
 
                 var resultservices = await new Zenlano.Services.Perfil().GetDatosFacturaMovil(entity);
-                if (resultservices != null)
+                // An empty list (no invoice data saved yet) leaves the form empty for entry.
+                if (resultservices?.Count > 0)
                 {
-                    // If the service returns an empty list, datos is null and the next line
-                    // throws. That exception is caught below and handled as a load error.
                     Zenlano.Model.ESE_ClienteFactura datos = resultservices.FirstOrDefault();
 
                     // The document type is matched by comparing catalogue ids as strings, so the

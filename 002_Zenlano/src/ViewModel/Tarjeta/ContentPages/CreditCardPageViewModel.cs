@@ -331,8 +331,8 @@ namespace Zenlano.ViewModel.Tarjeta.ContentPages
 
         /// <summary>
         /// Expects "MM/YY". The year is read as 20YY, so "07/31" means July 2031. A card expiring
-        /// in the current month is accepted. Any text without a '/' or with non-digits makes the
-        /// Split indexing or Convert throw.
+        /// in the current month is accepted. Any text without a '/' or with non-digits gets the
+        /// message for an incomplete date.
         /// </summary>
         private string ValidaFechaVence(string fecha)
         {
@@ -343,6 +343,8 @@ namespace Zenlano.ViewModel.Tarjeta.ContentPages
 
 
             string[] parametros = fecha.Split('/');
+            if (parametros.Length != 2 || !int.TryParse(parametros[0], System.Globalization.NumberStyles.None, null, out _) || !int.TryParse(parametros[1], System.Globalization.NumberStyles.None, null, out _))
+                return "\n Ingrese la fecha de vencimiento de su tarjeta.";
 
             //se valida anio 20
                 if (Convert.ToInt32("20" + parametros[1])<yearActual)
