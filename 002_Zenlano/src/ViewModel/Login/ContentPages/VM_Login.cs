@@ -33,6 +33,8 @@ namespace Zenlano.ViewModel.Login.ContentPages
 
 
         private IFacebookClient _facebookService = CrossFacebookClient.Current;
+        // Handler of the last request of user data, removed when a new request starts.
+        private EventHandler<FBEventArgs<string>> userDataPendiente;
         TypeFacebook TypeEvento;
 
         #region Login
@@ -542,6 +544,7 @@ namespace Zenlano.ViewModel.Login.ContentPages
                 }
                 catch (Exception ex)
                 {
+                    await Dialog.DisplayAlert(Mensajes.AppTitle, Mensajes.ErrorException(0), TypeButton.Cancel);
                 }
             }
 
@@ -562,6 +565,7 @@ namespace Zenlano.ViewModel.Login.ContentPages
                     _facebookService.Logout();
 
 
+                _facebookService.OnUserData -= userDataPendiente;
                 EventHandler<FBEventArgs<string>> userDataDelegate = null;
                 userDataDelegate = async (object sender, FBEventArgs<string> e) =>
                 {
@@ -605,7 +609,7 @@ namespace Zenlano.ViewModel.Login.ContentPages
                     _facebookService.OnUserData -= userDataDelegate;
                 };
 
-                _facebookService.OnUserData += userDataDelegate;
+                _facebookService.OnUserData += userDataPendiente = userDataDelegate;
 
                 string[] fbRequestFields = new string[] { "email", "first_name", "gender", "last_name" };
 
@@ -724,6 +728,7 @@ namespace Zenlano.ViewModel.Login.ContentPages
             catch (Exception ex)
             {
                 await App.LoadingPage(false, "Cargando..");
+                await Dialog.DisplayAlert(Mensajes.AppTitle, Mensajes.ErrorException(0), TypeButton.Cancel);
             }
         }
 
