@@ -19,12 +19,9 @@ namespace Zenlano.Tests
 {
     public class CarritoTests
     {
-        private static ViewCell Celda(ListView lista, int i) => Anfitrion.EnUI(() =>
-            (ViewCell)((ITemplatedItemsView<Cell>)lista).TemplatedItems[i]);
-
         private static Task Mas(ListView lista, int fila, int veces) => Anfitrion.EnUI(() =>
         {
-            for (int i = 0; i < veces; i++) Entorno.Todos<Button>(Celda(lista, fila)).Last().SendClicked();
+            for (int i = 0; i < veces; i++) Entorno.Todos<Button>(Entorno.Celda(lista, fila)).Last().SendClicked();
         });
 
         private static XF.Material.Forms.UI.MaterialTextField Campo(CV_DatosFactura f, string nombre) => f.FindByName<XF.Material.Forms.UI.MaterialTextField>(nombre);
@@ -100,13 +97,13 @@ namespace Zenlano.Tests
             Assert.Equal(System.Math.Round(39.9 + envio, 2), vm.NuevoPedido.PrecioTotalConEnvio);
             Assert.StartsWith("{4,3,21,", vm.NuevoPedido.ListArticulo[1].ArrayListDet);
 
-            var pollo = Celda(lista, 0);
+            var pollo = Entorno.Celda(lista, 0);
             await Anfitrion.EnUI(() => Entorno.Tocar(Entorno.Todos<Image>(pollo).Last()));
             await Anfitrion.Esperar(() => vm.NuevoPedido.ListArticulo.Count == 1 && SinCarga(), "artículo quitado");
             Assert.Equal(4, App.ArticulosAgregadosCarrito.Single().IdArticulo);
             Assert.Equal("S/.21.00", vm.NuevoPedido.PrecioProductoMoneda);
 
-            var foto = Entorno.Todos<StackLayout>(Celda(lista, 0)).First(l => l.GestureRecognizers.Any());
+            var foto = Entorno.Todos<StackLayout>(Entorno.Celda(lista, 0)).First(l => l.GestureRecognizers.Any());
             await Anfitrion.EnUI(() => Entorno.Tocar(foto));
             var detalle = await Entorno.Pagina<PP_DescripcionProducto>();
             await Anfitrion.Esperar(SinCarga, "sin carga");
@@ -119,12 +116,12 @@ namespace Zenlano.Tests
         {
             var (carrito, _, vmE) = await CarritoConDosComercios();
             var pollo = App.ArticulosAgregadosCarrito.Single(a => a.IdArticulo == 1);
-            var foto = Entorno.Todos<StackLayout>(Celda(Entorno.Todos<ListView>(carrito).First(), 0)).First(l => l.GestureRecognizers.Any());
+            var foto = Entorno.Todos<StackLayout>(Entorno.Celda(Entorno.Todos<ListView>(carrito).First(), 0)).First(l => l.GestureRecognizers.Any());
             await Anfitrion.EnUI(() => Entorno.Tocar(foto));
             var detalle = await Entorno.Pagina<PP_DescripcionProducto>();
             await Anfitrion.Esperar(SinCarga, "sin carga");
             await Anfitrion.EnUI(() => Entorno.Todos<Button>(detalle).Last().SendClicked());
-            await Anfitrion.Esperar(() => !PopupNavigation.Instance.PopupStack.Any(), "artículo editado");
+            await Entorno.SinPopups("artículo editado");
             Assert.Equal((1, 1), (pollo.IdEmpresa, pollo.Empresa.IdEmpresa));
             await Anfitrion.EnUI(() => vmE.COpenMisArticulos.Execute(null));
             carrito = await Entorno.Pagina<PP_PedidosAgregados>(p => p != carrito);

@@ -54,7 +54,7 @@ namespace Zenlano.Tests
         {
             var (home, popup) = await AbrirDirecciones();
             var lista = Buscar<ListView>(popup);
-            await Anfitrion.EnUI(() => Entorno.Tocar(((ViewCell)((ITemplatedItemsView<Cell>)lista).TemplatedItems[1]).View));
+            await Anfitrion.EnUI(() => Entorno.Tocar(((ViewCell)Entorno.Celda(lista, 1)).View));
             await Anfitrion.Esperar(() => Titulo(home) == "Oficina" && !PopupNavigation.Instance.PopupStack.Any(), "título Oficina");
             Assert.Equal(2, App.DireccionOrigen.IdDireccion);
             Assert.True(ServidorZenlano.Estado["Direcciones"].AsArray().Single(d => (int)d["IdDireccion"] == 2)["IsSelected"].GetValue<bool>());

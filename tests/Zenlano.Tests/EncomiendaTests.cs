@@ -20,8 +20,6 @@ namespace Zenlano.Tests
     {
         private static Task Tocar(Page p, string texto) => Anfitrion.EnUI(() => Entorno.Todos<Button>(p).First(b => b.Text == texto).SendClicked());
 
-        private static Task Libre() => Anfitrion.Esperar(() => !PopupNavigation.Instance.PopupStack.Any(), "sin popups");
-
         /// <summary>Entra como ana y abre ENCOMIENDA desde el menú del inicio.</summary>
         private static async Task<(CP_SolicitarNuevo, VM_SolicitarNuevo)> Abrir()
         {
@@ -30,7 +28,7 @@ namespace Zenlano.Tests
             await Anfitrion.Esperar(() => home.vm.CollectionESE_Menu.Any() && !PopupNavigation.Instance.PopupStack.Any(), "menús");
             await Anfitrion.EnUI(() => home.vm.CSelectedMenu.Execute(home.vm.CollectionESE_Menu.First(m => m.Menu == "ENCOMIENDA")));
             var pagina = await Entorno.Pagina<CP_SolicitarNuevo>();
-            await Libre();
+            await Entorno.SinPopups();
             return (pagina, (VM_SolicitarNuevo)pagina.BindingContext);
         }
 
@@ -93,7 +91,7 @@ namespace Zenlano.Tests
 
             await Anfitrion.EnUI(() => vm.CFactura.Execute(null));
             var vf = (VM_ClienteFactura)(await Entorno.Pagina<CP_ClienteFactura>()).BindingContext;
-            await Libre();
+            await Entorno.SinPopups();
             await Anfitrion.EnUI(() =>
             {
                 vf.DatosFactura.nom_clte = "Ana Torres EIRL";
@@ -104,7 +102,7 @@ namespace Zenlano.Tests
             });
             await Entorno.Pagina<CP_SolicitarNuevo>();
             await Anfitrion.Esperar(() => vm.Pedido.RequiereFactura, "con factura");
-            await Libre();
+            await Entorno.SinPopups();
 
             await Anfitrion.EnUI(() => vm.CEnviarPedido.Execute(null));
             var popup = await Entorno.Pagina<PP_BusandoConductor>();
@@ -116,7 +114,7 @@ namespace Zenlano.Tests
             await Task.Delay(1500);
             Assert.Equal(tiempo, vb.Time);
             await Tocar(popup, "Aceptar");
-            await Libre();
+            await Entorno.SinPopups();
 
             var p = ServidorZenlano.Estado["Pedidos"].AsArray().Single(x => x["IdPedido"].ToString() == vb.IdPedido);
             Assert.Equal(("2", 1, "Rosa Diaz", "44556677", 20.0, 14.0, true), ((string)p["Tipo"], (int)p["IdCliente"], (string)p["ClienteDestino"], (string)p["NumeroDocReceptor"], (double)p["MontoEfectivo"], System.Math.Round((double)p["Vuelto"], 2), (bool)p["RequiereFactura"]));

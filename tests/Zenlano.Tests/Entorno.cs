@@ -76,5 +76,13 @@ namespace Zenlano.Tests
 
         public static Task Alerta(string texto, int segundos = 20) =>
             Anfitrion.Esperar(() => Anfitrion.Alertas.Any(a => a.Contains(texto)), "alerta " + texto, segundos);
+
+        /// <summary>Espera a que no quede ningún popup abierto (carga, diálogos).</summary>
+        public static Task SinPopups(string que = "sin popups") =>
+            Anfitrion.Esperar(() => !Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(), que);
+
+        /// <summary>La celda i de una lista, o de su grupo, como la crea la plataforma.</summary>
+        public static Cell Celda(ListView l, int i, int grupo = -1) => Anfitrion.EnUI(() =>
+            grupo < 0 ? ((ITemplatedItemsView<Cell>)l).TemplatedItems[i] : ((ITemplatedItemsView<Cell>)l).TemplatedItems.GetGroup(grupo)[i]);
     }
 }

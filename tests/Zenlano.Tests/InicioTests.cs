@@ -40,7 +40,7 @@ namespace Zenlano.Tests
             Anfitrion.Respuestas.Enqueue(false);
             await Entorno.Pagina<CP_Login>();
             await Anfitrion.Esperar(() => Anfitrion.Alertas.Count == 1, "alerta de error");
-            await Anfitrion.Esperar(() => !PopupNavigation.Instance.PopupStack.Any(), "sin carga");
+            await Entorno.SinPopups("sin carga");
         }
     }
 }

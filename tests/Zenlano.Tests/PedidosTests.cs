@@ -71,7 +71,7 @@ namespace Zenlano.Tests
             Entorno.Todos<Element>(e).Any(x => (x as Label)?.Text == texto || (x as XF.Material.Forms.UI.MaterialTextField)?.Text == texto);
 
         // La vista de una fila de una lista, como la muestra la plataforma.
-        private static Element Fila(Page pagina, int fila) => Anfitrion.EnUI(() => ((ViewCell)Entorno.Todos<Element>(pagina).OfType<ListView>().Single().TemplatedItems[fila]).View);
+        private static Element Fila(Page pagina, int fila) => Anfitrion.EnUI(() => ((ViewCell)Entorno.Celda(Entorno.Todos<ListView>(pagina).Single(), fila)).View);
 
         private static Element FilaDe(CP_ListadoPedidos pagina, int idPedido) =>
             Fila(pagina, ((VM_ListadoPedidos)pagina.BindingContext).CollectionESE_Pedido.ToList().FindIndex(p => p.IdPedido == idPedido));
@@ -120,7 +120,7 @@ namespace Zenlano.Tests
             var grupos = await Entorno.Pagina<PP_GrupoModificador>();
             Assert.Equal(new[] { "Acompañamiento", "Cremas" }, grupos.ListGrupoModificadorAgregado.Select(g => g.Descripcion));
             await Anfitrion.EnUI(() => PopupNavigation.Instance.RemovePageAsync(grupos));
-            await Anfitrion.Esperar(() => !PopupNavigation.Instance.PopupStack.Any(), "sin popups");
+            await Entorno.SinPopups();
             await Tocar(Fila(detalle, 1));
             await Entorno.Alerta("No tiene detalle");
 

@@ -24,11 +24,6 @@ namespace Zenlano.Tests
 
         static Task Tocar(Element e) => Anfitrion.EnUI(() => Entorno.Tocar(e));
 
-        static Cell Celda(ListView l, int i, int grupo = -1) => Anfitrion.EnUI(() =>
-            grupo < 0 ? ((ITemplatedItemsView<Cell>)l).TemplatedItems[i] : ((ITemplatedItemsView<Cell>)l).TemplatedItems.GetGroup(grupo)[i]);
-
-        static Task SinPopups() => Anfitrion.Esperar(() => !PopupNavigation.Instance.PopupStack.Any(), "sin popups");
-
         static async Task<CP_Home> Inicio()
         {
             App.DireccionOrigen = new ESE_DireccionCliente();
@@ -43,22 +38,22 @@ namespace Zenlano.Tests
         {
             var casa = (await new Services.Home().ListDireccionClienteApp(new ESE_DireccionCliente { IdClienteApp = 1 })).First(d => d.EtiquetaDireccion == "Casa");
             await Anfitrion.EnUI(() => home.vm.RefreshData(casa, 2));
-            await Tocar(Celda(home.FindByName<ListView>("opciones"), 0));
+            await Tocar(Entorno.Celda(home.FindByName<ListView>("opciones"), 0));
             var pagina = await Entorno.Pagina<CP_ListaEmpresa>();
             var vm = (VM_ListaEmpresa)pagina.BindingContext;
             await Anfitrion.Esperar(() => vm.CollectionESE_ListaEmpresa.Count == 2 && vm.CollectionESE_ListaEmpresa.All(e => e.Distancia > 0), "empresas");
-            await SinPopups();
+            await Entorno.SinPopups();
             return (pagina, vm);
         }
 
         static async Task<(CP_EtiquetaEmpresa, VM_EtiquetaEmpresa)> Empresa(CP_Home home)
         {
             var (lista, _) = await Empresas(home);
-            await Tocar(Celda(Buscar<ListView>(lista), 0));
+            await Tocar(Entorno.Celda(Buscar<ListView>(lista), 0));
             var pagina = await Entorno.Pagina<CP_EtiquetaEmpresa>();
             var vm = (VM_EtiquetaEmpresa)pagina.BindingContext;
             await Anfitrion.Esperar(() => vm.CollectionESE_Articulo.Count == 2 && vm.CollectionESE_EtiquetaEmpresa.Count == 2, "artículos y etiquetas");
-            await SinPopups();
+            await Entorno.SinPopups();
             return (pagina, vm);
         }
 
@@ -82,7 +77,7 @@ namespace Zenlano.Tests
 
             await Tocar(menus[2]);
             await Entorno.Pagina<Zenlano.View.Delivery.ContentPages.CP_SolicitarNuevo>();
-            await SinPopups();
+            await Entorno.SinPopups();
 
             // sin publicidad (Firebase no responde) el inicio carga igual sus menús y categorías
             RouteServices.UrlFirebase = "http://127.0.0.1:1/";
@@ -94,7 +89,7 @@ namespace Zenlano.Tests
         public async Task CategoriaPideUbicacionYLuegoListaEmpresasConDistanciaYCosto()
         {
             var home = await Inicio();
-            await Tocar(Celda(home.FindByName<ListView>("opciones"), 0));
+            await Tocar(Entorno.Celda(home.FindByName<ListView>("opciones"), 0));
             await Entorno.Alerta(Mensajes.IngresarUbicacion);
             Assert.Equal("a", home.vm.PropertyIsAnimation);
             Assert.Same(home, Anfitrion.PaginaActual);
@@ -127,7 +122,7 @@ namespace Zenlano.Tests
 
         static async Task<PP_DescripcionProducto> Detalle(ListView lista, int i)
         {
-            await Tocar(Celda(lista, i));
+            await Tocar(Entorno.Celda(lista, i));
             return await Entorno.Pagina<PP_DescripcionProducto>();
         }
 
@@ -140,13 +135,13 @@ namespace Zenlano.Tests
             var lista = Buscar<ListView>(pagina);
             var detalle = await Detalle(lista, 0);
             var mods = detalle.FindByName<ListView>("lstView");
-            await Tocar(Celda(mods, 0, 0));
-            await Tocar(Celda(mods, 1, 0));
+            await Tocar(Entorno.Celda(mods, 0, 0));
+            await Tocar(Entorno.Celda(mods, 1, 0));
             await Entorno.Alerta(Mensajes.SeleccioneMaximoItem + "1");
-            await Tocar(Celda(mods, 0, 0));
+            await Tocar(Entorno.Celda(mods, 0, 0));
             await Entorno.Alerta(Mensajes.SeleccioneMinimoItem + "1");
-            await Tocar(Celda(mods, 0, 0));
-            await Tocar(Celda(mods, 1, 1));
+            await Tocar(Entorno.Celda(mods, 0, 0));
+            await Tocar(Entorno.Celda(mods, 1, 1));
             var mas = Buscar<Button>(detalle, b => b.Text == "+");
             await Anfitrion.EnUI(() => { mas.SendClicked(); mas.SendClicked(); });
             var agregar = Buscar<Button>(detalle, b => b.Text.StartsWith("Agregar"));
