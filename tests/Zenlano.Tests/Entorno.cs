@@ -32,7 +32,14 @@ namespace Zenlano.Tests
                 servidor = ServidorZenlano.Crear(Url);
                 servidor.StartAsync().GetAwaiter().GetResult();
             }
-            if (!conservarDatos) { Preferences.Clear(); SecureStorage.RemoveAll(); }
+            // Sin datos conservados también los catálogos empiezan vacíos, así las esperas de "datos de la app"
+            // ven la carga de esta app y no la de una prueba anterior.
+            if (!conservarDatos)
+            {
+                Preferences.Clear(); SecureStorage.RemoveAll();
+                App.CollectionTipoPago = new System.Collections.ObjectModel.ObservableCollection<Zenlano.Model.eMaestroCatalogo>();
+                App.CollectionTipoDocumento = new System.Collections.ObjectModel.ObservableCollection<Zenlano.Model.eMaestroCatalogo>();
+            }
             if (recordarSesion) Preferences.Set("precuerda", "1");
             return Anfitrion.Iniciar(Url);
         }

@@ -30,6 +30,7 @@ namespace Zenlano.Tests
             // sin datos guardados el nuevo inicio de sesión es rechazado y vuelve al login
             await Entorno.Alerta("no se encuentra registrado");
             await Entorno.Pagina<CP_Login>();
+            await Anfitrion.Esperar(() => App.CollectionTipoPago.Count > 0 && !PopupNavigation.Instance.PopupStack.Any(), "catálogos del login");
         }
 
         [Fact]
