@@ -16,8 +16,6 @@ namespace CynoZa.XamarinForms.Services
     {
         public async Task<T> GetAsyncObj(string ruta)
         {
-            T t;
-
             try
             {
                 var client = new HttpClient();
@@ -25,13 +23,9 @@ namespace CynoZa.XamarinForms.Services
                 // failure here never reaches callers as EMessageWebServices and carries no status
                 // code.
                 var response =await client.GetStringAsync(WebServicesRuta.WebServiceUrl + ruta);
-                var json= response;
                 // A body that is the JSON literal null deserializes to default(T) rather than
                 // throwing.
-                var Lint = JsonConvert.DeserializeObject<T>(json);
-                t  =  Lint;
-
-                return t;
+                return JsonConvert.DeserializeObject<T>(response);
             }
             catch (Exception)
             {
@@ -40,19 +34,13 @@ namespace CynoZa.XamarinForms.Services
         }
         public async Task<List<T>> GetAsyncList(string ruta)
         {
-            List<T> t;
-
             try
             {
                 var client = new HttpClient();
                 var response =await client.GetStringAsync(WebServicesRuta.WebServiceUrl + ruta);
-                var json= response;
                 // A JSON object here, where an array is expected, makes Newtonsoft throw a
                 // JsonSerializationException.
-                var Lint = JsonConvert.DeserializeObject<List<T>>(json);
-                t  =  Lint;
-
-                return t;
+                return JsonConvert.DeserializeObject<List<T>>(response);
             }
             catch (Exception)
             {
@@ -85,7 +73,6 @@ namespace CynoZa.XamarinForms.Services
 
         public async  Task<T> PostAsyncRequest(string ruta, object t)
         {
-            T e;
             try
             {
 
@@ -104,9 +91,7 @@ namespace CynoZa.XamarinForms.Services
                 var response = await client.PostAsync(ruta, content);
 
                 var Respuesta = await response.Content.ReadAsStringAsync();
-                T Lint = JsonConvert.DeserializeObject<T>(Respuesta);
-                e = Lint;
-                return e;
+                return JsonConvert.DeserializeObject<T>(Respuesta);
             }
 
             catch (Exception)
@@ -118,7 +103,6 @@ namespace CynoZa.XamarinForms.Services
 
         public async Task<List<T>> PostAsyncRequestList(string ruta, object t)
         {
-            List<T> e;
             try
             {
 
@@ -131,9 +115,7 @@ namespace CynoZa.XamarinForms.Services
                 var response = await client.PostAsync(ruta, content);
 
                 var Respuesta = await response.Content.ReadAsStringAsync();
-                List<T> Lint = JsonConvert.DeserializeObject<List<T>>(Respuesta);
-                e = Lint;
-                return e;
+                return JsonConvert.DeserializeObject<List<T>>(Respuesta);
             }
 
             catch (Exception)
@@ -204,8 +186,7 @@ namespace CynoZa.XamarinForms.Services
                 {
 
                     var Respuesta = await response.Content.ReadAsStringAsync();
-                    T Lint = JsonConvert.DeserializeObject<T>(Respuesta);
-                    return Lint;
+                    return JsonConvert.DeserializeObject<T>(Respuesta);
                 }
                 else
                 {
@@ -258,8 +239,7 @@ namespace CynoZa.XamarinForms.Services
                 {
 
                     string Respuesta = await response.Content.ReadAsStringAsync();
-                    List<T> Lint = JsonConvert.DeserializeObject<List<T>>(Respuesta);
-                    return Lint;
+                    return JsonConvert.DeserializeObject<List<T>>(Respuesta);
                 }
                 else
                 {
@@ -285,7 +265,6 @@ namespace CynoZa.XamarinForms.Services
         public async Task<string> GetAsyncString(string ruta)
         {
             HttpResponseMessage response = null;
-            string Lreturn = "";
             try
             {
                 var client = new HttpClient();
@@ -296,9 +275,7 @@ namespace CynoZa.XamarinForms.Services
 
                 if (response.IsSuccessStatusCode)
                 {
-                    var respuesta = await response.Content.ReadAsStringAsync();
-                    Lreturn=respuesta;
-                    return Lreturn;
+                    return await response.Content.ReadAsStringAsync();
                 }
                 else
                 {
@@ -325,7 +302,6 @@ namespace CynoZa.XamarinForms.Services
         public async Task<string> PostAsyncString(string ruta, object t )
         {
             HttpResponseMessage response = null;
-            string Lreturn = "";
             try
             {
 
@@ -340,9 +316,7 @@ namespace CynoZa.XamarinForms.Services
                 response = await client.PostAsync(ruta, content);
                 if (response.StatusCode==System.Net.HttpStatusCode.OK)
                 {
-                      var respuesta = await response.Content.ReadAsStringAsync();
-                      Lreturn = respuesta;
-                      return Lreturn;
+                      return await response.Content.ReadAsStringAsync();
                 }
                 else
                 {
@@ -368,7 +342,6 @@ namespace CynoZa.XamarinForms.Services
         public async Task<string> PostAsyncStringJson(string ruta, string Json)
         {
             HttpResponseMessage response = null;
-            string Lreturn = "";
             try
             {
 
@@ -383,9 +356,7 @@ namespace CynoZa.XamarinForms.Services
                 response = await client.PostAsync(ruta, content);
                 if (response.StatusCode == System.Net.HttpStatusCode.OK)
                 {
-                    var respuesta = await response.Content.ReadAsStringAsync();
-                    Lreturn = respuesta;
-                    return Lreturn;
+                    return await response.Content.ReadAsStringAsync();
                 }
                 else
                 {
@@ -429,8 +400,7 @@ namespace CynoZa.XamarinForms.Services
                 {
 
                     var Respuesta = await response.Content.ReadAsStringAsync();
-                    T Lint = JsonConvert.DeserializeObject<T>(Respuesta);
-                    return Lint;
+                    return JsonConvert.DeserializeObject<T>(Respuesta);
                 }
                 else
                 {
@@ -475,8 +445,7 @@ namespace CynoZa.XamarinForms.Services
                 {
 
                     var Respuesta = await response.Content.ReadAsStringAsync();
-                    List<T> Lint = JsonConvert.DeserializeObject<List<T>>(Respuesta);
-                    return Lint;
+                    return JsonConvert.DeserializeObject<List<T>>(Respuesta);
                 }
                 else
                 {
