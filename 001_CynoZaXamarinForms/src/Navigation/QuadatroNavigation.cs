@@ -47,7 +47,7 @@ namespace CynoZa.XamarinForms.Navigation
             // from that time.
             if (QuadatroNavigation.QuadatroINavigation==null)
             {
-                QuadatroNavigation.QuadatroINavigation = GetCurrentPage();
+                QuadatroNavigation.QuadatroINavigation = GetCurrentNavigation();
 
             }
 
@@ -89,7 +89,7 @@ namespace CynoZa.XamarinForms.Navigation
         }
 
         //// Obtenemos el navegador de la página actual
-        private INavigation GetCurrentPage()
+        private INavigation GetCurrentNavigation()
         {
             // Requires Application.Current and its MainPage to be set.
             return Xamarin.Forms.Application.Current.MainPage.Navigation;
