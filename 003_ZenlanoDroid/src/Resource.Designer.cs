@@ -4,7 +4,7 @@ namespace Zenlano.Droid {
     
     
     /// <summary>
-    ///  Aapt-generated class to hold the values for application's custom legacyResource IDs.
+    ///  Aapt-generated class to hold the values for application's custom resource IDs.
     /// </summary>
     public partial class Resource {
         
