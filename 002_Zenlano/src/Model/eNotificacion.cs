@@ -20,7 +20,7 @@ namespace Zenlano.Model
         /// <summary>
         /// Defaults to type 3.
         /// </summary>
-        public int Tipo { get; set; } = 3;
+        public int Tipo { get; set; } = (int)TipoNotificacion.BDAndFirestore;
         public string DNI { get; set; } = "";
         public string FechaCrea { get; set; }
         public string Mensaje { get; set; }
