@@ -9,9 +9,9 @@ namespace Zenlano.Model.Delivery
     public class Solicitud : INotifyPropertyChanged
     {
         private double _costo;
-        private string _depLlegada;
-        private string _depOrigen;
-        private string _depServicio;
+        private string _descripcionLlegada;
+        private string _descripcionOrigen;
+        private string _descripcionServicio;
 
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -58,14 +58,14 @@ namespace Zenlano.Model.Delivery
         {
             get
             {
-                return _depLlegada;
+                return _descripcionLlegada;
             }
 
             set
             {
-                if (_depLlegada != value)
+                if (_descripcionLlegada != value)
                 {
-                    this._depLlegada = value;
+                    this._descripcionLlegada = value;
                     PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("DescripcionLlegada"));
                 }
             }
@@ -75,14 +75,14 @@ namespace Zenlano.Model.Delivery
         {
             get
             {
-                return _depOrigen;
+                return _descripcionOrigen;
             }
 
             set
             {
-                if (_depOrigen != value)
+                if (_descripcionOrigen != value)
                 {
-                    this._depOrigen = value;
+                    this._descripcionOrigen = value;
                     PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("DescripcionOrigen"));
                 }
             }
@@ -92,14 +92,14 @@ namespace Zenlano.Model.Delivery
         {
             get
             {
-                return _depServicio;
+                return _descripcionServicio;
             }
 
             set
             {
-                if (_depServicio != value)
+                if (_descripcionServicio != value)
                 {
-                    this._depServicio = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("DescripcionServicio"));
+                    this._descripcionServicio = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("DescripcionServicio"));
 
                 }
             }
