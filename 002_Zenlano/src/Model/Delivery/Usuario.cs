@@ -13,7 +13,6 @@ namespace Zenlano.Model.Delivery
 
         private string _collogin;
         private string _colregister;
-        private string _correo;
         private string nombre;
         private string correo;
         private string pass;
