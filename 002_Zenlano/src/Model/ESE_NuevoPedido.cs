@@ -246,7 +246,7 @@ namespace Zenlano.Model
                 }
                 // InvariantCulture keeps the separators fixed whatever the device locale: 1234.5
                 // formats as "S/.1,234.50".
-                ClientePagaConMoneda = "S/." + (_ClientePagaCon).ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture);
+                ClientePagaConMoneda = "S/." + _ClientePagaCon.ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture);
                 OnPropertyChanged("ClientePagaCon");
             }
         }
