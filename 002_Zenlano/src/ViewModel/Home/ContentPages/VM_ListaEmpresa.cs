@@ -111,7 +111,7 @@ namespace Zenlano.ViewModel.Home.ContentPages
                         empresa.CostoEnvio = (empresa.CostoEnvioBase + (empresa.CostoEnvioKm * empresa.Distancia));
                         // Uses the invariant culture so the text always reads like "S/.1,234.50",
                         // whatever the device language.
-                        empresa.MonedaCostoEnvio = $"S/.{System.Convert.ToDouble(empresa.CostoEnvio).ToString("#,0.00", CultureInfo.InvariantCulture)}"; 
+                        empresa.MonedaCostoEnvio = $"S/.{empresa.CostoEnvio.ToString("#,0.00", CultureInfo.InvariantCulture)}"; 
                     }
                     // GUARDAR EL LISTADO DE LAADA
                     TmpListaEmpresa = CollectionESE_ListaEmpresa.ToList();
@@ -179,7 +179,7 @@ namespace Zenlano.ViewModel.Home.ContentPages
                 {
                     if (ObjDistancia.status.Equals("OK"))
                     {
-                        Distancia = System.Convert.ToDouble(ObjDistancia.routes[0].legs[0].distance.value) / System.Convert.ToDouble(1000);//RESPUESTA DEL SERVICIO (METROS) - PASO A KILOMETROS
+                        Distancia = ObjDistancia.routes[0].legs[0].distance.value / 1000.0;//RESPUESTA DEL SERVICIO (METROS) - PASO A KILOMETROS
                     }
                 }
                 return Distancia;
