@@ -51,17 +51,17 @@ namespace Zenlano.ViewModel.Home.PopupPages
                return new Command(async (t) =>
                {
                    ESE_GrupoModificadorDetalle campo = (ESE_GrupoModificadorDetalle)t;
-                   var xx = ESE_Articulo.ListGrupoModificador.Where(x => x.IdGrupoModificador == campo.IdGrupoModificador).First();
-                   int seleccionados = xx.ListDetalle.Count(x => x.IsSelected);
-                   if (campo.IsSelected && seleccionados > xx.CantidadMaximaSeleccionada)
+                   var grupoModificador = ESE_Articulo.ListGrupoModificador.Where(x => x.IdGrupoModificador == campo.IdGrupoModificador).First();
+                   int seleccionados = grupoModificador.ListDetalle.Count(x => x.IsSelected);
+                   if (campo.IsSelected && seleccionados > grupoModificador.CantidadMaximaSeleccionada)
                    {
                        campo.IsSelected = false;
                        var grupo = ESE_Articulo.ListGrupoModificadorAgregado.First(x => x.Contains(campo));
                        grupo[grupo.IndexOf(campo)] = campo;
-                       await Dialog.DisplayAlert(Mensajes.AppTitle, Mensajes.SeleccioneMaximoItem + xx.CantidadMaximaSeleccionada, TypeButton.Ok);
+                       await Dialog.DisplayAlert(Mensajes.AppTitle, Mensajes.SeleccioneMaximoItem + grupoModificador.CantidadMaximaSeleccionada, TypeButton.Ok);
                    }
-                   else if (!campo.IsSelected && seleccionados < xx.CantidadMinimaSeleccionada)
-                       await Dialog.DisplayAlert(Mensajes.AppTitle, Mensajes.SeleccioneMinimoItem + xx.CantidadMinimaSeleccionada, TypeButton.Ok);
+                   else if (!campo.IsSelected && seleccionados < grupoModificador.CantidadMinimaSeleccionada)
+                       await Dialog.DisplayAlert(Mensajes.AppTitle, Mensajes.SeleccioneMinimoItem + grupoModificador.CantidadMinimaSeleccionada, TypeButton.Ok);
 
                });
             }
@@ -74,7 +74,6 @@ namespace Zenlano.ViewModel.Home.PopupPages
         void ProcesoFormatGrupo()
         {
             ObservableCollection<ESE_GrupoModificadorFormat> NuevoFormato = new ObservableCollection<ESE_GrupoModificadorFormat>();
-            var articulo = ESE_Articulo;
             ESE_Articulo.ListGrupoModificador.ForEach(x =>
             {
                 ESE_GrupoModificadorFormat formato = new ESE_GrupoModificadorFormat
@@ -113,7 +112,6 @@ namespace Zenlano.ViewModel.Home.PopupPages
 
         public void PrepareGrupoModificadorAgregar()
         {
-            var trabajo = ESE_Articulo;
 
 
         }
