@@ -40,13 +40,13 @@ namespace Zenlano.View.Home.PopupPages
 
         private async void btnAgregarArticulo(object sender, EventArgs e)
         {
-            ESE_Articulo a = vm.ESE_Articulo;            
+            ESE_Articulo articulo = vm.ESE_Articulo;            
             // The add button is also disabled at zero through the numberToBool binding; this check
             // covers a click that arrives before the binding updates, so a zero quantity is never
             // handed to the caller.
-            if(a.Cantidad>0 && IConector != null)
+            if(articulo.Cantidad>0 && IConector != null)
             {    
-                IConector.AddProduct(a);
+                IConector.AddProduct(articulo);
                 // Cleared before the await so a second tap during the close animation finds it
                 // null and does not add the product twice.
                 IConector = null;
