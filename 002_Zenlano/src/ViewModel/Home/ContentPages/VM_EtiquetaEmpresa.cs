@@ -4,7 +4,6 @@ using CynoZa.XamarinForms.Enum;
 using CynoZa.XamarinForms.Interfaces;
 using CynoZa.XamarinForms.Model;
 using CynoZa.XamarinForms.Navigation;
-using Rg.Plugins.Popup.Contracts;
 using Rg.Plugins.Popup.Services;
 using Zenlano.Assistant.Controls.Maps;
 using Zenlano.Assistant.Utils;
@@ -176,11 +175,10 @@ namespace Zenlano.ViewModel.Home.ContentPages
                     if (App.ArticulosAgregadosCarrito.Count > 0)
                     {
                         await App.LoadingPage(load: true, message: "Cargando..");
-                        IPopupNavigation popupNavigationInstance = PopupNavigation.Instance;
                         // The order summary is built from the shared cart, which can hold products
                         // from more than one business page.
                         ESE_NuevoPedido DatosPedido = await Pedido.ProcesarItemsPedido();
-                        await popupNavigationInstance.PushAsync(new PP_PedidosAgregados(DatosPedido, this));
+                        await PopupNavigation.Instance.PushAsync(new PP_PedidosAgregados(DatosPedido, this));
                     }
                     else
                     {
@@ -341,7 +339,7 @@ namespace Zenlano.ViewModel.Home.ContentPages
                 if (!ArticulosAgregados.Contains(articulo))
                     articulo.Empresa = _EmpresaSelected;
                 //ATUALIZAR QUE ARTICULO PEDIR A UN COMERCIO
-                if (ArticulosAgregados.ToList().Exists((ESE_Articulo x) => x.IdArticulo == (articulo).IdArticulo))
+                if (ArticulosAgregados.ToList().Exists((ESE_Articulo x) => x.IdArticulo == articulo.IdArticulo))
                 {
                     for (int i = 0; i < ArticulosAgregados.Count; i++)
                     {
@@ -357,10 +355,9 @@ namespace Zenlano.ViewModel.Home.ContentPages
                 App.ArticulosAgregadosCarrito = ArticulosAgregados;
                 CantidadCarrito = ArticulosAgregados.Count();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Any failure is swallowed and the cart count is not updated.
-                var ErrorResult = ex.Message;
             }
         }
 
