@@ -18,7 +18,6 @@ namespace Zenlano.ViewModel.Home.PopupPages
     using CynoZa.XamarinForms.Controls;
     using CynoZa.XamarinForms.Enum;
     using CynoZa.XamarinForms.Model;
-    using Newtonsoft.Json;
     using Zenlano.Assistant;
     using Zenlano.Assistant.Comunicator;
     using Zenlano.Assistant.Enum;
@@ -802,7 +801,7 @@ namespace Zenlano.ViewModel.Home.PopupPages
                     }
                     else
                     {
-                        if (Convert.ToDouble(NuevoPedido.ClientePagaCon) < NuevoPedido.PrecioTotalConEnvio)
+                        if (NuevoPedido.ClientePagaCon < NuevoPedido.PrecioTotalConEnvio)
                         {
                             await Dialog.DisplayAlert("ADVERTENCIA", "El monto tiene que ser mayor a " + NuevoPedido.PrecioTotalConEnvioMoneda, TypeButton.AceptarSimple);
                         }
@@ -856,7 +855,6 @@ namespace Zenlano.ViewModel.Home.PopupPages
 
 
                     ESE_RegistroPedido resultadoValida = await ProcesandoyGenerandoPedido();
-                    string Ser = JsonConvert.SerializeObject(resultadoValida);
                     // Procesar stays false when validation fails, the cart is empty or the user
                     // cancels the split. In those cases nothing is sent.
                     if (resultadoValida.Procesar)
@@ -1158,7 +1156,7 @@ namespace Zenlano.ViewModel.Home.PopupPages
             if (SelectedTipoPago != null)
             {
                 IsVisibleEyeMetodoPago = true;
-                PropertyIsVisiblePagoTarjeta = (SelectedTipoPago.IdCatalogo == "1") ? true : false;
+                PropertyIsVisiblePagoTarjeta = SelectedTipoPago.IdCatalogo == "1";
                 PropertyIsVisiblePagoEfectivo = !PropertyIsVisiblePagoTarjeta;
                 NuevoPedido.IdTipoPago = Convert.ToInt32(SelectedTipoPago.IdCatalogo);
             }
