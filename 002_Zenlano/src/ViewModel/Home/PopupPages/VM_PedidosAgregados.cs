@@ -1279,11 +1279,11 @@ namespace Zenlano.ViewModel.Home.PopupPages
             {
                 if (NuevoPedido.ListArticulo.Count > 0)
                 {
-                    IEnumerable<int> itemsArticulos = NuevoPedido.ListArticulo.Select(x => x.IdEmpresaSucursal).Distinct();
-                    foreach (int itemArticulo in itemsArticulos)
+                    IEnumerable<int> idsSucursal = NuevoPedido.ListArticulo.Select(x => x.IdEmpresaSucursal).Distinct();
+                    foreach (int idSucursal in idsSucursal)
                     {
                         //Todos los articulos por empresa a percidir
-                        var articulos = NuevoPedido.ListArticulo.Where(x => x.IdEmpresaSucursal == itemArticulo).ToList();
+                        var articulos = NuevoPedido.ListArticulo.Where(x => x.IdEmpresaSucursal == idSucursal).ToList();
                         //total de articulos por empresa a pedir
                         double total = articulos.Sum(x => x.PrecioTotal);
                         // All items of one store are assumed to share the same Empresa, so its
@@ -1319,7 +1319,7 @@ namespace Zenlano.ViewModel.Home.PopupPages
                             IdClienteTarjeta = (NuevoPedido.IdTipoPago == 1) ? TarjetaCliente.IdClienteTarjeta : 0,
                             Vuelto = vuelto,
                             Descripcion = "Pedido desde la app",
-                            IdEmpresa = itemArticulo,
+                            IdEmpresa = idSucursal,
                             RequiereFactura = NuevoPedido.RequiereFactura,
                             TotalKm = Empresa.Distancia,
                             ArrayListDet = "{" + string.Join(",", articulos.Select(x => x.ArrayListDet)) + "}",
@@ -1335,7 +1335,7 @@ namespace Zenlano.ViewModel.Home.PopupPages
                         // With more than one store, saving depends on the user's answer. The
                         // callbacks replace PedidosGenerados, so the result reflects the choice
                         // only if DisplayAlert completes after the chosen callback has run.
-                        await Dialog.DisplayAlert(Mensajes.AppTitleAdvertencia, $"El pedido sera realizado por {itemsArticulos.Count()} Motorizados", TypeButton.AceptarCancelar,
+                        await Dialog.DisplayAlert(Mensajes.AppTitleAdvertencia, $"El pedido sera realizado por {idsSucursal.Count()} Motorizados", TypeButton.AceptarCancelar,
                         () => // ACEPTAR
                         {
                             PedidosGenerados = new ESE_RegistroPedido()
