@@ -106,7 +106,6 @@ namespace Zenlano
                     await PopupNavigation.Instance.PushAsync(MyLoading);
                 else
                 {
-                    List<Rg.Plugins.Popup.Pages.PopupPage> LisPage = PopupNavigation.Instance.PopupStack.ToList();
                     // Removes the page only if a LoadingPage is actually on the popup stack.
                     if (PopupNavigation.Instance.PopupStack.ToList().Where(x => x is LoadingPage).Count() > 0)
                         await PopupNavigation.Instance.RemovePageAsync(MyLoading);
@@ -117,7 +116,6 @@ namespace Zenlano
             }
             catch (Exception ex)
             {
-                string Error = ex.Message;
             }
         }
         public static void StartBackgroundService()
@@ -161,7 +159,6 @@ namespace Zenlano
                         return false;
                     vm.IdPedido = IdPedido;
                     vm.PedidoAsignado = true;
-                    string IdPedidoParameter = IdPedido;
                     TimeSpan t = DateTime.Now - Tiempo;
 
                     // Once 5 minutes have passed, returning false stops the timer and the popup
@@ -196,7 +193,7 @@ namespace Zenlano
                         {
                             try
                             {
-                                ESE_VerificaAsignado ObtenerPedido = await VerificaPedido(IdPedidoParameter);
+                                ESE_VerificaAsignado ObtenerPedido = await VerificaPedido(IdPedido);
 
                                 if (ObtenerPedido.IsAsignado)
                                 {
@@ -289,7 +286,6 @@ namespace Zenlano
                 {
                     if (result.Mensaje.Length == 0)
                     {
-                        User = new ESE_Usuario();
                         User = result;
                         // Nombre keeps only the text before the first space in Nombres.
                         User.Nombre = User.Nombres.Split(' ')[0];
