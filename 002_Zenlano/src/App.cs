@@ -159,11 +159,11 @@ namespace Zenlano
                         return false;
                     vm.IdPedido = IdPedido;
                     vm.PedidoAsignado = true;
-                    TimeSpan t = DateTime.Now - Tiempo;
+                    TimeSpan transcurrido = DateTime.Now - Tiempo;
 
                     // Once 5 minutes have passed, returning false stops the timer and the popup
                     // shows the order as not assigned.
-                    if (t.TotalSeconds >= MiTiempo.TotalSeconds)
+                    if (transcurrido.TotalSeconds >= MiTiempo.TotalSeconds)
                     {
                         Verifica = false;
                         vm.PedidoAsignado = false;
@@ -178,14 +178,14 @@ namespace Zenlano
                     {
                         // Remaining time is 5 minutes minus elapsed time. For example, 1:20
                         // elapsed shows "03:40".
-                        TimeSpan startTime = MiTiempo.Subtract(t);
-                        vm.Time = $"{startTime.Minutes:00}:{startTime.Seconds:00}";
+                        TimeSpan restante = MiTiempo.Subtract(transcurrido);
+                        vm.Time = $"{restante.Minutes:00}:{restante.Seconds:00}";
                         Verifica = true;
                     }
 
                     // Polls when the seconds part of the elapsed time is 0 or 30, such as at 0:30,
                     // 1:00 and 1:30.
-                    if (t.Seconds % 30 == 0 || t.Seconds == 0)
+                    if (transcurrido.Seconds % 30 == 0 || transcurrido.Seconds == 0)
                     {
                         // The tick does not wait for this check. Once it shows the driver
                         // (PedidoAceptadoShow), the next tick stops the timer at its top.
