@@ -45,7 +45,6 @@ namespace Zenlano.View.Tarjeta.PopupPages
         public PP_PopupTarjeta(TypeListTarjeta parameterType, IGeneric conectorInterfaz)
               : this()
         {
-            conector = null;
             conector = conectorInterfaz;
             TipoView = parameterType;
             if (parameterType != TypeListTarjeta.RegistroTarjeta)
