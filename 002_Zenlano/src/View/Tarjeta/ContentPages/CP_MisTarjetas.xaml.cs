@@ -144,7 +144,7 @@ namespace Zenlano.View.Tarjeta.ContentPages
                 }
                 else if (TipoView == TypeListTarjeta.SelectedCompraProducto && conector != null)
                 {
-                    ESE_ClienteTarjeta EnClienteTarjeta = new ESE_ClienteTarjeta
+                    ESE_ClienteTarjeta tarjetaElegida = new ESE_ClienteTarjeta
                     {
                         CodUsuario = App.User.CodUsuario,
                         CVV = "",
@@ -157,7 +157,7 @@ namespace Zenlano.View.Tarjeta.ContentPages
                         Alias = ""
                     };
 
-                    conector.RefreshData(EnClienteTarjeta);
+                    conector.RefreshData(tarjetaElegida);
 
                     await App.Navigator.PopAsync();
                 }
