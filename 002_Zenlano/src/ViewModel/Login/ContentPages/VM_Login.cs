@@ -75,11 +75,7 @@ namespace Zenlano.ViewModel.Login.ContentPages
             Device.BeginInvokeOnMainThread(async () =>
             {
                 LoadDataApp();
-                String us = "";
-                String cl = "";
-
-
-                Usuario = new Model.ESE_Usuario() { CodUsuario = us ?? "", Clave = cl ?? "" };
+                Usuario = new Model.ESE_Usuario() { CodUsuario = "", Clave = "" };
             });
 
         }
@@ -142,12 +138,9 @@ namespace Zenlano.ViewModel.Login.ContentPages
                             {
                                 if (dataServicio.Mensaje.Length == 0)
                                 {
-                                    ESE_Usuario user = new ESE_Usuario();
+                                    dataServicio.Nombre = dataServicio.Nombres;
 
-                                    ESE_Usuario result = dataServicio;
-                                    result.Nombre = result.Nombres;
-
-                                    App.User = result;
+                                    App.User = dataServicio;
 
                                     Notificacion(dataServicio.NumRel.ToString());
                                     await SecureStorage.SetAsync("scuser", Usuario.CodUsuario);
@@ -196,8 +189,6 @@ namespace Zenlano.ViewModel.Login.ContentPages
                         try
                         {
                             await App.LoadingPage(true, "Creando cuenta...");
-
-                            string data = Newtonsoft.Json.JsonConvert.SerializeObject(RegistroESE_Usuario);
 
                             RegistroESE_Usuario.CodUsuario = RegistroESE_Usuario.Email;
                             Zenlano.Model.eTransaccion resultservices = await new Zenlano.Services.Seguridad().SetCliente(RegistroESE_Usuario);
@@ -334,7 +325,7 @@ namespace Zenlano.ViewModel.Login.ContentPages
 
                 try
                 {
-                    EMessageWebServices data = (EMessageWebServices)(object)ex;
+                    EMessageWebServices data = (EMessageWebServices)ex;
                     await Dialog.DisplayAlert(Mensajes.AppTitle, data.Mensaje, TypeButton.OkCancel, () =>
                     {
                         LoadDataApp();
@@ -385,18 +376,17 @@ namespace Zenlano.ViewModel.Login.ContentPages
 
                 eNotificacion obj = new eNotificacion { DNI = App.User.NumRel.ToString(), Token = sTokenPush, Plataforma = sPlataforma, CodSistema = AppConfig.CodSistema, CodUsuario = App.User.NumRel.ToString(), Tipo = 3 };
 
-                eTransaccion resultservices = await new Services.Seguridad().SetNotificacionMovil(obj);
+                await new Services.Seguridad().SetNotificacionMovil(obj);
             }
             catch (Exception ex)
             {
                 try
                 {
-                    EMessageWebServices data = (EMessageWebServices)(object)ex;
+                    EMessageWebServices data = (EMessageWebServices)ex;
 
                 }
-                catch (Exception exx)
+                catch (Exception)
                 {
-                    string sMensaje = exx.Message;
                 }
 
             }
@@ -525,11 +515,9 @@ namespace Zenlano.ViewModel.Login.ContentPages
                             {
                                 if (dataServicio2.Mensaje.Length == 0)
                                 {
-                                    ESE_Usuario temp = new ESE_Usuario();
-                                    ESE_Usuario result = dataServicio2;
-                                    result.Nombre = result.Nombres.Split(' ')[0];
+                                    dataServicio2.Nombre = dataServicio2.Nombres.Split(' ')[0];
 
-                                    App.User = result;
+                                    App.User = dataServicio2;
 
                                     Notificacion(dataServicio2.NumRel.ToString());
                                     Application.Current.MainPage = new View.MenuPrincipal.MasterDetailPages.GenericMenu();
@@ -694,11 +682,9 @@ namespace Zenlano.ViewModel.Login.ContentPages
                         {
                             if (dataServicio2.Mensaje.Length == 0)
                             {
-                                ESE_Usuario user = new ESE_Usuario();
-                                ESE_Usuario result = dataServicio2;
-                                result.Nombre = result.Nombres;
+                                dataServicio2.Nombre = dataServicio2.Nombres;
 
-                                App.User = result;
+                                App.User = dataServicio2;
 
                                 Notificacion(dataServicio2.NumRel.ToString());
 
