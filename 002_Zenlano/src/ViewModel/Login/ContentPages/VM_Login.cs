@@ -270,12 +270,12 @@ namespace Zenlano.ViewModel.Login.ContentPages
                 if (resultservices != null)
                 {
 
-                    string sVersionActualClave1 = Xamarin.Forms.Device.RuntimePlatform == "Android" ? AppConfig.VersionAppANDROID : AppConfig.VersionAppIOS;
-                    string sVersionActualClave2 = Xamarin.Forms.Device.RuntimePlatform == "Android" ? AppConfig.VersionAppANDROIDOld : AppConfig.VersionAppIOSOld;
+                    string sVersionActual = Xamarin.Forms.Device.RuntimePlatform == "Android" ? AppConfig.VersionAppANDROID : AppConfig.VersionAppIOS;
+                    string sVersionAnterior = Xamarin.Forms.Device.RuntimePlatform == "Android" ? AppConfig.VersionAppANDROIDOld : AppConfig.VersionAppIOSOld;
                     string sVersionActualSoporte = Xamarin.Forms.Device.RuntimePlatform == "Android" ? resultservices.VersionAndroid : resultservices.VersionIos;
 
                     //Validamos versiones
-                    if (sVersionActualSoporte.Trim() == sVersionActualClave1.Trim() || sVersionActualSoporte.Trim() == sVersionActualClave2.Trim())
+                    if (sVersionActualSoporte.Trim() == sVersionActual.Trim() || sVersionActualSoporte.Trim() == sVersionAnterior.Trim())
                     {
                         DataApp = resultservices;
 
@@ -342,11 +342,11 @@ namespace Zenlano.ViewModel.Login.ContentPages
 
         }
 
-        private async void Notificacion(string ruc)
+        private async void Notificacion(string numRel)
         {
             string sTokenPush = "";
 
-            string sTokenid = "";
+            string sAppId = "";
             string sPlataforma = "";
 
 
@@ -354,18 +354,18 @@ namespace Zenlano.ViewModel.Login.ContentPages
             {
                 if (Xamarin.Forms.Device.RuntimePlatform == "iOS")
                 {
-                    sTokenid = "ONESIGNAL_APP_ID";
+                    sAppId = "ONESIGNAL_APP_ID";
                     sPlataforma = "IOS";
                 }
                 else if (Xamarin.Forms.Device.RuntimePlatform == "Android")
                 {
-                    sTokenid = "ONESIGNAL_APP_ID";
+                    sAppId = "ONESIGNAL_APP_ID";
 
                     sPlataforma = "ANDROID";
 
                 }
 
-                OneSignal.Current.StartInit(sTokenid).EndInit();
+                OneSignal.Current.StartInit(sAppId).EndInit();
                 TaskCompletionSource<string> idPush = new TaskCompletionSource<string>();
                 OneSignal.Current.IdsAvailable((playerID, pushToken) =>
                 {
@@ -374,7 +374,7 @@ namespace Zenlano.ViewModel.Login.ContentPages
                 // The id arrives later through the callback, so the registration waits for it.
                 sTokenPush = await idPush.Task;
 
-                eNotificacion obj = new eNotificacion { DNI = App.User.NumRel.ToString(), Token = sTokenPush, Plataforma = sPlataforma, CodSistema = AppConfig.CodSistema, CodUsuario = App.User.NumRel.ToString(), Tipo = 3 };
+                eNotificacion obj = new eNotificacion { DNI = App.User.NumRel.ToString(), Token = sTokenPush, Plataforma = sPlataforma, CodSistema = AppConfig.CodSistema, CodUsuario = App.User.NumRel.ToString(), Tipo = (int)TipoNotificacion.BDAndFirestore };
 
                 await new Services.Seguridad().SetNotificacionMovil(obj);
             }
@@ -458,8 +458,8 @@ namespace Zenlano.ViewModel.Login.ContentPages
             else
             {
                 //Validar email
-                bool test1 = new EmailAddressAttribute().IsValid(RegistroESE_Usuario.Email);
-                if (!test1)
+                bool emailValido = new EmailAddressAttribute().IsValid(RegistroESE_Usuario.Email);
+                if (!emailValido)
                 {
                     error += 1;
                     ErrorREmail = true;
