@@ -125,8 +125,7 @@ namespace Zenlano.ViewModel.MenuPrincipal.MasterDetailPages
                         // Type.GetType with a name that is not assembly-qualified returns null
                         // when it cannot find the type. CreateInstance then throws, and the inner
                         // catch turns that into the "page not found" alert.
-                        object Class = Activator.CreateInstance(Type.GetType("Zenlano.View." + MenuSelect.Layout));
-                        MenuSelect.Page = (Xamarin.Forms.Page)Class;
+                        MenuSelect.Page = (Xamarin.Forms.Page)Activator.CreateInstance(Type.GetType("Zenlano.View." + MenuSelect.Layout));
                         if (MenuSelect.Abreviatura == "TARJETAS")
                         {
                             // Opening the cards page resets the payment-completed flag before
@@ -134,15 +133,13 @@ namespace Zenlano.ViewModel.MenuPrincipal.MasterDetailPages
                             Configuration.AppConfig.MetodoaPagoRealizado = false;
                         }
                     }
-                    catch (Exception e)
+                    catch (Exception)
                     {
                         MenuSelect.Page = null;
-                        string Error = e.Message;
                     }
                     if (MenuSelect.Page != null)
                     {
-                        QuadatroNavigation Paso = new QuadatroNavigation();
-                        Paso.Go(MenuSelect.Page, null, false);
+                        new QuadatroNavigation().Go(MenuSelect.Page, null, false);
                     }
                     else
                     {
@@ -174,7 +171,6 @@ namespace Zenlano.ViewModel.MenuPrincipal.MasterDetailPages
 
                 if (List != null)
                 {
-                    ObservableCollection<ESE_Menu> CollectionM = new ObservableCollection<ESE_Menu>(List);
                     this.CollectionMenuApp = new ObservableCollection<ESE_MenuApp>()
                     {
                         new ESE_MenuApp()
@@ -366,17 +362,12 @@ namespace Zenlano.ViewModel.MenuPrincipal.MasterDetailPages
                             // the user.
                             if (ResultService.Mensaje.Length == 0)
                             {
-                                ESE_Usuario Result = new ESE_Usuario();
-                                // Result ends up as the service object itself, so Nombre is set on
-                                // the returned user.
-                                Result = ResultService;
-                                Result.Nombre = Result.Nombres;
-                                App.User = Result;
-                                Usuario = Result;
-                                int valor = ResultService.NumRel;
+                                ResultService.Nombre = ResultService.Nombres;
+                                App.User = ResultService;
+                                Usuario = ResultService;
                                 // App.User must be assigned first because Notificacion reads
                                 // App.User.NumRel. It is not awaited.
-                                Notificacion(valor.ToString());
+                                Notificacion(ResultService.NumRel.ToString());
                                 Preferences.Set("precuerda", "1");
                                 Preferences.Set("pconfb", "1");
                                 await LoadDataApp();
@@ -399,13 +390,10 @@ namespace Zenlano.ViewModel.MenuPrincipal.MasterDetailPages
                         if (ResultService.Mensaje.Length == 0)
                         {
 
-                            ESE_Usuario Result = new ESE_Usuario();
-                            Result = ResultService;
-                            Result.Nombre = Result.Nombres;
-                            App.User = Result;
-                            Usuario = Result;
-                            int valor = ResultService.NumRel;
-                            Notificacion(valor.ToString());
+                            ResultService.Nombre = ResultService.Nombres;
+                            App.User = ResultService;
+                            Usuario = ResultService;
+                            Notificacion(ResultService.NumRel.ToString());
 
 
                             Preferences.Set("precuerda", "1");
@@ -423,9 +411,8 @@ namespace Zenlano.ViewModel.MenuPrincipal.MasterDetailPages
 
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                string Error = e.Message;
 
             }
         }
@@ -433,7 +420,7 @@ namespace Zenlano.ViewModel.MenuPrincipal.MasterDetailPages
         /// Registers this device for push notifications. Its errors are swallowed, so a failed
         /// registration never blocks login.
         /// </summary>
-        private async void Notificacion(string ruc)
+        private async void Notificacion(string numRel)
         {
 
             string token = "";
@@ -480,10 +467,9 @@ namespace Zenlano.ViewModel.MenuPrincipal.MasterDetailPages
                     EMessageWebServices EMessage = (EMessageWebServices)ex;
 
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
 
-                    string Error = e.Message;
                 }
 
             }
