@@ -106,7 +106,6 @@ namespace Zenlano.ViewModel.MenuPrincipal.PopupPages
             {
                 var datos = (ESE_DireccionCliente)t;
                 datos.IdClienteApp = App.User.NumRel;
-                datos.IdDireccion = datos.IdDireccion;
                 // A null reply closes only the loading dialog. The popup stays open with no
                 // message.
                 var item = await new Services.Home().SetCambioUbicacionClienteApp(datos);
@@ -240,7 +239,7 @@ namespace Zenlano.ViewModel.MenuPrincipal.PopupPages
         /// </summary>
         public void RefreshData(object parameter, int Op)
         {
-            MyPage.ActualizarNombreUbicacion((ESE_DireccionCliente)parameter,1);
+            MyPage.ActualizarNombreUbicacion((ESE_DireccionCliente)parameter,(int)Event.UbicacionEntrega);
         }
 
         public object RefreshDataReturn()
