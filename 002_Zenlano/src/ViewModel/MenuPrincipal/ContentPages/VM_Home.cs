@@ -267,8 +267,7 @@ namespace Zenlano.ViewModel.MenuPrincipal.ContentPages
 
                         await App.LoadingPage(true, "Cargando..");
 
-                        QuadatroNavigation NsvRequest = new QuadatroNavigation();
-                        NsvRequest.Go(new CP_ListaEmpresa(), item);
+                        new QuadatroNavigation().Go(new CP_ListaEmpresa(), item);
 
                         await App.LoadingPage(false, "Cargando..");
                     }
