@@ -57,11 +57,11 @@ namespace Zenlano.View.MenuPrincipal.MasterDetailPages
             
             // Closes the side menu before the new page opens.
             this.IsPresented = false;
-            Zenlano.Model.ESE_MenuApp r = (Zenlano.Model.ESE_MenuApp)e.SelectedItem;
+            Zenlano.Model.ESE_MenuApp menu = (Zenlano.Model.ESE_MenuApp)e.SelectedItem;
 
             try
             {
-                if(r!=null&&r.Layout!=null)
+                if(menu!=null&&menu.Layout!=null)
                 {
                     try
                     {
@@ -69,9 +69,8 @@ namespace Zenlano.View.MenuPrincipal.MasterDetailPages
                         // Layout is a type name relative to Zenlano.View; an unknown name makes
                         // Type.GetType return null, and the resulting exception is caught below
                         // and shown as the not-found alert.
-                        Page page = (Page)Activator.CreateInstance(Type.GetType("Zenlano.View." + r.Layout));
-                        r.Page = page;
-                        if(r.Abreviatura== "TARJETAS")
+                        menu.Page = (Page)Activator.CreateInstance(Type.GetType("Zenlano.View." + menu.Layout));
+                        if(menu.Abreviatura== "TARJETAS")
                         {
                             // Only the card entry resets the payment flag, and only after its page
                             // was built.
@@ -80,14 +79,13 @@ namespace Zenlano.View.MenuPrincipal.MasterDetailPages
                     }
                     catch(Exception)
                     {
-                        r.Page = null;
+                        menu.Page = null;
                         //Lo ignoro
                     }
 
-                    if (r.Page!=null)
+                    if (menu.Page!=null)
                     {
-                        QuadatroNavigation nav = new QuadatroNavigation();
-                        nav.Go(r.Page, null);
+                        new QuadatroNavigation().Go(menu.Page, null);
                     }
                     else 
                     {
