@@ -135,10 +135,10 @@ namespace Zenlano.View.MenuPrincipal.PopupPages
             {
                 if (CargaInicial)
                 {
-                    Position Valores = MyMaps.CameraPosition.Target;
+                    Position centroMapa = MyMaps.CameraPosition.Target;
                     // If the geocoder throws, for example with no network, the outer catch
                     // swallows it and the previous address is kept.
-                    IEnumerable<Placemark> Placemarks = await Geocoding.GetPlacemarksAsync(Valores.Latitude, Valores.Longitude);
+                    IEnumerable<Placemark> Placemarks = await Geocoding.GetPlacemarksAsync(centroMapa.Latitude, centroMapa.Longitude);
                     Placemark placemark = Placemarks?.FirstOrDefault();
 
 
@@ -150,8 +150,8 @@ namespace Zenlano.View.MenuPrincipal.PopupPages
                         lblDireccion.Text = placemark.Thoroughfare + " " + placemark.FeatureName + "," + placemark.Locality + "," + placemark.CountryName;
                         // The saved coordinates are updated only when a placemark is found, so
                         // they always match the shown description.
-                        ubicacion.Latitude = Valores.Latitude;
-                        ubicacion.Longitude = Valores.Longitude;
+                        ubicacion.Latitude = centroMapa.Latitude;
+                        ubicacion.Longitude = centroMapa.Longitude;
                         ubicacion.Description = lblDireccion.Text;
                     }
                 }
