@@ -184,14 +184,14 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
             {
                 return new Command(async() =>
                 {
-                    IMaterialDialog Configuracion = MaterialDialog.Instance;
+                    IMaterialDialog Dialogo = MaterialDialog.Instance;
 
                     string Cargando = "Cargando...";
 
                     MaterialLoadingDialogConfiguration _Configuracion = new MaterialLoadingDialogConfiguration();
                     _Configuracion.TintColor = (Color)Application.Current.Resources["ColorPrimary"];
 
-                    var loadingDialog = await Configuracion.LoadingDialogAsync(Cargando, _Configuracion);
+                    var loadingDialog = await Dialogo.LoadingDialogAsync(Cargando, _Configuracion);
 
                     // Navigation is started without awaiting, so the loading dialog is dismissed
                     // right after the push begins, not after the page loads.
@@ -208,14 +208,14 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
             {
                 return new Command<object>(async(t) =>
                 {
-                    IMaterialDialog Configuracion = MaterialDialog.Instance;
+                    IMaterialDialog Dialogo = MaterialDialog.Instance;
 
                     string Cargando = "Cargando...";
 
                     MaterialLoadingDialogConfiguration _Configuracion = new MaterialLoadingDialogConfiguration();
                     _Configuracion.TintColor = (Color)Application.Current.Resources["ColorPrimary"];
 
-                    var loadingDialog = await Configuracion.LoadingDialogAsync(Cargando, _Configuracion);
+                    var loadingDialog = await Dialogo.LoadingDialogAsync(Cargando, _Configuracion);
 
                     // The cast throws if the bound item is not an ESE_Articulo, and the loading
                     // dialog then stays open.
@@ -245,14 +245,14 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
         /// </summary>
         async Task LoadDatosFacturacionCliente()
         {
-            IMaterialDialog Configuracion = MaterialDialog.Instance;
+            IMaterialDialog Dialogo = MaterialDialog.Instance;
 
             string Cargando = "Cargando..";
 
             MaterialLoadingDialogConfiguration _Configuracion = new MaterialLoadingDialogConfiguration();
             _Configuracion.TintColor = (Color)Application.Current.Resources["ColorPrimary"];
 
-            var loadingDialog = await Configuracion.LoadingDialogAsync(Cargando, _Configuracion);
+            var loadingDialog = await Dialogo.LoadingDialogAsync(Cargando, _Configuracion);
 
             try
             {

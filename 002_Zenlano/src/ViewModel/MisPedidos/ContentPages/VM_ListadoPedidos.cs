@@ -80,7 +80,7 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
             {
                 return new Command<object>(async (t) =>
                 {
-                    IMaterialDialog Configuracion = MaterialDialog.Instance;
+                    IMaterialDialog Dialogo = MaterialDialog.Instance;
                     var Permiso = false;
                     var status = await Plugin.Permissions.CrossPermissions.Current.CheckPermissionStatusAsync(Plugin.Permissions.Abstractions.Permission.Location);
 
@@ -109,7 +109,7 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
                         MaterialLoadingDialogConfiguration _Configuracion = new MaterialLoadingDialogConfiguration();
                         _Configuracion.TintColor = (Color)Application.Current.Resources["ColorPrimary"];
 
-                        var loadingDialog = await Configuracion.LoadingDialogAsync(Cargando, _Configuracion);
+                        var loadingDialog = await Dialogo.LoadingDialogAsync(Cargando, _Configuracion);
 
                         ESE_Pedido Item = (ESE_Pedido)t;
 
@@ -159,7 +159,7 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
                 {
                     try
                     {
-                        IMaterialDialog Configuracion = MaterialDialog.Instance;
+                        IMaterialDialog Dialogo = MaterialDialog.Instance;
                         var Permiso = false;
                         var status = await Plugin.Permissions.CrossPermissions.Current.CheckPermissionStatusAsync(Plugin.Permissions.Abstractions.Permission.Location);
 
@@ -187,7 +187,7 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
                             MaterialLoadingDialogConfiguration _Configuracion = new MaterialLoadingDialogConfiguration();
                             _Configuracion.TintColor = (Color)Application.Current.Resources["ColorPrimary"];
 
-                            var loadingDialog = await Configuracion.LoadingDialogAsync(Cargando, _Configuracion);
+                            var loadingDialog = await Dialogo.LoadingDialogAsync(Cargando, _Configuracion);
 
                             ESE_Pedido Item = (ESE_Pedido)t;
 
@@ -245,7 +245,7 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
                             {
                                 string ResultString = "";
 
-                                IMaterialDialog Configuracion = MaterialDialog.Instance;
+                                IMaterialDialog Dialogo = MaterialDialog.Instance;
 
                                 var title = Mensajes.AppTitle;
                                 var message = "¿Porque desea anular el pedido?";
@@ -260,7 +260,7 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
                                 // The reason is limited to 100 characters by the input dialog.
                                 configuration.InputMaxLength = 100;
 
-                                ResultString = await Configuracion.InputAsync(title, message, defaultInput, placeholder, positiveButtonText, negativeButtonText, configuration);
+                                ResultString = await Dialogo.InputAsync(title, message, defaultInput, placeholder, positiveButtonText, negativeButtonText, configuration);
 
                                 // Null means the user closed the input dialog, so the cancellation
                                 // is dropped silently.
@@ -283,14 +283,12 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
                                     ESE_CancelarPedido.IdPedido = ((ESE_Pedido)t).IdPedido + "" ?? "";
                                     ESE_CancelarPedido.Motivo = ResultString;
 
-                                    IMaterialDialog Configuracion1 = MaterialDialog.Instance;
-
                                     string Cargando = "Procesando...";
 
                                     MaterialLoadingDialogConfiguration _Configuracion = new MaterialLoadingDialogConfiguration();
                                     _Configuracion.TintColor = (Color)Application.Current.Resources["ColorPrimary"];
 
-                                    var loadingDialog = await Configuracion1.LoadingDialogAsync(Cargando, _Configuracion);
+                                    var loadingDialog = await Dialogo.LoadingDialogAsync(Cargando, _Configuracion);
 
                                     try
                                     {
@@ -356,14 +354,14 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
         /// </summary>
         async void LoadPedidos()
         {
-            IMaterialDialog Configuracion = MaterialDialog.Instance;
+            IMaterialDialog Dialogo = MaterialDialog.Instance;
 
             string Cargando = "Cargando Pedidos..";
 
             MaterialLoadingDialogConfiguration _Configuracion = new MaterialLoadingDialogConfiguration();
             _Configuracion.TintColor = (Color)Application.Current.Resources["ColorPrimary"];
 
-            var loadingDialog = await Configuracion.LoadingDialogAsync(Cargando, _Configuracion);
+            var loadingDialog = await Dialogo.LoadingDialogAsync(Cargando, _Configuracion);
 
             try
             {
