@@ -280,7 +280,7 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
                                     ESE_CancelarPedido ESE_CancelarPedido = new ESE_CancelarPedido();
                                     // The concatenation is never null, so the fallback never
                                     // applies.
-                                    ESE_CancelarPedido.IdPedido = ((ESE_Pedido)t).IdPedido + "" ?? "";
+                                    ESE_CancelarPedido.IdPedido = SelectPedido.IdPedido + "" ?? "";
                                     ESE_CancelarPedido.Motivo = ResultString;
 
                                     string Cargando = "Procesando...";
