@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using CynoZa.XamarinForms.Interfaces;
 using Zenlano.Assistant.Utils;
+using Zenlano.Assistant;
 using CynoZa.XamarinForms.Controls;
 using Xamarin.Forms;
 using XF.Material.Forms.UI.Dialogs.Configurations;
@@ -76,7 +77,7 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
                 {
                     // Defaults to the open-eye glyph so the icon is never blank before the first
                     // toggle.
-                    _PropertyIconEye = "\uF06E";
+                    _PropertyIconEye = FontAwesomeIcons.Eye;
                 }
                 return _PropertyIconEye;
             }
@@ -97,7 +98,7 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
             {
                 if (string.IsNullOrEmpty(_PropertyIconEyeFactura))
                 {
-                    _PropertyIconEyeFactura = "\uF06E";
+                    _PropertyIconEyeFactura = FontAwesomeIcons.Eye;
                 }
                 return _PropertyIconEyeFactura;
             }
@@ -154,13 +155,13 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
                         PropertyIsVisiblePagoTarjeta = !PropertyIsVisiblePagoTarjeta;
                         // Both payment branches share PropertyIconEye, so the icon reflects
                         // whichever panel was toggled last.
-                        PropertyIconEye = PropertyIsVisiblePagoTarjeta ? "\uF070" : "\uF06E";
+                        PropertyIconEye = PropertyIsVisiblePagoTarjeta ? FontAwesomeIcons.EyeSlash : FontAwesomeIcons.Eye;
                     }
                     else if(NuevoPedido.IdTipoPago==2)
                     {
                         //ef
                         PropertyIsVisiblePagoEfectivo = !PropertyIsVisiblePagoEfectivo;
-                        PropertyIconEye = PropertyIsVisiblePagoEfectivo ? "\uF070" : "\uF06E";
+                        PropertyIconEye = PropertyIsVisiblePagoEfectivo ? FontAwesomeIcons.EyeSlash : FontAwesomeIcons.Eye;
                     }
                 });
             }
@@ -173,7 +174,7 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
                 return new Command(() =>
                 {
                     IsVisibleEyeFactura = !IsVisibleEyeFactura;
-                    PropertyIconEyeFactura = IsVisibleEyeFactura ? "\uF070" : "\uF06E";
+                    PropertyIconEyeFactura = IsVisibleEyeFactura ? FontAwesomeIcons.EyeSlash : FontAwesomeIcons.Eye;
                 });
             }
         }
