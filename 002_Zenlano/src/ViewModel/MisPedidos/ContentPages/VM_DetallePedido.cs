@@ -273,9 +273,7 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
                     var TipoDocumento = App.CollectionTipoDocumento.Where(x => x.IdCatalogo == DatosFacturacion.tipo_doc + "");
                     // Throws if no document type in App.CollectionTipoDocumento matches; that also
                     // lands in the catch.
-                    string TipoDoc = TipoDocumento.FirstOrDefault().Descripcion;
-
-                    DatosFacturacion.TipoDoc = TipoDoc;
+                    DatosFacturacion.TipoDoc = TipoDocumento.FirstOrDefault().Descripcion;
                     DatosFactura = DatosFacturacion;
 
                 }
