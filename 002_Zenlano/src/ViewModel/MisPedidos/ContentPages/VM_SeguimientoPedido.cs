@@ -93,7 +93,6 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
                     Tipo = NuevoPedido.Tipo
                 };
                 var item = await new Services.Home().GetSeguimientoPedido(_Infoensviar);
-                int icon_rate = 2;
                 if (item != null)
                 {
                     // A zero driver longitude means no position yet. In that case the map and
@@ -108,7 +107,7 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
                             Lstubicaciones.Add(Puntoreal);
                         }
                         Lstubicaciones.Add(new CoffeeShop() { Name = "Destino", Description = this.NuevoPedido.DireccionLlegada, Latitude = this.NuevoPedido.LatitudLlegada, Longitude = this.NuevoPedido.LongitudLlegada, Rate = 3 });
-                        Lstubicaciones.Add(new CoffeeShop() { Name = "Pedido", Description = item.ChoferNombres, Latitude = item.ChoferLatitud, Longitude = item.ChoferLongitud, Rate = icon_rate });
+                        Lstubicaciones.Add(new CoffeeShop() { Name = "Pedido", Description = item.ChoferNombres, Latitude = item.ChoferLatitud, Longitude = item.ChoferLongitud, Rate = 2 });
                         // Assigning null and then a new list raises PropertyChanged with a
                         // different reference each time, so bound controls redraw even if they
                         // compare references.
