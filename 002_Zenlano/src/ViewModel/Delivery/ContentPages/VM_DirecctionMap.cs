@@ -39,10 +39,9 @@ namespace Zenlano.ViewModel.Delivery.ContentPages
                         // any other IPlaceResult fails the cast and ends in the error below.
                         var PlaceResultado = (GmsPlacePrediction)p;
                         GmsDetailsResult result = await Assistant.Controls.Maps.GmsPlace.Instance.GetDetails(PlaceResultado.PlaceId);
-                        _GmsDetailsResult = result;
                         // The coordinates and name come from the details request, and the
                         // description from the prediction. Rate is set to 5 here.
-                        var DireccionMap = new CoffeeShop { Description = PlaceResultado.Description, Latitude = result.Item.Geometry.Location.Latitude, Longitude = result.Item.Geometry.Location.Longitude, Name = _GmsDetailsResult.Item.Name, Rate = 5 };
+                        var DireccionMap = new CoffeeShop { Description = PlaceResultado.Description, Latitude = result.Item.Geometry.Location.Latitude, Longitude = result.Item.Geometry.Location.Longitude, Name = result.Item.Name, Rate = 5 };
                         await App.Navigator.PushAsync(new CP_Mapa(DireccionMap, TipoDireccion));
                         await loadingDialog.DismissAsync();
                     }
@@ -57,6 +56,5 @@ namespace Zenlano.ViewModel.Delivery.ContentPages
             }
         }
         private PlaceDirection TipoDireccion;
-        private GmsDetailsResult _GmsDetailsResult;
     }
 }
