@@ -61,9 +61,6 @@ namespace Zenlano.View.Delivery.PopupPages
             try
             {
 
-                var f = new ESE_Pedido();
-                f.IdCliente = Zenlano.App.User.NumRel;
-
                 var Result = await GmsPlace.Instance.GetDistancePosition(PositionOrigen, PositionDestino);
                 // A null result draws nothing and raises no alert; only an exception leads to the
                 // retry prompt.
@@ -97,7 +94,7 @@ namespace Zenlano.View.Delivery.PopupPages
                 await loadingDialog.DismissAsync();
                 try
                 {
-                    EMessageWebServices ws = (EMessageWebServices)(object)e;
+                    EMessageWebServices ws = (EMessageWebServices)e;
 
                     // Accepting the alert calls LoadPedidos again. This repeats for as long as
                     // loading keeps failing, and each attempt shows its own loading dialog.
