@@ -50,12 +50,12 @@ namespace Zenlano.View.Delivery.PopupPages
 
             listaEstado.ItemsSource = Pedido.ESE_EstadoPedido;
 
-            LoadPedidos();
-            // This runs before the route has loaded, because LoadPedidos returns at its first
+            LoadRuta();
+            // This runs before the route has loaded, because LoadRuta returns at its first
             // await. The map therefore opens on the middle point at a one-mile radius.
             MyMap.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(Parameters[1].Latitude, Parameters[1].Longitude),Distance.FromMiles(1)));
         }
-        async void LoadPedidos()
+        async void LoadRuta()
         {
             var loadingDialog = await MaterialDialog.Instance.LoadingDialogAsync("Cargando..", configuration: new MaterialLoadingDialogConfiguration() { TintColor = (Color)Application.Current.Resources["ColorPrimary"] });
             try
@@ -96,16 +96,16 @@ namespace Zenlano.View.Delivery.PopupPages
                 {
                     EMessageWebServices ws = (EMessageWebServices)e;
 
-                    // Accepting the alert calls LoadPedidos again. This repeats for as long as
+                    // Accepting the alert calls LoadRuta again. This repeats for as long as
                     // loading keeps failing, and each attempt shows its own loading dialog.
                     await Dialog.DisplayAlert(Mensajes.AppTitle, Mensajes.NoSeCargoLaRuta, CynoZa.XamarinForms.Enum.TypeButton.Aceptar, () => {
-                        LoadPedidos();
+                        LoadRuta();
                     });
                 }
                 catch (Exception)
                 {
                     await Dialog.DisplayAlert(Mensajes.AppTitle, Mensajes.NoSeCargoLaRuta, CynoZa.XamarinForms.Enum.TypeButton.Aceptar, () => {
-                        LoadPedidos();
+                        LoadRuta();
                     });
                 }
             }
