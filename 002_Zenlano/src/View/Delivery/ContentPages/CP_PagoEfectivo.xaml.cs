@@ -16,8 +16,8 @@ namespace Zenlano.View.Delivery.ContentPages
         {
             InitializeComponent();
             Pedido = parameter;
-            lblvuelto.Text = Convert.ToDouble("0").ToString("#,0.00", CultureInfo.InvariantCulture);
-            lblPagoCliente.Text = Convert.ToDouble("0").ToString("#,0.00", CultureInfo.InvariantCulture);
+            lblvuelto.Text = 0.0.ToString("#,0.00", CultureInfo.InvariantCulture);
+            lblPagoCliente.Text = 0.0.ToString("#,0.00", CultureInfo.InvariantCulture);
             lblCostoEnvio.Text = parameter.CostoMoneda ?? "";
             BolCantidadExacta.Toggled += BolCantidadExacta_Toggled;
         }
@@ -71,8 +71,8 @@ namespace Zenlano.View.Delivery.ContentPages
                 // payment therefore also displays 0.00 as the amount paid.
                 if (monto <= Pedido.CostoTarifa)
                 {
-                    lblvuelto.Text = Convert.ToDouble("0").ToString("#,0.00", CultureInfo.InvariantCulture);
-                    lblPagoCliente.Text = Convert.ToDouble("0").ToString("#,0.00", CultureInfo.InvariantCulture);
+                    lblvuelto.Text = 0.0.ToString("#,0.00", CultureInfo.InvariantCulture);
+                    lblPagoCliente.Text = 0.0.ToString("#,0.00", CultureInfo.InvariantCulture);
                 }
                  else
                 {
