@@ -80,10 +80,9 @@ namespace Zenlano.View.Delivery.ContentPages
                     lblPagoCliente.Text = Convert.ToDouble(txtMonto.Text).ToString("#,0.00", CultureInfo.InvariantCulture);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // A parse failure leaves the labels showing their previous values.
-                var mensaje = ex.Message;
             }
         }
     }
