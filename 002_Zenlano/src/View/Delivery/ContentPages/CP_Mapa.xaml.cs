@@ -15,14 +15,12 @@ namespace Zenlano.View.Delivery.ContentPages
     public partial class CP_Mapa : ContentPage
     {
         bool CargaInicial;
-        Xamarin.Forms.Maps.Geocoder geoCoder;
         CoffeeShop ubicacion;
         PlaceDirection TipoDireccion;
         public CP_Mapa(CoffeeShop parameter, PlaceDirection Direccion)
         {
             InitializeComponent();
             TipoDireccion = Direccion;
-            geoCoder = new Xamarin.Forms.Maps.Geocoder();
             // An 80 m radius opens the map zoomed in on the given point.
             MyMaps.MoveToRegion(MapSpan.FromCenterAndRadius(new Position(parameter.Latitude, parameter.Longitude), Distance.FromMeters(80)));
             this.ubicacion = parameter;
