@@ -96,7 +96,7 @@ namespace Zenlano.View.MisPedidos.ContentViews
                         HorizontalOptions = LayoutOptions.CenterAndExpand,
                         Source = new FontImageSource
                         {
-                            Glyph = item.IsTracking == false ? "\uf056": "\uf058",
+                            Glyph = item.IsTracking == false ? "\uf056": MyIconFont.CircleCheckSample,
                             FontFamily = fontFamily,
                             Color = item.IsTracking == false ? Color.Black : Color.FromHex("#237607")
                         }
