@@ -74,7 +74,7 @@ namespace Zenlano.View.MisPedidos.ContentViews
                 // the strip with no steps.
                 foreach (var item in Items)
                 {
-                    var label1 = new Label
+                    var lblFecha = new Label
                     {
                         Text = item.Fecha,
                         FontSize = 8,
@@ -101,7 +101,7 @@ namespace Zenlano.View.MisPedidos.ContentViews
                             Color = item.IsTracking == false ? Color.Black : Color.FromHex("#237607")
                         }
                     };
-                    var label = new Label
+                    var lblEstado = new Label
                     {
                         Text = item.Estado,
                         FontSize = 10,
@@ -117,9 +117,9 @@ namespace Zenlano.View.MisPedidos.ContentViews
                         WidthRequest = 90,
                         Children =
                         {
-                            label1,
+                            lblFecha,
                             btnicon,
-                            label
+                            lblEstado
                         }
 
                     };
