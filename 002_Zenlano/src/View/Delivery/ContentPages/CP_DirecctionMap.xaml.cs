@@ -24,7 +24,7 @@ namespace Zenlano.View.Delivery.ContentPages
         public CP_DirecctionMap(PlaceDirection Op) : this()
         {
             TipoDireccion = Op;
-            if (Op == PlaceDirection.Origin)
+            if (Op == PlaceDirection.DireccionOrigen)
             {
                 Title = "Dirección Origen";
                 txtDireccion.ImageIcon = "pin_origen.png";
@@ -44,7 +44,7 @@ namespace Zenlano.View.Delivery.ContentPages
         protected override async void OnAppearing()
         {
             base.OnAppearing();
-            if (TipoDireccion == PlaceDirection.Origin)
+            if (TipoDireccion == PlaceDirection.DireccionOrigen)
             {
                 if(AppConfig.DireccionOrigenRealizado)
                 {
