@@ -93,8 +93,8 @@ namespace Zenlano.View.Delivery.ContentPages
             {
                 if (CargaInicial)
                 {
-                    var Valores = MyMaps.CameraPosition.Target;
-                    var Placemarks = await Xamarin.Essentials.Geocoding.GetPlacemarksAsync(Valores.Latitude, Valores.Longitude);
+                    var Centro = MyMaps.CameraPosition.Target;
+                    var Placemarks = await Xamarin.Essentials.Geocoding.GetPlacemarksAsync(Centro.Latitude, Centro.Longitude);
                     var placemark = Placemarks?.FirstOrDefault();
                     // With no placemark the label and the stored point stay as they were, so a
                     // failed lookup never clears a previous choice.
@@ -103,8 +103,8 @@ namespace Zenlano.View.Delivery.ContentPages
                         lblDireccion.Text = placemark.Thoroughfare + " " + placemark.FeatureName + "," + placemark.Locality + "," + placemark.CountryName;
                         // These writes change the CoffeeShop object the caller passed in, not a
                         // copy held by this page.
-                        ubicacion.Latitude = Valores.Latitude;
-                        ubicacion.Longitude = Valores.Longitude;
+                        ubicacion.Latitude = Centro.Latitude;
+                        ubicacion.Longitude = Centro.Longitude;
                         ubicacion.Description = lblDireccion.Text;
                     }
                 }
