@@ -1,4 +1,4 @@
-// Stand-in for the Xamarin.Forms.Maps package (not served here): only the types the app names (Position, Map, Pin, Geocoder).
+// Stand-in for the Xamarin.Forms.Maps package (not served here): only the types the app names (Position, Map, Pin).
 namespace Xamarin.Forms.Maps
 {
     public struct Position
@@ -11,6 +11,4 @@ namespace Xamarin.Forms.Maps
     public class Map : View { }
 
     public class Pin { }
-
-    public class Geocoder { }
 }

@@ -16,7 +16,6 @@ namespace Zenlano.View.MenuPrincipal.PopupPages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DireccionAuto : Rg.Plugins.Popup.Pages.PopupPage
     {
-        private GmsDetailsResult _GmsDetailsResult;
         private PlaceDirection TipoDireccion;
 
         public IGeneric IComunicador;
@@ -96,8 +95,6 @@ namespace Zenlano.View.MenuPrincipal.PopupPages
                         var PlaceResultado = (GmsPlacePrediction)p;
 
                         var item = await Assistant.Controls.Maps.GmsPlace.Instance.GetDetails(PlaceResultado.PlaceId);
-                        _GmsDetailsResult = item;
-
                         // Coordinates come from the details lookup, but the description comes from
                         // the chosen suggestion.
                         var place = new CoffeeShop
@@ -105,7 +102,7 @@ namespace Zenlano.View.MenuPrincipal.PopupPages
                             Description = PlaceResultado.Description,
                             Latitude = item.Item.Geometry.Location.Latitude,
                             Longitude = item.Item.Geometry.Location.Longitude,
-                            Name = _GmsDetailsResult.Item.Name,
+                            Name = item.Item.Name,
                             Rate = 5,
                         };
 

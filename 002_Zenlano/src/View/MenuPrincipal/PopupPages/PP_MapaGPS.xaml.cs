@@ -15,7 +15,6 @@ namespace Zenlano.View.MenuPrincipal.PopupPages
     public partial class PP_MapaGPS : Rg.Plugins.Popup.Pages.PopupPage
     {
         private bool CargaInicial = false;
-        private Xamarin.Forms.Maps.Geocoder geoCoder;
         public Assistant.Comunicator.IGeneric IComunicador;
         private ViewModel.Delivery.ContentPages.CoffeeShop ubicacion;
         public Assistant.Enum.PlaceDirection TipoDireccion;
@@ -23,7 +22,6 @@ namespace Zenlano.View.MenuPrincipal.PopupPages
         {
             InitializeComponent();
             TipoDireccion = Direccion;
-            geoCoder = new Xamarin.Forms.Maps.Geocoder();
             MyMaps.MoveToRegion(MapSpan.FromCenterAndRadius(
                 new Position(parameter.Latitude, parameter.Longitude), Distance.FromMeters(500)), true);
 
