@@ -26,7 +26,7 @@ namespace Zenlano.View.Delivery.ContentPages
         {
             if (BolCantidadExacta.IsToggled)
             {
-                // The text is written with the current culture, so line 139 parses it back with
+                // The text is written with the current culture, so MaterialButton_Clicked parses it back with
                 // the same decimal separator.
                 txtMonto.Text = Math.Round(Pedido.CostoTarifa, 2).ToString();
                 txtMonto.IsEnabled = false;
@@ -52,7 +52,7 @@ namespace Zenlano.View.Delivery.ContentPages
                 return;
             }
             AppConfig.ESE_PedidoNoti.MontoPago = monto;
-            // The change is taken from unrounded values, unlike the display at line 148. For
+            // The change is taken from unrounded values, unlike the display in ChangedMonto. For
             // example, 20 − 12.345 stores 7.655.
             AppConfig.ESE_PedidoNoti.Vuelto = monto - Pedido.CostoTarifa;
             AppConfig.MetodoaPagoRealizado = true;
