@@ -70,14 +70,14 @@ namespace Zenlano.View.Delivery.ContentPages
                     AppConfig.DireccionOrigenRealizado = true;
                     // Distance can be calculated only once both origin and destination have been
                     // confirmed, whichever is done second.
-                    AppConfig.IndicaCalculaDistancia = AppConfig.DireccionDestinoRealizado ? true : false;
+                    AppConfig.IndicaCalculaDistancia = AppConfig.DireccionDestinoRealizado;
                 }
                 else
                 {
                     AppConfig.ReferenciaDestino = this.txtReferencia.Text;
                     AppConfig.DireccionDestino = this.ubicacion;
                     AppConfig.DireccionDestinoRealizado = true;
-                    AppConfig.IndicaCalculaDistancia = AppConfig.DireccionOrigenRealizado ? true : false;
+                    AppConfig.IndicaCalculaDistancia = AppConfig.DireccionOrigenRealizado;
                 }
                 await Navigation.PopAsync();
             }

@@ -42,7 +42,7 @@ namespace Zenlano.ViewModel.MisPedidos.ContentPages
             {
                 this.NuevoPedido = (ESE_Pedido)value;
                 // An order with no driver yet (null or blank name) hides the driver.
-                PropertyIsVisibleConductor = !string.IsNullOrEmpty(this.NuevoPedido.Conductor?.Trim()) ? true : false;
+                PropertyIsVisibleConductor = !string.IsNullOrEmpty(this.NuevoPedido.Conductor?.Trim());
                 Interval = TimeSpan.FromSeconds(App.User.Tiempo);
                 EstadoPedido = this.NuevoPedido.ESE_EstadoPedido;
                 var Lstubicaciones = new List<CoffeeShop>();
