@@ -114,7 +114,7 @@ namespace Zenlano
                 // state stays as it was.
                 IsLoadingPage = load;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
